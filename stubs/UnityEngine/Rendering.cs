@@ -13,8 +13,17 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+		internal Renderer owner;
 
 		public Material() { }
+
+		public Material(Material source)
+		{
+			name = source.name;
+			shader = source.shader;
+			mainTextureOffset = source.mainTextureOffset;
+			properties = new Dictionary<string, object>(source.properties);
+		}
 
 		public Shader shader { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
@@ -33,11 +42,16 @@ namespace UnityEngine
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 
-		// Each renderer holds its own material, made on first use.
+		// Each renderer holds its own material, made on first use (a copy renderer copies the one it shared).
 		public Material material
 		{
-			get { return mat ?? (mat = new Material { name = gameObject != null ? gameObject.name + " (Instance)" : "Material" }); }
-			set { mat = value; }
+			get
+			{
+				if (mat == null) mat = new Material { name = gameObject != null ? gameObject.name + " (Instance)" : "Material" };
+				else if (mat.owner != this) mat = new Material(mat);
+				mat.owner = this;
+				return mat;
+			}
 		}
 	}
 
