@@ -63,10 +63,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<GameObject> AllObjects()
+		/// <summary>Every live object in the loaded scenes, active or not.</summary>
+		public static IEnumerable<GameObject> AllObjects()
 		{
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed) yield return go;
 		}
+
+		/// <summary>True for a prefab asset's objects (made by BuildAsset), which are in no scene.</summary>
+		public static bool IsAsset(GameObject go) { return go.isAsset; }
 
 		internal static IEnumerable<GameObject> Roots()
 		{

@@ -1,0 +1,14 @@
+// The host's animation events: clips are missing assets, so a clip or state name maps to the messages its
+// events send to the animator's object when it ends.
+using System.Collections.Generic;
+
+namespace Host
+{
+	public static class AnimationEvents
+	{
+		/// <summary>Game time a clip takes before its events are sent.</summary>
+		public const float ClipLength = 0.5f;
+
+		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>();
+	}
+}

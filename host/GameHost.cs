@@ -1,0 +1,171 @@
+// The host plays what the engine and the missing assets would do: it loads scenes from its table, runs the
+// frame loop on a virtual clock, sends animation events when a clip is played, and turns typed commands
+// into input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+	public class GameHost
+	{
+		public const string Version = "1.0.0";
+		readonly List<KeyValuePair<float, Action>> scheduled = new List<KeyValuePair<float, Action>>();
+
+		/// <summary>Loads the first scene and runs frames until it settles.</summary>
+		public void Start(string deepLink = null)
+		{
+			Engine.Reset();
+			scheduled.Clear();
+			Application.version = Version;
+			Scenes.Register();
+			Prefabs.Register();
+			Animator.Played += OnAnimatorPlayed;
+			Engine.EndOfFrame += RunScheduled;
+			SceneManager.LoadNow(Scenes.First, LoadSceneMode.Single);
+			Settle();
+			Console.WriteLine("[Host] language " + Language.activeLanguage + " (" + Language.CountNodesStartWith("") + " strings)");
+		}
+
+		/// <summary>Runs frames until no scene load is waiting and two seconds of game time have passed quietly.</summary>
+		public void Settle(float maxSeconds = 120f)
+		{
+			float quietSince = Time.time;
+			float end = Time.time + maxSeconds;
+			while (Time.time < end)
+			{
+				bool loading = SceneManager.IsLoading;
+				Engine.Frame();
+				if (loading || SceneManager.IsLoading) quietSince = Time.time;
+				else if (Time.time - quietSince >= 2f) break;
+			}
+		}
+
+		public void Wait(float seconds)
+		{
+			float end = Time.time + seconds;
+			while (Time.time < end) Engine.Frame();
+		}
+
+		// ---- animation events ----
+		void OnAnimatorPlayed(Animator animator, string state)
+		{
+			string[] messages;
+			if (!AnimationEvents.Table.TryGetValue(state, out messages)) return;
+			GameObject target = animator.gameObject;
+			scheduled.Add(new KeyValuePair<float, Action>(Time.time + AnimationEvents.ClipLength, () =>
+			{
+				if (target == null) return;
+				foreach (string m in messages) target.SendMessage(m);
+			}));
+		}
+
+		void RunScheduled()
+		{
+			foreach (KeyValuePair<float, Action> item in scheduled.ToArray())
+			{
+				if (item.Key > Time.time) continue;
+				scheduled.Remove(item);
+				item.Value();
+			}
+		}
+
+		// ---- commands ----
+		/// <summary>Runs one command line; false on quit.</summary>
+		public bool Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return true;
+			try
+			{
+				switch (words[0])
+				{
+					case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
+					case "click": Click(words[1]); break;
+					case "call": Call(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
+					case "tap": Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+					case "focus": Focus(words.Length < 2 || words[1] == "on"); break;
+					case "show": Console.Write(Show()); break;
+					case "quit": return false;
+					default: Console.WriteLine("[Host] commands: wait S, click NAME, call NAME METHOD [ARG], tap X Y, focus on|off, show, quit"); break;
+				}
+			}
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+			{
+				Console.WriteLine("[Host] bad command: " + line);
+			}
+			return true;
+		}
+
+		static IEnumerable<GameObject> ActiveNamed(string name)
+		{
+			GameObject byPath = name.Contains("/") ? GameObject.Find(name) : null;
+			if (byPath != null) return new[] { byPath };
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name);
+		}
+
+		/// <summary>Presses the Button (or the press handler) on the active object of that name.</summary>
+		public bool Click(string name)
+		{
+			foreach (GameObject go in ActiveNamed(name))
+			{
+				Button b = go.GetComponent<Button>();
+				if (b != null && b.Press()) { Engine.Frame(); return true; }
+				UnityEngine.EventSystems.IPointerDownHandler h = go.GetComponent<UnityEngine.EventSystems.IPointerDownHandler>();
+				if (h != null) { h.OnPointerDown(new UnityEngine.EventSystems.PointerEventData()); Engine.Frame(); return true; }
+			}
+			Console.WriteLine("[Host] no active button " + name);
+			return false;
+		}
+
+		/// <summary>Sends a message to the object of that name (active first): an inspector handler or an animation event.</summary>
+		public bool Call(string name, string method, string arg)
+		{
+			GameObject go = ActiveNamed(name).FirstOrDefault() ?? Objects.AllNamed(name).FirstOrDefault();
+			if (go == null) { Console.WriteLine("[Host] no object " + name); return false; }
+			object value = arg;
+			if (arg != null && int.TryParse(arg, out int i)) value = i;
+			go.SendMessage(method, value);
+			Engine.Frame();
+			return true;
+		}
+
+		/// <summary>A finger down and up at a screen point, one frame each.</summary>
+		public void Tap(float x, float y)
+		{
+			Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
+			Engine.Frame();
+			Input.SetTouch(new Vector2(x, y), TouchPhase.Ended);
+			Engine.Frame();
+		}
+
+		public void Focus(bool on)
+		{
+			Engine.Broadcast("OnApplicationFocus", on);
+			Engine.Broadcast("OnApplicationPause", !on);
+			Engine.Frame();
+		}
+
+		/// <summary>The loaded scenes, open popups and the texts shown on active objects.</summary>
+		public string Show()
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.AppendLine("scenes: " + string.Join(", ", SceneManager.LoadedScenes) + " (active " + SceneManager.GetActiveScene().name + ")");
+			sb.AppendLine("popups: " + string.Join(", ", Objects.OpenPopups()));
+			foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+				if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + Objects.PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+			return sb.ToString();
+		}
+
+		public void Quit()
+		{
+			Engine.Broadcast("OnApplicationQuit", null);
+			PlayerPrefs.Save();
+		}
+	}
+}
