@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal bool destroyed;
 		string objName;
 
-		public string name
+		public virtual string name
 		{
 			get { return objName ?? ""; }
 			set { objName = value; }
