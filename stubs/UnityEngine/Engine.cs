@@ -89,7 +89,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject root, bool unused)
 		{
-			if (root.isAsset) return;
+			if (BuildingAssets > 0) return;
 			List<Component> added = new List<Component>();
 			AddTree(root.transform, added);
 			if (root.transform.parentValue == null && root.sceneName == null) root.sceneName = SceneManagement.SceneManager.CurrentSceneForNewObjects;

@@ -113,8 +113,7 @@ namespace UnityEngine
 			if (parent != null) root.transform.SetParent(parent, false);
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
-			root.isAsset = false;
-			Engine.Register(root, srcGo.activeSelf);
+			if (Engine.BuildingAssets == 0) Engine.Register(root, srcGo.activeSelf);
 			return original is GameObject ? (Object)root : map[original];
 		}
 
@@ -124,6 +123,7 @@ namespace UnityEngine
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.activeSelfValue = src.activeSelf;
+			dst.isAsset = true;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			foreach (Component c in src.components)
