@@ -65,13 +65,13 @@ public class ABTesting : MonoBehaviour {
         {
             var userParams = new Dictionary<string, string>();
             //like uniqle id -> deviceid
-            userParams.Add("deviceID", Loading.myUser.DeviceID);
-            userParams.Add("isNewPlayer", Loading.myUser.IsNewUser.ToString());
+            userParams.Add("deviceID", myUser.DeviceID);
+            userParams.Add("isNewPlayer", myUser.IsNewUser.ToString());
             //levels count
-            userParams.Add("levelCount", Loading.myUser.LevelsScores.Count.ToString());
+            userParams.Add("levelCount", myUser.LevelsScores.Count.ToString());
             //kandidat za initial offer
-            userParams.Add("isCandidateInitialOffer", Loading.myUser.InitialOfferIsCandidateForTest().ToString());
-            userParams.Add("isPayingUser", Loading.myUser.IsPayingUserForTest().ToString());
+            userParams.Add("isCandidateInitialOffer", myUser.InitialOfferIsCandidateForTest().ToString());
+            userParams.Add("isPayingUser", myUser.IsPayingUserForTest().ToString());
 
             // Only the initial-offer and paying-ads tests are requested, each with the group known
             // so far.

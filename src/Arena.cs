@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class Arena
 {
-    public enum ArenaState { INACTIVE, READY, ACTIVE, COUNTDOWN };
+    public enum ArenaState { INACTIVE, READY, ACTIVE, COUNTDOWN, NOT_AVAILABLE_YET };
     public enum ArenaMode { STANDARD = 1, VALENTINE = 2, HARD = 3, HALLOWEEN = 4 };
 
     public int version;

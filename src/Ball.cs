@@ -677,7 +677,7 @@ public class Ball : MonoBehaviour
 		if (Main.swapColorMatrix.TryGetValue(ballType, out text))
 		{
 			ballType = text;
-			WokaDebug.Log("res = " + text);
+			CylevexDebug.Log("res = " + text);
 			StartCoroutine(SwapTextureDelay(text));
 			GameObject gameObject = UnityEngine.Object.Instantiate(TextureResources.instance.swapBallColorEff);
 			gameObject.transform.SetParent(base.transform);

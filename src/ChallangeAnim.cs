@@ -19,7 +19,7 @@ public class ChallangeAnim : MonoBehaviour {
 
 	void SetWokaOrderItems()
 	{
-		foreach(var pair in MetaData.wokaOrderRequiredBalls)
+		foreach(var pair in MetaData.cylevexOrderRequiredBalls)
 		{
 			// CreateItem names each item after its key. StartFlyingItems looks counts up by child
 			// name, so names must stay equal to the keys.
@@ -75,7 +75,7 @@ public class ChallangeAnim : MonoBehaviour {
 
 		for(int i = 0; i < itemsTransform.Count; i++)
 		{
-			int full_number = MetaData.wokaOrderRequiredBalls[itemsTransform[i].name];
+			int full_number = MetaData.cylevexOrderRequiredBalls[itemsTransform[i].name];
 			int icons_number = full_number;
 			// At most 5 copies fly per type. For example, 8 required gives 5 copies plus the
 			// original.

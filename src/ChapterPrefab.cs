@@ -61,7 +61,7 @@ public class ChapterPrefab : MonoBehaviour
         // the object is disabled.
         while (true)
         {
-            WokaDebug.Log("bla");
+            CylevexDebug.Log("bla");
             LerpToCurrentCard();
             yield return null;
         }
@@ -75,7 +75,7 @@ public class ChapterPrefab : MonoBehaviour
 
     public void GoToChapter()
     {
-        WokaDebug.Log("GoToChapter");
+        CylevexDebug.Log("GoToChapter");
         // A card that is not focused only asks the popup to scroll to it; a second tap opens it.
         if (chapter.isFocused)
         {
@@ -88,12 +88,12 @@ public class ChapterPrefab : MonoBehaviour
                     Map._instance.btnSwitchToNextMapPart(chapter.chapterNumber);
                 SingletonePopupMain.Instance.HideChaptersPopup();
 
-                WokaDebug.Log("WOOHOO " + chapter.chapterNumber);
+                CylevexDebug.Log("WOOHOO " + chapter.chapterNumber);
             }
         }
         else
         {
-            WokaDebug.Log("Nije focused");
+            CylevexDebug.Log("Nije focused");
             ChaptersPopupPrefab.GetComponent<ChaptersPopup>().lerpSpecific = chapter.chapterNumber-1;
             ChaptersPopupPrefab.GetComponent<ChaptersPopup>().SetLerpCoroutine();
         }

@@ -110,7 +110,7 @@ public class ChestsPopupSplash : MonoBehaviour {
             double _pomeraj;
             if (chestCoorinate == Vector3.zero)
             {
-                WokaDebug.Log("chestCoorinate == Vector3.zero");
+                CylevexDebug.Log("chestCoorinate == Vector3.zero");
                 _pomeraj = Math.Round(_elapsedTime / _time, 2);
                 chest.transform.position = Vector3.Lerp(currentChestTransform.position, new Vector3(900f, currentChestTransform.position.y, 0f), (float)_pomeraj);
                 _elapsedTime += Time.deltaTime;
@@ -118,7 +118,7 @@ public class ChestsPopupSplash : MonoBehaviour {
             }
             else
             {
-                WokaDebug.Log("chestCoorinate != Vector3.zero");
+                CylevexDebug.Log("chestCoorinate != Vector3.zero");
                  _pomeraj = Math.Round(_elapsedTime / _time, 2);
                 chest.transform.position = Vector3.Lerp(currentChestTransform.position, new Vector3(chestCoorinate.x, chestCoorinate.y, chestCoorinate.z), (float)_pomeraj);
                 chest.transform.localScale = Vector3.Lerp(currentChestTransform.localScale, new Vector3(0f, 0f, 0f), (float)_pomeraj);
@@ -132,7 +132,7 @@ public class ChestsPopupSplash : MonoBehaviour {
             yield return null;
 
         }
-        WokaDebug.Log(chest+"Done!");
+        CylevexDebug.Log(chest+"Done!");
 
         chest.SetActive(false);
 
@@ -154,7 +154,7 @@ public class ChestsPopupSplash : MonoBehaviour {
             yield return new WaitForSeconds(1f);
             if (SceneArena.inArenaFlag)
             {
-                if (myUser.arena.arenaMode == Priverio.WokaDB.Arena.ArenaMode.HALLOWEEN)
+                if (myUser.arena.arenaMode == Arena.ArenaMode.HALLOWEEN)
                 {
                     SingletonePopupMain.Instance.ShowHalloweenHowToPopup();
                 }

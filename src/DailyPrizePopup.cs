@@ -41,7 +41,7 @@ public class DailyPrizePopup : Popup
         // The service is picked once per popup, so the readiness check and ShowAd use the same
         // one.
         adType = UnityAds.Instance.GetNextService();
-        WokaDebug.Log("Ad service is " + adType.ToString());
+        CylevexDebug.Log("Ad service is " + adType.ToString());
         AdLoadingAnimStart();
     }
 

@@ -83,14 +83,14 @@ public class FeedbackPopup : Popup
     IEnumerator SendFeedback()
     {
         ResetWrongData();
-        WokaDebug.Log("email = " + email.text);
-        WokaDebug.Log("message = " + message.text);
-        WokaDebug.Log("topic = " + topic.options[topic.value].text);
+        CylevexDebug.Log("email = " + email.text);
+        CylevexDebug.Log("message = " + message.text);
+        CylevexDebug.Log("topic = " + topic.options[topic.value].text);
         bool breakme = false;
 
         if (IsValidEmail(email.text) == false)
         {
-            WokaDebug.Log("email invalid");
+            CylevexDebug.Log("email invalid");
             errorEmail.transform.GetChild(0).GetComponent<Text>().text = Language.Get("invalid_email");
             errorEmail.SetActive(true);
             breakme = true;
@@ -100,7 +100,7 @@ public class FeedbackPopup : Popup
         // the invalid-email text.
         if (string.IsNullOrEmpty(email.text))
         {
-            WokaDebug.Log("email = null");
+            CylevexDebug.Log("email = null");
             errorEmail.transform.GetChild(0).GetComponent<Text>().text = Language.Get("req_field");
             errorEmail.SetActive(true);
             breakme = true;
@@ -108,7 +108,7 @@ public class FeedbackPopup : Popup
 
         if (string.IsNullOrEmpty(topic.options[topic.value].text))
         {
-            WokaDebug.Log("email = null");
+            CylevexDebug.Log("email = null");
             errorTopic.transform.GetChild(0).GetComponent<Text>().text = Language.Get("req_field");
             errorTopic.SetActive(true);
             breakme = true;
@@ -116,7 +116,7 @@ public class FeedbackPopup : Popup
 
         if (message.text.Length < 5)
         {
-            WokaDebug.Log("message < 5");
+            CylevexDebug.Log("message < 5");
             errorMessage.transform.GetChild(0).GetComponent<Text>().text = Language.Get("invalid_message");
             errorMessage.SetActive(true);
             breakme = true;
@@ -126,7 +126,7 @@ public class FeedbackPopup : Popup
         // error.
         if (string.IsNullOrEmpty(message.text))
         {
-            WokaDebug.Log("message = null");
+            CylevexDebug.Log("message = null");
             errorMessage.transform.GetChild(0).GetComponent<Text>().text = Language.Get("req_field");
             errorMessage.SetActive(true);
             breakme = true;

@@ -876,7 +876,7 @@ public class GameLogic : MonoBehaviour {
                     levelPath.listOfAllBallsInPath[first].SwapPearlBallColor(
                         levelPath.listOfAllBallsInPath[ballindexesInList[0]].ballType, levelPath.listOfAllBallsInPath[first].positionOfBall);
 
-                    WokaDebug.Log("balltupe od ball[0] = " + levelPath.listOfAllBallsInPath[ballindexesInList[0]].ballType);
+                    CylevexDebug.Log("balltupe od ball[0] = " + levelPath.listOfAllBallsInPath[ballindexesInList[0]].ballType);
                 }
                 else
                 {
@@ -899,7 +899,7 @@ public class GameLogic : MonoBehaviour {
                 {
                     levelPath.listOfAllBallsInPath[last].SwapPearlBallColor(
                     levelPath.listOfAllBallsInPath[ballindexesInList[ballindexesInList.Count - 1]].ballType, levelPath.listOfAllBallsInPath[last].positionOfBall);
-                    WokaDebug.Log("balltupe od ball[ballindexesInList.Count-1] = " + levelPath.listOfAllBallsInPath[ballindexesInList[ballindexesInList.Count - 1]].ballType);
+                    CylevexDebug.Log("balltupe od ball[ballindexesInList.Count-1] = " + levelPath.listOfAllBallsInPath[ballindexesInList[ballindexesInList.Count - 1]].ballType);
                 }
                 else
                 {
@@ -1761,7 +1761,7 @@ public class GameLogic : MonoBehaviour {
                     DecreaseFrozenCounter(specialBall);
                     break;
                 case GameSettings.specialBallTypeSnow:
-                    WokaDebug.Log("Smanji snow ball");
+                    CylevexDebug.Log("Smanji snow ball");
                     DecreaseSnowCounter(specialBall);
                     break;
                 default:

@@ -112,6 +112,85 @@ public static class GameSettings
 
 	#endregion BALLS_SETTINGS
 
+	#region BALL_TYPES
+	/// <summary>
+	/// A ball's type is its image name, "ball_" plus the name the level data gives it (see
+	/// MetaData.DeserializeLevelsFromJSON), so these values must stay "ball_" + that name.
+	/// </summary>
+	public const string ballTypeRed = "ball_red";
+	public const string ballTypeBlue = "ball_blue";
+	public const string ballTypeGreen = "ball_green";
+	public const string ballTypeYellow = "ball_yellow";
+	public const string ballTypePurple = "ball_purple";
+	public const string ballTypeOrange = "ball_orange";
+	public const string ballTypeWhite = "ball_white";
+	public const string ballTypeBlack = "ball_black";
+	public const string ballTypeGold = "ball_gold";
+	public const string ballTypeSilver = "ball_silver";
+	public const string ballTypePearl = "ball_pearl";
+	public const string ballTypeSkull = "ball_skull";
+	public const string ballTypeFirework = "ball_firework";
+	public const string ballTypeGlass = "ball_glass";
+	public const string stoneBall = "ball_stone";
+	public const string gemBall = "ball_gem";
+	public const string lavaBall = "ball_lava";
+	public const string gummyRemoverBall = "ball_gummy_remover";
+
+	/// <summary>
+	/// Power-up balls the shooter gets from combos and boosters. Cloud and replacer carry a colour
+	/// in front of the suffix, e.g. "ball_red" + ballTypeCloud.
+	/// </summary>
+	public const string ballTypeColor = "ball_color";
+	public const string ballTypeBomb = "ball_bomb";
+	public const string ballTypeColorbomb = "ball_color_bomb";
+	public const string ballTypeFireball = "ball_fireBall";
+	public const string ballTypeCloud = "_cloud";
+	public const string ballTypeReplacer = "_replacer";
+	public const string ballTypeRedCloud = ballTypeRed + ballTypeCloud;
+	public const string ballTypePurpleReplacer = ballTypePurple + ballTypeReplacer;
+	public const string ballTypeBoosterLight = "ball_light";
+	public const string ballTypeBoosterCanon = "ball_cannon";
+
+	/// <summary>
+	/// Ball.specialBallType values; frozen and snow sprites add the counter, e.g. "frozen2".
+	/// </summary>
+	public const string specialBallTypeFrozen = "frozen";
+	public const string specialBallTypeSnow = "snow";
+	public const string specialBallTypeGummy = "gummy";
+
+	public const string ballInPathName = "ballInPath";
+	public const string powerUpFreezName = "freeze";
+
+	public const string regularParticleType = "regular";
+	public const string bombParticleType = "bomb";
+	public const string colorBombParticleType = "colorBomb";
+	public const string fireBombParticleType = "fireBomb";
+	#endregion BALL_TYPES
+
+	#region SOUNDS
+	/// <summary>
+	/// Clip names under Resources/FX (sounds) and Resources/FX/VO (voice-overs).
+	/// </summary>
+	public const string soundSomeBallInPath = "ballInPath";
+	public const string soundSomeBallsDestroyed = "ballsDestroyed";
+	public const string soundBonusGap = "bonusGap";
+	public const string soundGummyBall = "gummyBall";
+	public const string soundSnowFreze = "snowFreeze";
+	public const string soundReverse = "powerUpReverse";
+	public const string soundSlow = "powerUpSlow";
+	public const string soundStop = "powerUpStop";
+	public const string soundSpeedy = "powerUpSpeedy";
+	public const string soundBoosterTornado = "booster_tornado";
+
+	public const string VONice = "vo_nice";
+	public const string VOAmazing = "vo_amazing";
+	public const string VOWoka = "vo_woka";
+	public const string VOAwesome = "vo_awesome";
+	public const string VOPerfect = "vo_perfect";
+	public const string VODomination = "vo_domination";
+	public const string VOWokastic = "vo_wokastic";
+	#endregion SOUNDS
+
 	/// <summary>
 	/// The index is the booster number used in boostersNames and defaultBoosters, so the unlock
 	/// order is 3, 4, 0, 1, 2 and not the array order. Each level here matches a treasureUnlocks

@@ -57,7 +57,7 @@ public class GiftWokaPopup : Popup
         }
 
         // Cleared and saved after granting, so showing the popup again grants nothing.
-        myUser.userGiftWoka = new Dictionary<string, object>();
+        myUser.userGiftCylevex = new Dictionary<string, object>();
 
         SaveLoadData.Instance.SaveUserDataInstance("GiftWoka", false);
 
@@ -80,7 +80,7 @@ public class GiftWokaPopup : Popup
 
         // A missing or non-numeric value counts as 0, and that gift is skipped.
         object obj = 0;
-        if (myUser.userGiftWoka.TryGetValue(giftName, out obj))
+        if (myUser.userGiftCylevex.TryGetValue(giftName, out obj))
         {
             try {
                 amount = System.Convert.ToInt32(obj);

@@ -353,14 +353,14 @@ public class HUD : MonoBehaviour
                 {
                     // Items are named "ball_" + key. Substring(5) removes that 5-letter prefix to
                     // find the required count.
-                    if (Main.instance.destroyedBallByType[one] >= MetaData.wokaOrderRequiredBalls[one.Substring(5)])
+                    if (Main.instance.destroyedBallByType[one] >= MetaData.cylevexOrderRequiredBalls[one.Substring(5)])
                     {
                         ball.GetChild(1).gameObject.SetActive(false);
                         ball.GetChild(2).gameObject.SetActive(true);
                     }
                     else
                     {
-                        ball.GetChild(1).GetComponent<Text>().text = "x" + (System.Convert.ToInt32(MetaData.wokaOrderRequiredBalls[one.Substring(5)]) - System.Convert.ToInt32(Main.instance.destroyedBallByType[one])).ToString();
+                        ball.GetChild(1).GetComponent<Text>().text = "x" + (System.Convert.ToInt32(MetaData.cylevexOrderRequiredBalls[one.Substring(5)]) - System.Convert.ToInt32(Main.instance.destroyedBallByType[one])).ToString();
                     }
                 }
             }
@@ -704,7 +704,7 @@ public class HUD : MonoBehaviour
                     return;
                 }
                 starPurple.SetActive(true);
-                foreach (KeyValuePair<string, int> requiredBall in MetaData.wokaOrderRequiredBalls)
+                foreach (KeyValuePair<string, int> requiredBall in MetaData.cylevexOrderRequiredBalls)
                 {
                     GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity) as GameObject;
                     obj.transform.SetParent(wokaOrderRoot.transform);
@@ -966,7 +966,7 @@ public class HUD : MonoBehaviour
             toolTipObj.transform.localScale = new Vector3(1, 1, 1);
             toolTipObj.transform.position = new Vector3(boostersButtons[boosterNum].transform.position.x, boostersButtons[boosterNum].transform.position.y + 0.5F);
             GameObject.Destroy(toolTipObj, 3f);
-            WokaDebug.Log("Show ToolTip");
+            CylevexDebug.Log("Show ToolTip");
         }
         else
         {
@@ -1042,7 +1042,7 @@ public class HUD : MonoBehaviour
             else
             {
                 SingletonePopupMain.Instance.ShowBuyBoosterPopup(boosterNum);
-                WokaDebug.Log("kupi booster " + boosterNum + "?");
+                CylevexDebug.Log("kupi booster " + boosterNum + "?");
             }
         }
     }

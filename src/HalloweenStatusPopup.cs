@@ -154,6 +154,6 @@ public class HalloweenStatusPopup : Popup
 		myUser.PumpkinCounter += 10;
 		myUser.PumpkinAdWatched = true;
 		ClosePopup();
-		SaveLoadData.Instance.SaveUserDataInstance("HalloweenStatusAd", savePlayerPrefs: true);
+		SaveLoadData.Instance.SaveUserDataInstance("HalloweenStatusAd", saveOnlyOnDevice: true);
 	}
 }

@@ -42,7 +42,7 @@ public class InviteFriendPopup : Popup
     /// </summary>
     private void Update()
     {
-        WokaDebug.Log("checkedFriends = " + checkedFriends);
+        CylevexDebug.Log("checkedFriends = " + checkedFriends);
         if (checkedFriends == 0)
         {
             inviteButton.GetComponent<Button>().interactable = false;
@@ -82,7 +82,7 @@ public class InviteFriendPopup : Popup
     /// </summary>
     private IEnumerator LoadingFailed()
     {
-        WokaDebug.Log("LoadingFailed");
+        CylevexDebug.Log("LoadingFailed");
         yield return new WaitForSeconds(5f);
         loading.transform.GetChild(0).GetComponent<LocalizationElement>().localizedKey = "slow_internet";
         loadingFailed.SetActive(true);
@@ -350,7 +350,7 @@ public class InviteFriendPopup : Popup
         }
         else
         {
-            WokaDebug.Log("On selected friends");
+            CylevexDebug.Log("On selected friends");
         }
 
     }

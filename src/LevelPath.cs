@@ -333,7 +333,7 @@ public class LevelPath : MonoBehaviour
     /// </summary>
     public void LineUpBallFromHole()
     {
-        WokaDebug.Log("LineUpBallFromHole");
+        CylevexDebug.Log("LineUpBallFromHole");
         if (this.listOfAllBallsInPath.Count == 0 || this.listOfAllBallsInPath[0].positionInPath != this.pathCordinatesArray.Length - 1)
             return;
         this.listOfAllBallsInPath[0].positionInPath = this.pathCordinatesArray.Length - 2;
@@ -351,7 +351,7 @@ public class LevelPath : MonoBehaviour
             }
             else
             {
-                WokaDebug.Log("stani poravnanje kod indexa - " + (object) index);
+                CylevexDebug.Log("stani poravnanje kod indexa - " + (object) index);
                 break;
             }
         }
@@ -369,12 +369,12 @@ public class LevelPath : MonoBehaviour
             {
                 if ((double) this.listOfAllBallsInPath[0].positionInPath == (double) (this.pathCordinatesArray.Length - 1))
                 {
-                    WokaDebug.Log("remove from end " + this.listOfAllBallsInPath[0].ballType + " - " + (object) this.listOfAllBallsInPath[0].positionInPath);
+                    CylevexDebug.Log("remove from end " + this.listOfAllBallsInPath[0].ballType + " - " + (object) this.listOfAllBallsInPath[0].positionInPath);
                     this.RemoveBallFromPathOnEnd(this.listOfAllBallsInPath[0]);
                 }
                 else
                 {
-                    WokaDebug.Log("ball is not on end " + (object) this.listOfAllBallsInPath[0].positionInPath + "/" + (object) (this.pathCordinatesArray.Length - 1));
+                    CylevexDebug.Log("ball is not on end " + (object) this.listOfAllBallsInPath[0].positionInPath + "/" + (object) (this.pathCordinatesArray.Length - 1));
                     break;
                 }
             }
@@ -424,7 +424,7 @@ public class LevelPath : MonoBehaviour
     {
         Main.endGame = false;
         Main.instance.isFirstBallTouchEnd = false;
-        WokaDebug.Log(debugComment);
+        CylevexDebug.Log(debugComment);
     }
 
     /// <summary>
@@ -517,7 +517,7 @@ public class LevelPath : MonoBehaviour
             }
             this.tempListBallsToMoveBack.Clear();
             GameLogic.CheckCreatingPowerUpFromCombo(GameLogic.lastPossiblePowerUpBall, this.listOfAllBallsInPath[0].positionOfBall);
-            WokaDebug.Log("prkini vracanje u nazad nema loptica");
+            CylevexDebug.Log("prkini vracanje u nazad nema loptica");
         }
         else
         {

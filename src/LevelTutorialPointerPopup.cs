@@ -174,12 +174,12 @@ public class LevelTutorialPointerPopup : Popup
         }
         else if(tutTarget.StartsWith("task"))
         {
-            virtualPosition = HUD.instance.cylevexOrderRoot.transform.position;
+            virtualPosition = HUD.instance.wokaOrderRoot.transform.position;
             virtualPosition = new Vector3(virtualPosition.x * 100, virtualPosition.y * 100, 0);
         }
         else if (tutTarget.StartsWith("challenge"))
         {
-            virtualPosition = HUD.instance.cylevexOrderHelpRoot.transform.position;
+            virtualPosition = HUD.instance.wokaOrderHelpRoot.transform.position;
             virtualPosition = new Vector3(virtualPosition.x * 100, virtualPosition.y * 100, 0);
         }
         else if (tutTarget.StartsWith("hole"))

@@ -112,7 +112,7 @@ public class Loading : MonoBehaviour
             }
             else
             {
-                WokaDebug.Log("Prefs " + PlayerPrefs.GetInt("AssetMetaDataLoaded"));
+                CylevexDebug.Log("Prefs " + PlayerPrefs.GetInt("AssetMetaDataLoaded"));
 
                 using (WWW wwwBundle = WWW.LoadFromCacheOrDownload("http://levels.example/AssetsBundle/v2.0.01/Android/levels",
                                                                     PlayerPrefs.GetInt("AssetMetaDataLoaded", 6)))
@@ -132,11 +132,11 @@ public class Loading : MonoBehaviour
                     if (failed)
                     {
                         wwwBundle.Dispose();
-                        WokaDebug.Log("ucitavanje iz kesa nije uspelo");
+                        CylevexDebug.Log("ucitavanje iz kesa nije uspelo");
                     }
                     else if (wwwBundle.error != null)
                     {
-                        WokaDebug.Log("ucitavanje iz kesa nije uspelo " + wwwBundle.error);
+                        CylevexDebug.Log("ucitavanje iz kesa nije uspelo " + wwwBundle.error);
                         wwwBundle.Dispose();
                     }
                     else
@@ -160,11 +160,11 @@ public class Loading : MonoBehaviour
                             bundle.Unload(true);
                             levelsLoadedFromWWW = true;
 
-                            WokaDebug.Log("ucitan bundle sa www");
+                            CylevexDebug.Log("ucitan bundle sa www");
                         }
                         catch (Exception)
                         {
-                            WokaDebug.Log("ucitavanje iz kesa nije uspelo EXC");
+                            CylevexDebug.Log("ucitavanje iz kesa nije uspelo EXC");
                         }
                     }   
                 }
@@ -174,7 +174,7 @@ public class Loading : MonoBehaviour
 
         if (levelsLoadedFromWWW)
         {
-            WokaDebug.Log("ucitan sa WWW");
+            CylevexDebug.Log("ucitan sa WWW");
         }
         else
         {

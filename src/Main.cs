@@ -329,7 +329,7 @@ public class Main : MonoBehaviour
 
             }
         }
-        WokaDebug.Log("back from reverse; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
+        CylevexDebug.Log("back from reverse; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
     }
 
     void BackFromSlow()
@@ -337,7 +337,7 @@ public class Main : MonoBehaviour
         backFromSlowPower = false;
         isSomePowerUpActivated = false;
         MetaData.speedOfBallInPath = speedForLevel;
-        WokaDebug.Log("back from slow; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
+        CylevexDebug.Log("back from slow; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
     }
 
     void BackFromSpeedy()
@@ -347,7 +347,7 @@ public class Main : MonoBehaviour
         Shooter.instance.highlighterLine.SetActive(false);
         // Shot speed is reset to 6; StartSpeedy sets it to 12.
         MetaData.speedOfBallShot = 6f;
-        WokaDebug.Log("back from speedy; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
+        CylevexDebug.Log("back from speedy; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
     }
 
     void BackFromStop()
@@ -388,7 +388,7 @@ public class Main : MonoBehaviour
                 tempBall.pathLevel.RemoveBallFromPath(tempBall, deleteFromLevelPath: true);
             }
         }
-        WokaDebug.Log("back from stop; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
+        CylevexDebug.Log("back from stop; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
     }
 
     void BackFromFreeze()
@@ -418,7 +418,7 @@ public class Main : MonoBehaviour
         globalMoving = true;
         if (activePowerUpName == "freeze")
         {
-            WokaDebug.Log("main stop frezze");
+            CylevexDebug.Log("main stop frezze");
             activePowerUpName = string.Empty;
             HUD.instance.RemoveFreezeEff();        
         }     
@@ -981,7 +981,7 @@ public class Main : MonoBehaviour
 
     public bool CheckWokaOrderConditions()
     {
-        foreach (KeyValuePair<string, int> requiredBalls in MetaData.wokaOrderRequiredBalls)
+        foreach (KeyValuePair<string, int> requiredBalls in MetaData.cylevexOrderRequiredBalls)
         {
             // Every required type must be present under the "ball_" prefix and at least at its
             // count; a missing key fails. An empty requirement set passes.
@@ -1072,7 +1072,7 @@ public class Main : MonoBehaviour
             }
             else
             {
-                WokaDebug.Log("END LVL Moves: nema zvezdicu, probaj da prikazes rewind");
+                CylevexDebug.Log("END LVL Moves: nema zvezdicu, probaj da prikazes rewind");
                 StartCoroutineShowRewind(Language.Get("out_of_moves"));
             }
         }
@@ -1128,7 +1128,7 @@ public class Main : MonoBehaviour
             }
             else
             {
-                WokaDebug.Log("END LVL Time: nema zvezdicu, probaj da prikazes rewind");
+                CylevexDebug.Log("END LVL Time: nema zvezdicu, probaj da prikazes rewind");
                 StartCoroutineShowRewind(Language.Get("out_of_time"));
             }
         }
@@ -1399,7 +1399,7 @@ public class Main : MonoBehaviour
 
     void SwapColorsOnAllBalls()
     {
-        WokaDebug.Log("swap");
+        CylevexDebug.Log("swap");
         for (int i = 0; i < pathsInLevel.Length; i++)
         {
             if (pathsInLevel[i].listOfAllBallsInPath.Count != 0)

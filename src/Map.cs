@@ -989,7 +989,7 @@ public class Map : MonoBehaviour
 
     bool CheckGiftWoka()
     {
-        if (myUser.userGiftWoka.Count > 0)
+        if (myUser.userGiftCylevex.Count > 0)
         {
             SingletonePopupMain.Instance.ShowGiftWokaPopup();
             return true;

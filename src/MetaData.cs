@@ -1210,8 +1210,8 @@ public class MetaData : MonoBehaviour {
 
 	public static Dictionary<string, int> SetCylevexOrderRequiredBalls(Dictionary<string, int> defaultCylevexOrderRequiredBalls = null) {
 		if (defaultCylevexOrderRequiredBalls == null) {
-			if (GameSettings.defaultCylevexOrderRequiredBalls != null)
-				return GameSettings.defaultCylevexOrderRequiredBalls;
+			if (GameSettings.defaultWokaOrderRequiredBalls != null)
+				return GameSettings.defaultWokaOrderRequiredBalls;
 			else
 				return new Dictionary<string, int>() { };
 		} else
@@ -2888,6 +2888,7 @@ public class MetaData : MonoBehaviour {
         powerUpArray = null;
 	}
 
+	public enum LEVEL_TYPE { ONLY_RECOVERING_MARBLES = 6 };
 	public static LevelData[] allLevels;
 	public static Level[] allLevelsData;
 	public static Level currentLoadedLevel;

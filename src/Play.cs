@@ -95,7 +95,7 @@ public class Play : MonoBehaviour
 
     public void FinishedAd()
     {
-        WokaDebug.Log("Ad Finished");
+        CylevexDebug.Log("Ad Finished");
     }
 
     private void CheckFb()

@@ -12,6 +12,7 @@ public class Quests : MonoBehaviour {
 
 	public int bannedCounter= 3;
 	public const int numberOfActiveQuests = 3;
+	public enum QuestsTypeEnum { rewind };
 	public readonly List<string> Balls = new List<string>
 	{
 		"ball_yellow",
@@ -304,8 +305,8 @@ public class Quests : MonoBehaviour {
 				int areaCount = 0;
 				int oldCount = 0, newCount = 0;
 
-				WokaDebug.Log("my passed levels: " + myUser.LevelsScores.Count);
-				WokaDebug.Log("all levels: " + MetaData.GetNumberOfAllLevels());
+				CylevexDebug.Log("my passed levels: " + myUser.LevelsScores.Count);
+				CylevexDebug.Log("all levels: " + MetaData.GetNumberOfAllLevels());
 
 				int countItems = 0;
 				//proveri da li je presao sve levele, ako jeste nadji sledecu oblast, u suprotnom idi do poslednje oblasti i nadji one levele u okviru te oblasti gde nije sve presao
@@ -339,7 +340,7 @@ public class Quests : MonoBehaviour {
 				else
 				{
 					areaCount = 0; 
-					WokaDebug.Log("nije presao sve levele");
+					CylevexDebug.Log("nije presao sve levele");
 					// Otherwise the quest targets the area holding the first unscored level.
 					for (int i = 0; i < GameSettings.mapLevelParts.Count; i++) 
 					{
@@ -407,21 +408,21 @@ public class Quests : MonoBehaviour {
 		if(reward.Equals("gold"))
 		{		
 			myUser.AddUserGold(rewardCount, "Quest", SingletoneAnalytics.EnumEventGoldWhereSpent.Quest);
-			WokaDebug.Log("Gold Added: " + rewardCount);
+			CylevexDebug.Log("Gold Added: " + rewardCount);
 		}
 		else if(reward.Equals("boosters"))
 		{
 			myUser.AddUserBooster(boosterType, rewardCount, SingletoneAnalytics.EnumEventBoosterGet.Quest);
-			WokaDebug.Log ("Boosters Type "+boosterType + "Added: " + rewardCount);
+			CylevexDebug.Log ("Boosters Type "+boosterType + "Added: " + rewardCount);
 		}
 		else if(reward.Equals("super_balls"))
 		{
 			myUser.AddUserSuperBall(boosterType, rewardCount, SingletoneAnalytics.EnumEventBoosterGet.Quest);
-			WokaDebug.Log ("SuperBalls Type "+boosterType + "Added: " + rewardCount);
+			CylevexDebug.Log ("SuperBalls Type "+boosterType + "Added: " + rewardCount);
 		}
 		else if(reward.Equals("lives"))
 		{
-			WokaDebug.Log("test lives");
+			CylevexDebug.Log("test lives");
 			var tempTimeNow = DateTime.Now;
 			
 			
@@ -462,7 +463,7 @@ public class Quests : MonoBehaviour {
 		quest.completedCount = 0;
 		int newIndex = GetRandomQuest(quest);
 		myUser.questsOnHold.Add (newIndex, MaxQuestHoldTime().AddMinutes (300).ToString());
-		SaveLoadData.Instance.SaveUserDataInstance();
+		SaveLoadData.Instance.SaveUserDataInstance("SkipQuest");
 	}
 	
 	/// <summary>
@@ -531,7 +532,7 @@ public class Quests : MonoBehaviour {
 	{
 		if (myUser.LevelsScores.Count >= GameSettings.questUnlockLevel) 
 		{
-			WokaDebug.Log ("u pozivu check quests");
+			CylevexDebug.Log ("u pozivu check quests");
 			if (!input.Equals (string.Empty)) {
 				for (int i = 0; i < myUser.MyQuests.Count; i++) {
 					if (myUser.MyQuests[i].isActive && !myUser.questsOnHold.ContainsKey (i)) {
@@ -592,7 +593,7 @@ public class Quests : MonoBehaviour {
 
 	void CheckLevelCompleteQuests()
 	{
-		WokaDebug.Log ("u pozivu CheckLevelCompleteQuests");
+		CylevexDebug.Log ("u pozivu CheckLevelCompleteQuests");
 		for (int i = 0; i < myUser.MyQuests.Count; i++) {
 			if (!myUser.questsOnHold.ContainsKey (i)) {
 				if (myUser.MyQuests [i].isActive && myUser.MyQuests [i].questText.Equals ("get_stars") && !myUser.MyQuests [i].completed) {
@@ -644,13 +645,13 @@ public class Quests : MonoBehaviour {
 					
 					if (MetaData.currentLevel < maxValue && MetaData.currentLevel >= oldValue) {
 						int countItems = 0;
-						WokaDebug.Log ("usao u proveru QUESTA");
+						CylevexDebug.Log ("usao u proveru QUESTA");
 						countItems = ThreeStarsAllLevels (oldValue, maxValue, MetaData.currentLevel);
 						
 						// Done only when every level in the area has three stars, counting the
 						// current run's score.
 						if (countItems == (maxValue - oldValue)) {
-							WokaDebug.Log ("quest AREA je gotov!");
+							CylevexDebug.Log ("quest AREA je gotov!");
 							myUser.MyQuests [i].completed = true;
 							ShowQuestPopup();
 						}
@@ -667,7 +668,7 @@ public class Quests : MonoBehaviour {
 						}
 					}
 					if (myUser.MyQuests [i].completedCount >= myUser.MyQuests [i].questCount) {
-						WokaDebug.Log ("zavrsio sam quest, setujem flag");
+						CylevexDebug.Log ("zavrsio sam quest, setujem flag");
 						myUser.MyQuests [i].completed = true;
 						ShowQuestPopup();
 					}
@@ -692,14 +693,14 @@ public class Quests : MonoBehaviour {
 	/// </summary>
 	int ThreeStarsAllLevels(int startAreaLevel, int endAreaLevel, int currentLevel = 0)
 	{
-		WokaDebug.Log ("ThreeStarsAllLevels");
-		WokaDebug.Log ("MetaData.currentLevel = " + MetaData.currentLevel);
-		WokaDebug.Log ("startAreaLevel = " + startAreaLevel);
-		WokaDebug.Log ("endAreaLevel = " + endAreaLevel);
+		CylevexDebug.Log ("ThreeStarsAllLevels");
+		CylevexDebug.Log ("MetaData.currentLevel = " + MetaData.currentLevel);
+		CylevexDebug.Log ("startAreaLevel = " + startAreaLevel);
+		CylevexDebug.Log ("endAreaLevel = " + endAreaLevel);
 		int threeStarCount = 0;
 
 		for (int k = startAreaLevel; k < endAreaLevel; k++) {
-			WokaDebug.Log ("k = " + k);
+			CylevexDebug.Log ("k = " + k);
 			int score = 0;
 			if (currentLevel != 0 && k == currentLevel) {
 				int tempScore = 0;
@@ -715,7 +716,7 @@ public class Quests : MonoBehaviour {
 			}
 
 			if (score < MetaData.allLevels [k].scoreStars [2]) {
-				WokaDebug.Log ("nivo " + (k + 1) + " nema 3 stars");
+				CylevexDebug.Log ("nivo " + (k + 1) + " nema 3 stars");
 			} else {
 				threeStarCount++;
 			}
@@ -731,7 +732,7 @@ public class Quests : MonoBehaviour {
 	/// </summary>
 	public List<Quest> setDefaultQuests()
 	{
-		WokaDebug.Log ("uzimam default questove");
+		CylevexDebug.Log ("uzimam default questove");
 		return new List<Quest>
 		{
 			new Quest("pop_balls", 100, 0, string.Empty, false, "boosters", 1, 4, true, false),

@@ -219,7 +219,7 @@ public class QuestsSidebar : MonoBehaviour
 
     public void EnableArenaButton()
     {
-        WokaDebug.Log("SIDEBAR enable arena");
+        CylevexDebug.Log("SIDEBAR enable arena");
         RootArenaCanvasSet(true);
         RootNoEventCanvasSet(false);
         isArenaActive = true;
@@ -231,7 +231,7 @@ public class QuestsSidebar : MonoBehaviour
     /// </summary>
     public void DisableArenaButton()
     {
-        WokaDebug.Log("SIDEBAR disable arena");
+        CylevexDebug.Log("SIDEBAR disable arena");
         RootArenaCanvasSet(false);
         isArenaActive = false;
         SetAvailableEvents();

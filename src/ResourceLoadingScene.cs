@@ -11,13 +11,13 @@ public class ResourceLoadingScene : MonoBehaviour
     {
         // Runs in Awake so the strings are ready before Start shows a tip.
         Language.InitLanguage(Application.systemLanguage);
-        WokaDebug.Log("Awake InitLanguage");
+        CylevexDebug.Log("Awake InitLanguage");
     }
 
     private IEnumerator Start()
     {
         ShowTips();
-        WokaDebug.Log("Awake ShowTips");
+        CylevexDebug.Log("Awake ShowTips");
 
         // Polls every 0.1 s until the permission flow reports finished. Scene loading waits for
         // it.
@@ -27,10 +27,10 @@ public class ResourceLoadingScene : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
         AndroidPermissionsManager.FinishPermissionDialog();
-        WokaDebug.Log("Awake AndroidPermissionsManager");
+        CylevexDebug.Log("Awake AndroidPermissionsManager");
 
         StartCoroutine(LoadLevelAsync());
-        WokaDebug.Log("Awake LoadLevelAsync");
+        CylevexDebug.Log("Awake LoadLevelAsync");
 
 
         yield return null;

@@ -230,7 +230,7 @@ public class SaveLoadData : MonoBehaviour {
         catch
         {
             CylevexDebug.LogWarning("User data saving corrupted!");
-			SingletoneDBWebService.Instance.SendExceptionData("User data saving corrupted!");
+			SingletoneDBWebService.Instance.SendExceptionData("User data saving corrupted!", 0);
         }
     }
 	
@@ -1261,7 +1261,7 @@ public class SaveLoadData : MonoBehaviour {
 			} else
             {
 				tempDict.Add(i + 1, 59640); //OMG bug
-				SingletoneDBWebService.Instance.SendExceptionData("MergeUserFromBinaryAndDB - There is something realy goes wrong. there are no data for level " + (i + 1));
+				SingletoneDBWebService.Instance.SendExceptionData("MergeUserFromBinaryAndDB - There is something realy goes wrong. there are no data for level " + (i + 1), 0);
 				break;
 			}
 		}
@@ -1287,7 +1287,7 @@ public class SaveLoadData : MonoBehaviour {
             catch
             {
                 CylevexDebug.LogWarning("User data saving corrupted!");
-				SingletoneDBWebService.Instance.SendExceptionData("User data saving corrupted!");
+				SingletoneDBWebService.Instance.SendExceptionData("User data saving corrupted!", 0);
                 user = User.ReturnDefaultUser();
             }
         }

@@ -360,7 +360,7 @@ public class SingletoneAchievements : MonoBehaviour
 		}
 		myUser.GoogleEmail = userEmail;
 		SingletoneDBWebService.Instance.UpdateGoogleEmail();
-		WokaDebug.Log("Local user's email is " + userEmail);
+		CylevexDebug.Log("Local user's email is " + userEmail);
 	}
 
     void CheckRevealvingAllAch(string ach)

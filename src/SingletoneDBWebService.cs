@@ -1577,7 +1577,7 @@ public class SingletoneDBWebService : MonoBehaviour
 
                     if (!isExist)
                     {
-                        Map.cylevexMessageRecived = true;
+                        Map.wokaMessageRecived = true;
                         myUser.AddMessageToList(msg);
                         isFound = true;
                     }
@@ -4340,7 +4340,7 @@ public class SingletoneDBWebService : MonoBehaviour
 
                     if (!isExist)
                     {
-                        Map.cylevexMessageRecived = true;
+                        Map.wokaMessageRecived = true;
                         myUser.AddMessageToList(msg);
                         isFound = true;
                     }

@@ -233,7 +233,7 @@ public class SingletoneStore : MonoBehaviour, IStoreListener {
         int storeOldGold = myUser.Gold;
         myUser.AddUserGold(amountOfGold, piggyPackage, SingletoneAnalytics.EnumEventGoldWhereSpent.Buy);
         myUser.PiggyProgress = 0;
-        myUser.PiggyBankSetState(PiggyState.Unavailable);
+        myUser.PiggyBankSetState(PiggyState.Unavailable, false);
         myUser.UpdatePiggyState();
         Map._instance.piggyBankButton.UpdateState();
         if (isValidPurchase) {

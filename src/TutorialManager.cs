@@ -78,31 +78,31 @@ public partial class TutorialManager : MonoBehaviour
 				case 6:
 					// The tutorial plays only if the player owns this booster and has scores for
 					// fewer than 6 levels, so a replay of a passed level gets none.
-					if (TutorialManager.myUser.Boosters[3] > 0 && TutorialManager.myUser.LevelsScores.Count < 6)
+					if (myUser.Boosters[3] > 0 && myUser.LevelsScores.Count < 6)
 					{
 						this.ActivateTutorial();
 					}
 					break;
 				case 8:
-					if (TutorialManager.myUser.Boosters[0] > 0 && TutorialManager.myUser.LevelsScores.Count < 8)
+					if (myUser.Boosters[0] > 0 && myUser.LevelsScores.Count < 8)
 					{
 						this.ActivateTutorial();
 					}
 					break;
 				case 13:
-					if (TutorialManager.myUser.Boosters[1] > 0 && TutorialManager.myUser.LevelsScores.Count < 13)
+					if (myUser.Boosters[1] > 0 && myUser.LevelsScores.Count < 13)
 					{
 						this.ActivateTutorial();
 					}
 					break;
 				case 18:
-					if (TutorialManager.myUser.Boosters[2] > 0 && TutorialManager.myUser.LevelsScores.Count < 18)
+					if (myUser.Boosters[2] > 0 && myUser.LevelsScores.Count < 18)
 					{
 						this.ActivateTutorial();
 					}
 					break;
 				case 37:
-					if (TutorialManager.myUser.Boosters[4] > 0 && TutorialManager.myUser.LevelsScores.Count < 37)
+					if (myUser.Boosters[4] > 0 && myUser.LevelsScores.Count < 37)
 					{
 						this.ActivateTutorial();
 					}
@@ -114,7 +114,7 @@ public partial class TutorialManager : MonoBehaviour
 				}
 				// The level is marked watched even when a booster check above failed, so a booster
 				// tutorial the player didn't qualify for is skipped for good on that level.
-				TutorialManager.myUser.TutorialWatched[MetaData.currentLevel + 1] = true;
+				myUser.TutorialWatched[MetaData.currentLevel + 1] = true;
 				SaveLoadData.Instance.SaveUserDataInstance("TutorialWatched", true);
 			}
 		}
@@ -124,14 +124,14 @@ public partial class TutorialManager : MonoBehaviour
 	{
 		bool result;
 		// A missing level is stored as not watched, so this check also writes to user data.
-		if (TutorialManager.myUser.TutorialWatched.ContainsKey(level))
+		if (myUser.TutorialWatched.ContainsKey(level))
 		{
-			result = TutorialManager.myUser.TutorialWatched[level];
+			result = myUser.TutorialWatched[level];
 		}
 		else
 		{
 			result = false;
-			TutorialManager.myUser.TutorialWatched.Add(level, result);
+			myUser.TutorialWatched.Add(level, result);
 		}
 		return result;
 	}

@@ -33,53 +33,53 @@ public class WheelOfFortune
 			new List<WheelReward>(
 				new WheelReward[] {
 					new WheelReward(
-						new Dictionary<CylevexRewards, int>(){
-							{CylevexRewards.SuperBall2, 1}
+						new Dictionary<WokaRewards, int>(){
+							{WokaRewards.SuperBall2, 1}
 						},
 						GameSettings.wofReward1Percentage
 					),
 					new WheelReward(
-						new Dictionary<CylevexRewards, int>(){
-							{CylevexRewards.Booster4, 1}
+						new Dictionary<WokaRewards, int>(){
+							{WokaRewards.Booster4, 1}
 						},
 						GameSettings.wofReward2Percentage
 					),
 					new WheelReward(
-						new Dictionary<CylevexRewards, int>(){
-							{CylevexRewards.SuperBall1, 1}
+						new Dictionary<WokaRewards, int>(){
+							{WokaRewards.SuperBall1, 1}
 						},
 						GameSettings.wofReward3Percentage
 					),
 					new WheelReward(
-						new Dictionary<CylevexRewards, int>(){
-							{CylevexRewards.Booster2, 1}
+						new Dictionary<WokaRewards, int>(){
+							{WokaRewards.Booster2, 1}
 						},
 						GameSettings.wofReward4Percentage
 					),
 					new WheelReward(
-						new Dictionary<CylevexRewards, int>(){
-							{CylevexRewards.Booster1, 1}
+						new Dictionary<WokaRewards, int>(){
+							{WokaRewards.Booster1, 1}
 						},
 						GameSettings.wofReward5Percentage
 					),
 					new WheelReward(
-						new Dictionary<CylevexRewards, int>(){
-							{CylevexRewards.Booster5, 1}
+						new Dictionary<WokaRewards, int>(){
+							{WokaRewards.Booster5, 1}
 						},
 						GameSettings.wofReward6Percentage
 					),
 					new WheelReward(
-					new Dictionary<CylevexRewards, int>()
+					new Dictionary<WokaRewards, int>()
 					{
-						{CylevexRewards.InfinityLives, 15}
+						{WokaRewards.InfinityLives, 15}
 					},
 					GameSettings.wofReward7Percentage
 				),
 				new WheelReward(
-					new Dictionary<CylevexRewards, int>()
+					new Dictionary<WokaRewards, int>()
 					{
-						{CylevexRewards.InfinityLives, 60},
-						{CylevexRewards.Booster3, 1}
+						{WokaRewards.InfinityLives, 60},
+						{WokaRewards.Booster3, 1}
 					},
 					GameSettings.wofReward8Percentage
 				)

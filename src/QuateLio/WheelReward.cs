@@ -8,10 +8,10 @@ namespace QuateLio{
 	/// </summary>
 	public struct WheelReward
     {
-        public Dictionary<CylevexRewards, int> rewards;
+        public Dictionary<WokaRewards, int> rewards;
         public float percentage;
 
-		public WheelReward(Dictionary<CylevexRewards, int> rewards, float percentage)
+		public WheelReward(Dictionary<WokaRewards, int> rewards, float percentage)
         {
             this.rewards = rewards;
 			this.percentage = percentage;
@@ -29,7 +29,7 @@ namespace QuateLio{
             };
         }
 
-        private string[] EnumToString(List<CylevexRewards> list)
+        private string[] EnumToString(List<WokaRewards> list)
         {
             string[] a = new string[list.Count];
             for (int i = 0; i < list.Count; i++)
@@ -60,12 +60,12 @@ namespace QuateLio{
             }
 
 
-            Dictionary<CylevexRewards, int> rDic = new Dictionary<CylevexRewards, int>();
+            Dictionary<WokaRewards, int> rDic = new Dictionary<WokaRewards, int>();
 
 
             if (reward.Equals(string.Empty))
             {
-                rDic = new Dictionary<CylevexRewards, int>() { { CylevexRewards.SuperBall2, 1 } };
+                rDic = new Dictionary<WokaRewards, int>() { { WokaRewards.SuperBall2, 1 } };
             }
             else
             {
@@ -75,7 +75,7 @@ namespace QuateLio{
                 
                 foreach (KeyValuePair<string, object> a in jsonParse)
                 {
-                    rDic.Add((CylevexRewards)Enum.Parse(typeof(CylevexRewards), a.Key), Convert.ToInt32(a.Value));
+                    rDic.Add((WokaRewards)Enum.Parse(typeof(WokaRewards), a.Key), Convert.ToInt32(a.Value));
                 }
             }
 
