@@ -150,8 +150,14 @@ namespace FBWin
                 url = url + "&method=" + method.ToString().ToLower();
             }
 
+            // At least one frame passes before the answer, as FB stores the callback after starting
+            // the query.
             WWW www = new WWW(url);
-            yield return www;
+            do
+            {
+                yield return null;
+            }
+            while (!www.isDone);
 
             IGraphResult result = new IGraphResult();
             result.RawResult = www.text;
