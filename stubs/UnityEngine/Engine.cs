@@ -29,6 +29,11 @@ namespace UnityEngine
 		/// <summary>Clears every object and clock: a fresh engine, as at the program's start.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				foreach (Component c in go.components) c.destroyed = true;
+				go.destroyed = true;
+			}
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			Exceptions.Clear();
 			EndOfFrame = null;
@@ -38,6 +43,7 @@ namespace UnityEngine
 			Input.Clear();
 			SceneManagement.SceneManager.Reset();
 			PlayerPrefs.Reload();
+			Resources.loaded.Clear();
 		}
 
 		/// <summary>Creates prefab assets: objects made inside run no messages and are not in any scene.</summary>
@@ -334,11 +340,11 @@ namespace UnityEngine
 				case null: return phase == 0 && Time.frameCount > co.waitFrame;
 				case WaitForFixedUpdate _: return phase == 1;
 				case WaitForEndOfFrame _: return phase == 2;
-				case WaitForSeconds _: return phase == 0 && Time.time >= co.until;
-				case WaitForSecondsRealtime _: return phase == 0 && Time.realtimeSinceStartup >= co.until;
+				case WaitForSeconds _: return phase == 0 && Time.frameCount > co.waitFrame && Time.time >= co.until;
+				case WaitForSecondsRealtime _: return phase == 0 && Time.frameCount > co.waitFrame && Time.realtimeSinceStartup >= co.until;
 				case Coroutine c: return phase == 0 && c.done;
-				case CustomYieldInstruction cy: return phase == 0 && !cy.keepWaiting;
-				case AsyncOperation op: return phase == 0 && op.isDone;
+				case CustomYieldInstruction cy: return phase == 0 && Time.frameCount > co.waitFrame && !cy.keepWaiting;
+				case AsyncOperation op: return phase == 0 && Time.frameCount > co.waitFrame && op.isDone;
 				default: return phase == 0 && Time.frameCount > co.waitFrame;
 			}
 		}

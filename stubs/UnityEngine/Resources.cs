@@ -48,7 +48,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly string[] extensions = { ".txt", ".json", ".xml", ".bytes" };
-		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		/// <summary>The host's prefabs: a resource path to the builder of its GameObject.</summary>
 		public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
