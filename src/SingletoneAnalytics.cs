@@ -60,7 +60,7 @@ public class SingletoneAnalytics : MonoBehaviour
             return;
 
         initialized = true;
-        CylevexDebug.Log("Analytics initialized, device " + myUser.DeviceID);
+        CylevexDebug.Log("Analytics initialized");
     }
 
     private void LogEvent(string eventName, params object[] keysAndValues)
@@ -142,7 +142,7 @@ public class SingletoneAnalytics : MonoBehaviour
 
     public void EvPiggyBankActivated()
     {
-        LogEvent("PiggyBankActivated", "level", myUser.LevelsScores.Count);
+        LogEvent("PiggyBankActivated");
     }
 
     public void EvPiggyBankFilled(int level)
@@ -171,7 +171,7 @@ public class SingletoneAnalytics : MonoBehaviour
 
     public void FbEventGoldSpent(string packageType, EnumEventGoldWhereSpent where, int amount)
     {
-        LogEvent("GoldSpent", "package", packageType, "where", where, "amount", amount, "goldLeft", myUser.Gold);
+        LogEvent("GoldSpent", "package", packageType, "where", where, "amount", amount);
     }
 
     public void EventBoosters(EnumEventBoosterType type, int number, EnumEventBoosterGet where, bool received, int amount)
@@ -200,7 +200,7 @@ public class SingletoneAnalytics : MonoBehaviour
 
     public void AFWLevelStat(EnumEventLevelAction action, int level)
     {
-        LogEvent("Level" + action, "level", level, "arena", SceneArena.inArenaFlag);
+        LogEvent("Level" + action, "level", level);
     }
 
     public void EvFbLevelPlayed(int level, bool won, int score, int pumpkins)
@@ -215,7 +215,7 @@ public class SingletoneAnalytics : MonoBehaviour
 
     public void FbEventBoosterUsed(int booster, int level)
     {
-        LogEvent("BoosterUsed", "booster", booster, "level", level, "left", myUser.Boosters[booster - 1]);
+        LogEvent("BoosterUsed", "booster", booster, "level", level);
     }
 
     public void EvFbQuestCompleted(string quest)
@@ -234,12 +234,12 @@ public class SingletoneAnalytics : MonoBehaviour
 
     public void EvFbArenaStarted()
     {
-        LogEvent("ArenaStarted", "version", myUser.arena.version, "mode", myUser.arena.arenaMode);
+        LogEvent("ArenaStarted");
     }
 
     public void EvFbTreasureChestsStarted()
     {
-        LogEvent("TreasureChestsStarted", "version", myUser.TreasureChests.version);
+        LogEvent("TreasureChestsStarted");
     }
 
     public void EvFbChestOpened(int version, int chest)
