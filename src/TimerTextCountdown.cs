@@ -33,7 +33,8 @@ public class TimerTextCountdown : MonoBehaviour
         if (timerText == null)
             timerText = GetComponent<Text>();
 
-        TimeSpan left = endTime - DateTime.Now;
+        // Whole seconds, rounded up: 00:00:00 shows only at the end.
+        TimeSpan left = TimeSpan.FromSeconds(Math.Ceiling((endTime - DateTime.Now).TotalSeconds));
         if (left.TotalSeconds <= 0)
         {
             left = TimeSpan.Zero;
