@@ -285,7 +285,7 @@ public class Ball : MonoBehaviour
 	/// </summary>
 	private void SetStoneGemOnEnd(string ballTypeIn)
 	{
-		pathLevel.RemoveBallFromPath(this, needDestroy: false);
+		pathLevel.RemoveBallFromPath(this, toDestroy: false);
 		ballType = ballTypeIn + "_end";
 		base.name = ballTypeIn + "_end";
 		isBallMoving = true;
@@ -525,7 +525,7 @@ public class Ball : MonoBehaviour
 		}
 		// Match detection runs here only for the backward-moving case. A forward push returns
 		// before reaching it.
-		GameLogic.DetectTypeOfBallCollision(this, isPhysicCollision: true);
+		GameLogic.DetectTypeOfBallCollision(this, isFromShooter: true);
 	}
 
 	public void CheckGap()

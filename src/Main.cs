@@ -385,7 +385,7 @@ public class Main : MonoBehaviour
             if (tempSticky != null)
             {
                 Ball tempBall = tempSticky.transform.parent.gameObject.GetComponent<Ball>();
-                tempBall.pathLevel.RemoveBallFromPath(tempBall, deleteFromLevelPath: true);
+                tempBall.pathLevel.RemoveBallFromPath(tempBall, toDestroy: true);
             }
         }
         CylevexDebug.Log("back from stop; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
@@ -454,7 +454,7 @@ public class Main : MonoBehaviour
             }
 
         }
-        StaticCorourines.instance.ReturnFromReversePowerCoroutune();
+        StaticCorourines.instance.ReturnFromReversePowerCoroutune(6);
     }
 
     void StartSlow()

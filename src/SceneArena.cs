@@ -992,7 +992,7 @@ public class SceneArena : MonoBehaviour
                     // now, so the part of an interval already waited carries over to the next
                     // life.
                     myUser.Last5ArenaLivesTime = DateTime.Parse(myUser.Last5ArenaLivesTime).AddSeconds(1800).ToString();
-                    myUser.AddUserArenaLives(SingletoneAnalytics.EnumEventLifeGet.Time);
+                    myUser.AddUserArenaLives(SingletoneAnalytics.EnumEventLifeGet.Time, 1);
                     saveUserDataInstance = true;
                 }
                 else
