@@ -4,7 +4,8 @@ using UnityEngine;
 /// Base of every popup. SingletonePopupMain shows a popup by making a copy of it and calling the
 /// copy's own show method, and hides it by removing that copy. ClosePopup starts a close (the
 /// generic close and the Android back key); OnClosePopup runs when the out clip ends, called by
-/// the clip's animation event.
+/// the clip's animation event. A popup that keeps the base close is simply switched off, which
+/// SingletonePopupMain counts as closed.
 /// </summary>
 public class Popup : MonoBehaviour
 {
@@ -20,6 +21,6 @@ public class Popup : MonoBehaviour
 
     public virtual void OnClosePopup()
     {
-        SingletonePopupMain.Instance.HidePopup(this);
+        gameObject.SetActive(false);
     }
 }

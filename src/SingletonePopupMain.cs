@@ -143,8 +143,9 @@ public class SingletonePopupMain : MonoBehaviour
     /// </summary>
     private T Show<T>(T popup) where T : Popup
     {
+        RemoveClosed();
         Popup open;
-        if (opened.TryGetValue(popup, out open) && open != null)
+        if (opened.TryGetValue(popup, out open))
         {
             return (T)open;
         }
@@ -174,25 +175,24 @@ public class SingletonePopupMain : MonoBehaviour
         }
     }
 
-    private bool IsOpened(Popup popup)
-    {
-        Popup open;
-        return opened.TryGetValue(popup, out open) && open != null;
-    }
-
     /// <summary>
-    /// Hides an open copy by itself, for a popup that closes through the base OnClosePopup.
+    /// A copy that was switched off (the base Popup.OnClosePopup) or destroyed counts as closed.
     /// </summary>
-    public void HidePopup(Popup openPopup)
+    private void RemoveClosed()
     {
-        foreach (KeyValuePair<Popup, Popup> pair in opened)
+        foreach (KeyValuePair<Popup, Popup> pair in new List<KeyValuePair<Popup, Popup>>(opened))
         {
-            if (pair.Value == openPopup)
+            if (pair.Value == null || !pair.Value.gameObject.activeSelf)
             {
                 Hide(pair.Key);
-                return;
             }
         }
+    }
+
+    private bool IsOpened(Popup popup)
+    {
+        RemoveClosed();
+        return opened.ContainsKey(popup);
     }
 
     private Popup GetPopupByType(PopupType type)
@@ -219,11 +219,13 @@ public class SingletonePopupMain : MonoBehaviour
 
     public bool IsAnyPopupOpened()
     {
+        RemoveClosed();
         return openedPopups.Count != 0;
     }
 
     public int GetOpenedPopupsCount()
     {
+        RemoveClosed();
         return openedPopups.Count;
     }
 
@@ -232,8 +234,9 @@ public class SingletonePopupMain : MonoBehaviour
     /// </summary>
     public GameObject publicGetPopupObject(PopupType type)
     {
+        RemoveClosed();
         Popup open;
-        if (opened.TryGetValue(GetPopupByType(type), out open) && open != null)
+        if (opened.TryGetValue(GetPopupByType(type), out open))
         {
             return open.gameObject;
         }
