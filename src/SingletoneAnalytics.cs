@@ -9,13 +9,13 @@ using System.Collections.Generic;
 public class SingletoneAnalytics : MonoBehaviour
 {
     public enum EnumEventBoosterGet { Level, Buy, Shop, DailyPrize, Quest, TreasureChests, WheelOfFortune, GiftWoka, SuperSale, InitialsOffer }
-    public enum EnumEventGoldWhereSpent { Init, Buy, Booster, Rewind, ShopPackage, TreasureChests, Quest, WheelOfFortune, GiftWoka, Halloween }
+    public enum EnumEventGoldWhereSpent { Init, Buy, Booster, Rewind, ShopPackage, TreasureChests, Quest, WheelOfFortune, GiftWoka, Halloween, RefillLives, Gate }
     public enum EnumEventLifeGet { Time, LevelComplete, DailyPrize, FBFriend, DevineMonday, ShopPackage }
     public enum EnumFBEvents { shwPop_playLevel, shwPop_lvlFailed, shwPop_rewind, shwPop_buyGold, shwPop_buyBooster, Halloween }
     public enum EnumEventLevelAction { Start, Completed, Fail }
     public enum EnumEventAdWatched { Rewind, DailyPrize }
     public enum EnumEventBoosterType { Booster, SuperBall }
-    public enum EnumEventGateUnlock { Time, Keys, Sync }
+    public enum EnumEventGateUnlock { Time, Keys, Sync, Gold }
 
     // Gold spent in total, kept so the 50-gold event is sent once.
     private const string goldSpentPref = "w_uaGoldSpent";
