@@ -5,9 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The popup layer. It lives in SceneLoading on the popup canvas (which carries a CanvasScaler) and
-/// survives scene loads. Each popup field holds the popup as designed, kept inactive; showing makes
-/// a fresh copy under this canvas, activates it and calls its own show method with the arguments,
-/// so no state is left over from an earlier show. Hiding deactivates and removes the copy.
+/// survives scene loads. It holds one instance of each popup as an inspector field, kept inactive;
+/// showing activates it and calls its own show method with the arguments, hiding deactivates it.
 /// </summary>
 public class SingletonePopupMain : MonoBehaviour
 {
@@ -104,10 +103,8 @@ public class SingletonePopupMain : MonoBehaviour
     public InviteFriendPopup inviteFriendPopup;
     public VideoAds videoAdsPopup;
 
-    // The open copy of each popup field, and the open copies in the order they were shown.
-    private readonly Dictionary<Popup, Popup> opened = new Dictionary<Popup, Popup>();
+    // The open popups in the order they were shown.
     private readonly List<Popup> openedPopups = new List<Popup>();
-    private ValentinesChestSplash openedHardArenaSplash;
 
     private float canvasMatch;
 
@@ -124,7 +121,7 @@ public class SingletonePopupMain : MonoBehaviour
             return;
         }
 
-        // The designed popups under this canvas are only patterns for the copies.
+        // Every popup starts closed.
         foreach (Popup popup in GetComponentsInChildren<Popup>(true))
         {
             popup.gameObject.SetActive(false);
@@ -139,60 +136,40 @@ public class SingletonePopupMain : MonoBehaviour
     }
 
     /// <summary>
-    /// A popup that is already open is shown again with the new arguments instead of a second copy.
+    /// A popup that is already open is shown again with the new arguments.
     /// </summary>
     private T Show<T>(T popup) where T : Popup
     {
         RemoveClosed();
-        Popup open;
-        if (opened.TryGetValue(popup, out open))
+        if (!openedPopups.Contains(popup))
         {
-            return (T)open;
+            openedPopups.Add(popup);
         }
-
-        T copy = Instantiate(popup, transform);
-        copy.name = popup.name;
-        copy.gameObject.SetActive(true);
-        opened[popup] = copy;
-        openedPopups.Add(copy);
-        return copy;
+        popup.gameObject.SetActive(true);
+        return popup;
     }
 
     private void Hide(Popup popup)
     {
-        Popup open;
-        if (!opened.TryGetValue(popup, out open))
+        openedPopups.Remove(popup);
+        if (popup != null)
         {
-            return;
-        }
-
-        opened.Remove(popup);
-        openedPopups.Remove(open);
-        if (open != null)
-        {
-            open.gameObject.SetActive(false);
-            Destroy(open.gameObject);
+            popup.gameObject.SetActive(false);
         }
     }
 
     /// <summary>
-    /// A copy that was switched off (the base Popup.OnClosePopup) or destroyed counts as closed.
+    /// A popup that switched itself off (the base Popup.OnClosePopup) counts as closed.
     /// </summary>
     private void RemoveClosed()
     {
-        foreach (KeyValuePair<Popup, Popup> pair in new List<KeyValuePair<Popup, Popup>>(opened))
-        {
-            if (pair.Value == null || !pair.Value.gameObject.activeSelf)
-            {
-                Hide(pair.Key);
-            }
-        }
+        openedPopups.RemoveAll(p => p == null || !p.gameObject.activeSelf);
     }
 
     private bool IsOpened(Popup popup)
     {
         RemoveClosed();
-        return opened.ContainsKey(popup);
+        return openedPopups.Contains(popup);
     }
 
     private Popup GetPopupByType(PopupType type)
@@ -230,17 +207,12 @@ public class SingletonePopupMain : MonoBehaviour
     }
 
     /// <summary>
-    /// The open copy of that popup, or null when it is not open.
+    /// That popup's object, or null when it is not open.
     /// </summary>
     public GameObject publicGetPopupObject(PopupType type)
     {
-        RemoveClosed();
-        Popup open;
-        if (opened.TryGetValue(GetPopupByType(type), out open))
-        {
-            return open.gameObject;
-        }
-        return null;
+        Popup popup = GetPopupByType(type);
+        return IsOpened(popup) ? popup.gameObject : null;
     }
 
     /// <summary>
@@ -248,7 +220,7 @@ public class SingletonePopupMain : MonoBehaviour
     /// </summary>
     public void CloseAllPopups()
     {
-        foreach (Popup popup in new List<Popup>(opened.Keys))
+        foreach (Popup popup in new List<Popup>(openedPopups))
         {
             Hide(popup);
         }
@@ -792,22 +764,12 @@ public class SingletonePopupMain : MonoBehaviour
     /// </summary>
     public void ShowHardArenaChestSplashPopup()
     {
-        if (openedHardArenaSplash != null)
-        {
-            return;
-        }
-        openedHardArenaSplash = Instantiate(hardArenaChestSplash, transform);
-        openedHardArenaSplash.gameObject.SetActive(true);
+        hardArenaChestSplash.gameObject.SetActive(true);
     }
 
     public void HideHardArenaSplash()
     {
-        if (openedHardArenaSplash != null)
-        {
-            openedHardArenaSplash.gameObject.SetActive(false);
-            Destroy(openedHardArenaSplash.gameObject);
-        }
-        openedHardArenaSplash = null;
+        hardArenaChestSplash.gameObject.SetActive(false);
     }
 
     public void ShowHalloweenStatusPopup()
