@@ -115,9 +115,12 @@ namespace Host
 			foreach (GameObject go in ActiveNamed(name))
 			{
 				Button b = go.GetComponent<Button>();
-				if (b != null && b.Press()) { Engine.Frame(); return true; }
-				UnityEngine.EventSystems.IPointerDownHandler h = go.GetComponent<UnityEngine.EventSystems.IPointerDownHandler>();
-				if (h != null) { h.OnPointerDown(new UnityEngine.EventSystems.PointerEventData()); Engine.Frame(); return true; }
+				UnityEngine.EventSystems.IPointerDownHandler[] down = go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>();
+				if (b == null && down.Length == 0) continue;
+				foreach (UnityEngine.EventSystems.IPointerDownHandler h in down) h.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+				if (b != null && !b.Press()) { Console.WriteLine("[Host] " + name + " is not interactable"); return false; }
+				Engine.Frame();
+				return true;
 			}
 			Console.WriteLine("[Host] no active button " + name);
 			return false;

@@ -1,7 +1,7 @@
 // Blank placeholders for a scene's or prefab's inspector assignments: each serialized field of an engine
 // object type left null gets a blank (a component type: a child named after the field carrying it, or the
-// scene's own one for a singleton; GameObject: a blank child; art: a blank asset). Arrays, lists and strings
-// are left empty rather than null, as the engine leaves them.
+// scene's own one for a singleton, or the object's own Animator; GameObject: a blank child; art: a blank
+// asset). Arrays, lists and strings are left empty rather than null, as the engine leaves them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,15 +65,15 @@ namespace Host
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type == typeof(Transform)) return Child(owner, name);
+				if (type == typeof(Animator) && owner.GetComponent<Animator>() != null) return owner.GetComponent<Animator>();
 				if (type.Assembly != typeof(GameObject).Assembly)
 				{
 					UnityEngine.Object existing = Engine.AllObjects().SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType() == type);
 					if (existing != null) return existing;
 				}
-				if (depth > 0) return null;
 				Transform child = Child(owner, name);
 				Component c = child.gameObject.AddComponent(type);
-				if (c is MonoBehaviour mb) FillFields(mb, depth + 1);
+				if (c is MonoBehaviour mb && depth == 0) FillFields(mb, depth + 1);
 				return c;
 			}
 			if (typeof(ScriptableObject).IsAssignableFrom(type)) return null;
