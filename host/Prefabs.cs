@@ -5,14 +5,16 @@ using UnityEngine;
 
 namespace Host
 {
-	public static class Prefabs
+	public static partial class Prefabs
 	{
 		public static void Register()
 		{
 			Resources.Prefabs.Clear();
+			RegisterMap();
+			RegisterArena();
 		}
 
-		static void Add(string path, Func<GameObject> build)
+		public static void Add(string path, Func<GameObject> build)
 		{
 			Resources.Prefabs[path] = () =>
 			{

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		/// <summary>The first scene in the build (index 0): it holds ResourceLoadingScene.</summary>
 		public const string First = "SceneWelcome";
@@ -18,6 +18,9 @@ namespace Host
 			Add(First, BuildFirst);
 			Add("SceneLoading", BuildLoading);
 			Add("ScenePlay", BuildPlay);
+			Add("SceneMap", BuildMap);
+			Add("SceneGame", BuildGame);
+			Add("SceneArena", BuildArena);
 		}
 
 		static void Add(string name, Action build)
@@ -117,7 +120,7 @@ namespace Host
 			Btn("SettingsButton", buttons, settings.OpenSettingsButtons);
 		}
 
-		static void Camera()
+		public static void Camera()
 		{
 			GameObject cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
