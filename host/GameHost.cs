@@ -138,12 +138,15 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>A finger down and up at a screen point, one frame each.</summary>
+		/// <summary>A finger down and up at a screen point, one frame each; the release reaches the active pointer-up handlers (the event system's part).</summary>
 		public void Tap(float x, float y)
 		{
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
 			Engine.Frame();
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Ended);
+			UnityEngine.EventSystems.PointerEventData up = new UnityEngine.EventSystems.PointerEventData { position = new Vector2(x, y) };
+			foreach (UnityEngine.EventSystems.IPointerUpHandler h in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<UnityEngine.EventSystems.IPointerUpHandler>().ToArray())
+				h.OnPointerUp(up);
 			Engine.Frame();
 		}
 

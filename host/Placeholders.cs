@@ -13,6 +13,9 @@ namespace Host
 {
 	public static class Placeholders
 	{
+		/// <summary>Fields ("Type.field") the scene or prefab leaves empty in the inspector: the code sets them at run time.</summary>
+		public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
+
 		public static void FillScene(string scene)
 		{
 			List<GameObject> objects = Engine.AllObjects().Where(g => g.scene.name == scene).ToList();
@@ -49,6 +52,7 @@ namespace Host
 				Type type = f.FieldType;
 				if (value is UnityEngine.Object o && o) continue;
 				if (value != null && !(value is UnityEngine.Object)) continue;
+				if (LeftEmpty.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 				object blank = Blank(owner, f.Name, type, depth);
 				if (blank != null) f.SetValue(owner, blank);
 			}

@@ -440,7 +440,18 @@ public class SingletonePopupMain : MonoBehaviour
     /// </summary>
     public void ShowLevelTutorialPointerPopup(TutorialPointer tutorial, float delayTime)
     {
-        Show(levelTutorialPointerPopup).OnShow(tutorial, delayTime);
+        StartCoroutine(ShowTutorialPointerWhenChainIsIn(tutorial, delayTime));
+    }
+
+    /// <summary>
+    /// A pointer aims at balls, boosters or the shooter of the running level, so it waits until
+    /// the start ramp has laid the chain out.
+    /// </summary>
+    System.Collections.IEnumerator ShowTutorialPointerWhenChainIsIn(TutorialPointer tutorial, float delayTime)
+    {
+        yield return new WaitUntil(() => Main.instance == null || Main.instance.initSpeedUp);
+        if (Main.instance != null)
+            Show(levelTutorialPointerPopup).OnShow(tutorial, delayTime);
     }
 
     public void HideLevelTutorialPointerPopup()

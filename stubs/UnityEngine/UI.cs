@@ -63,6 +63,22 @@ namespace UnityEngine.EventSystems
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+
+	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+
+	/// <summary>Handlers wired in the inspector to pointer events on this object (the host's scenes add them).</summary>
+	public class EventTrigger : MonoBehaviour, IPointerUpHandler
+	{
+		[Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+		[Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+		public List<Entry> triggers = new List<Entry>();
+
+		public void OnPointerUp(PointerEventData eventData)
+		{
+			foreach (Entry e in triggers) if (e.eventID == EventTriggerType.PointerUp) e.callback.Invoke(eventData);
+		}
+	}
 
 	public class UIBehaviour : MonoBehaviour { }
 }
