@@ -20,10 +20,10 @@ namespace Host
 			return Engine.AllObjects().Where(g => g.name == name);
 		}
 
-		/// <summary>The popups that are open (active objects with a popup component).</summary>
+		/// <summary>The popups that are open (active objects with a popup component), by object name.</summary>
 		public static IEnumerable<string> OpenPopups()
 		{
-			return Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name.EndsWith("Popup")).Select(m => m.GetType().Name).Distinct();
+			return Object.FindObjectsOfType<Popup>().Select(p => p.name).Distinct();
 		}
 	}
 }

@@ -90,6 +90,7 @@ namespace Host
 		static Transform Child(MonoBehaviour owner, string name)
 		{
 			GameObject child = Engine.IsAsset(owner.gameObject) ? Engine.BuildAsset(() => new GameObject(name)) : new GameObject(name);
+			if (owner.transform is RectTransform) child.AddComponent<RectTransform>();
 			child.transform.SetParent(owner.transform, false);
 			return child.transform;
 		}

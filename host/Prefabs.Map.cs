@@ -1,4 +1,6 @@
-// The prefabs that the map loads with Resources.Load.
+// The map parts (Resources MapParts/Segments/MapSegment{1..36}): a MapSegment with a button per level of the
+// part (tagged LevelButton, named with a 9-character prefix and the level number: three star images, then
+// the label), the treasure chests and question marks whose levels fall in the part, and the switch buttons.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,6 +10,64 @@ namespace Host
 	{
 		static void RegisterMap()
 		{
+			for (int part = 1; part <= GameSettings.mapLevelParts.Count; part++)
+			{
+				int n = part;
+				Add("MapParts/Segments/MapSegment" + n, () => MapSegment(n));
+			}
+		}
+
+		static GameObject MapSegment(int part)
+		{
+			GameObject root = Scenes.Obj("MapSegment" + part);
+			root.AddComponent<RectTransform>();
+			MapSegment segment = root.AddComponent<MapSegment>();
+			int first = part == 1 ? 1 : GameSettings.mapLevelParts[part - 2] + 1;
+			int last = GameSettings.mapLevelParts[part - 1];
+			for (int level = first; level <= last; level++)
+			{
+				Button button = Scenes.Btn("LvlButton" + level, root.transform, null);
+				button.tag = "LevelButton";
+				for (int star = 1; star <= 3; star++) Scenes.Obj("Star" + star, button.transform).AddComponent<Image>();
+				Scenes.Label("Label", button.transform);
+			}
+			int chest = 0;
+			foreach (int level in GameSettings.treasureUnlocks.Keys)
+			{
+				chest++;
+				if (level < first || level > last) continue;
+				GameObject treasure = Scenes.Obj("TreasureChest" + chest, root.transform);
+				treasure.tag = "TreasureChest";
+				GameObject closed = Scenes.Obj("Closed", treasure.transform);
+				closed.AddComponent<Image>();
+				closed.AddComponent<Animator>();
+				Scenes.Obj("Open", treasure.transform).AddComponent<Image>().enabled = false;
+			}
+			int mark = 0;
+			foreach (int level in GameSettings.questionMarkUnlocks.Keys)
+			{
+				mark++;
+				if (level < first || level > last) continue;
+				GameObject question = Scenes.Obj("QuestionMarkLevel" + mark, root.transform);
+				question.tag = "QuestionMark";
+				Scenes.Obj("Mark", question.transform).AddComponent<Image>();
+			}
+			if (part < GameSettings.mapLevelParts.Count) Switch("SwitchNext", root.transform);
+			if (part > 1) Switch("SwitchPrev", root.transform);
+			return root;
+		}
+
+		/// <summary>A switch to the next or previous part: child 0 the arrow button, child 1 the gate (its child 2 holds the gate's button).</summary>
+		static void Switch(string name, Transform parent)
+		{
+			GameObject sw = Scenes.Obj(name, parent);
+			sw.AddComponent<Animator>();
+			Scenes.Btn("Arrow", sw.transform, null);
+			GameObject gate = Scenes.Obj("Gate", sw.transform);
+			gate.SetActive(false);
+			Scenes.Obj("GateImage", gate.transform);
+			Scenes.Obj("GateText", gate.transform);
+			Scenes.Btn("GateButton", Scenes.Obj("GateButtonRoot", gate.transform).transform, null);
 		}
 	}
 }

@@ -1,4 +1,6 @@
-// SceneMap: built by the host as its scene would hold it.
+// SceneMap: the saga map, built by the host as its scene would hold it: the Map with its HUD, sidebar and
+// buttons wired to the map's handlers; the map part itself is the MapSegment prefab the Map loads.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +11,68 @@ namespace Host
 		static void BuildMap()
 		{
 			Camera();
+			GameObject canvas = Obj("CanvasHUD");
+			canvas.AddComponent<RectTransform>();
+			canvas.AddComponent<CanvasScaler>();
+			GameObject mapObj = Obj("Map");
+			Map map = mapObj.AddComponent<Map>();
+			map.canvasHUD = canvas;
+			map.backgroundRoot = Obj("MapBackground", mapObj.transform);
+			map.playerBox = Obj("PlayerBox", map.backgroundRoot.transform);
+			map.playerBox.AddComponent<PlayerAvatar>();
+			GameObject avatar = Avatar("Avatar");
+			avatar.transform.SetParent(map.playerBox.transform, false);
+			Label("Name", avatar.transform);
+			map.mapScrollContainer = Obj("MapScrollContainer", mapObj.transform);
+			map.mapScrollContainer.AddComponent<RectTransform>();
+			map.scrolViewPosition = Obj("ScrollView", mapObj.transform).AddComponent<RectTransform>();
+			map.scrolViewPosition.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+			map.prefabPurpleStar = Engine.BuildAsset(() => Obj("PurpleStar"));
+			map.prefabFriendAvatar = Engine.BuildAsset(() => Avatar("FriendAvatar"));
+			map.flyCoin = Engine.BuildAsset(() => { GameObject coin = Obj("FlyCoin"); coin.AddComponent<GoldFly>(); Placeholders.Fill(coin); return coin; });
+			map.mapIconsButtons = Sprites("map_icon_", 6);
+			map.chests = new GameObject[3];
+			for (int i = 0; i < map.chests.Length; i++) map.chests[i] = Obj("Chest" + (i + 1), canvas.transform);
+			map.piggyBankButton = Add<PiggyBankButton>("PiggyBankButton", canvas.transform);
+			map.piggyBankButton.gameObject.AddComponent<Button>().onClick.AddListener(map.piggyBankButton.OnButtonClicked);
+			map.goldsTxt = Label("Gold", canvas.transform);
+			map.lifesTxt = Label("Lives", canvas.transform);
+			map.timeLifeTxt = Label("LifeTime", canvas.transform);
+			map.starsCollected = Label("Stars", canvas.transform);
+			map.messageCounterTxt = Label("Messages", canvas.transform);
+			map.buyLivesButton = Btn("BuyLivesButton", canvas.transform, map.BtnShowMoreLives);
+			QuestsSidebar sidebar = Add<QuestsSidebar>("Sidebar", canvas.transform);
+			sidebar.sidebarButton = Obj("SidebarButton", sidebar.transform).AddComponent<Toggle>();
+			sidebar.anim = sidebar.gameObject.AddComponent<Animator>();
+			sidebar.buttonArenaRoot = Add<CanvasGroup>("ButtonArena", sidebar.transform).gameObject;
+			sidebar.buttonTreasureChestsRoot = Add<CanvasGroup>("ButtonTreasureChests", sidebar.transform).gameObject;
+			sidebar.buttonNoEventRoot = Add<CanvasGroup>("ButtonNoEvent", sidebar.transform).gameObject;
+			typeof(Map).GetField("sideBar", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(map, sidebar);
+			Buttons(map, canvas.transform);
+			SettingsButton settings = canvas.AddComponent<SettingsButton>();
+			Btn("SettingsButton", canvas.transform, settings.OpenSettingsButtons);
+		}
+
+		/// <summary>An avatar: the picture is the Image at child 0 of child 0.</summary>
+		public static GameObject Avatar(string name)
+		{
+			GameObject avatar = Obj(name);
+			avatar.AddComponent<RectTransform>();
+			Obj("Frame", avatar.transform).AddComponent<RectTransform>();
+			Obj("Picture", avatar.transform.GetChild(0)).AddComponent<Image>();
+			return avatar;
+		}
+
+		/// <summary>A button for each of the owner's public handlers with no argument (Btn…, btn…, Open…, Show…), named after it.</summary>
+		public static void Buttons(MonoBehaviour owner, Transform parent)
+		{
+			foreach (MethodInfo m in owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (m.ReturnType != typeof(void) || m.GetParameters().Length != 0) continue;
+				if (!(m.Name.StartsWith("Btn") || m.Name.StartsWith("btn") || m.Name.StartsWith("Open") || m.Name.StartsWith("Show"))) continue;
+				MethodInfo handler = m;
+				Btn(m.Name, parent, () => handler.Invoke(owner, null));
+			}
 		}
 	}
 }
