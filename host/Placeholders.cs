@@ -82,6 +82,21 @@ namespace Host
 			return asset;
 		}
 
+		/// <summary>An array of n blanks for a field the code indexes: assets, or children named after the field.</summary>
+		public static Array BlankArray(MonoBehaviour owner, string name, Type element, int n)
+		{
+			Array array = Array.CreateInstance(element, n);
+			for (int i = 0; i < n; i++)
+			{
+				object blank;
+				if (element == typeof(GameObject)) blank = Child(owner, name + i).gameObject;
+				else if (typeof(Component).IsAssignableFrom(element)) blank = element == typeof(Transform) ? Child(owner, name + i) : Child(owner, name + i).gameObject.AddComponent(element);
+				else { UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(element, true); asset.name = name + i; blank = asset; }
+				array.SetValue(blank, i);
+			}
+			return array;
+		}
+
 		static bool IsSerializable(Type t)
 		{
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t) || t.IsValueType || t.IsSerializable && !t.IsAbstract;

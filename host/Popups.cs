@@ -1,6 +1,7 @@
 // The popup layer of SceneLoading: SingletonePopupMain on its canvas with one object per popup field, each
 // carrying its popup component and its own Animator (the out clip's event closes it).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,8 +23,29 @@ namespace Host
 				GameObject popup = Scenes.Obj(f.Name, canvas.transform);
 				popup.AddComponent<RectTransform>();
 				popup.AddComponent<Animator>();
-				f.SetValue(main, popup.AddComponent(t));
+				MonoBehaviour component = (MonoBehaviour)popup.AddComponent(t);
+				f.SetValue(main, component);
+				foreach (FieldInfo array in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
+				{
+					int n;
+					if (array.FieldType.IsArray && Sizes.TryGetValue(t.Name + "." + array.Name, out n))
+						array.SetValue(component, Placeholders.BlankArray(component, array.Name, array.FieldType.GetElementType(), n));
+				}
 			}
 		}
+
+		/// <summary>The arrays the popups index, with the sizes their code reads.</summary>
+		static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
+		{
+			{ "LevelPlayPopup.starsCollected", 3 }, { "LevelPlayPopup.levelTypesImages", 6 }, { "LevelPlayPopup.superBallButtons", 2 },
+			{ "BoosterUnlockedPopup.boosterImages", 7 }, { "BoosterUnlockedPopup.fireworksParticles", 2 }, { "BuyBoosterPopup.boostersImages", 7 },
+			{ "BuyGoldPopup.goldValues", 6 }, { "BuyGoldPopup.pricePackages", 6 }, { "ChaptersPopup.chaptersSprtes", 36 },
+			{ "DailyPrizePopup.prizesRoot", 7 }, { "DailyPrizePopup.coinsAdditionalOnDays", 7 }, { "FBConnectPopup.fbImageType", 2 },
+			{ "InitialSpecialOfferPopup.plusSign", 3 }, { "LeaderboardPopup.rankSprites", 3 }, { "LevelTutorialPointerPopup.boosters", 7 },
+			{ "ShopPopup.tabs", 3 }, { "ShopPopup.buttonsTabs", 3 }, { "ShopPopup.tabItemRoot", 3 }, { "ShopPopup.boostersStock", 5 }, { "ShopPopup.superBallStock", 2 },
+			{ "ShopPopupNew.Golds", 6 }, { "ShopPopupNew.goldValues", 6 }, { "ShopPopupNew.pricePackages", 6 }, { "ShopPopupNew.hidePackage", 6 }, { "ShopPopupNew.showPackage", 6 },
+			{ "TreasureChestRewardPopup.chests", 3 }, { "TreasureChestsPopup.levels", 3 }, { "TreasureChestsPopup.chestsClosed", 3 }, { "TreasureChestsPopup.chestsOpenned", 3 },
+			{ "VideoAds.closeVideoPop", 2 }, { "VideoAds.storeBadges", 3 },
+		};
 	}
 }
