@@ -109,11 +109,13 @@ namespace Host
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name);
 		}
 
-		/// <summary>Presses the Button (or the press handler) on the active object of that name.</summary>
+		/// <summary>Presses the Button (or the press handler) on the active object of that name; flips a Toggle.</summary>
 		public bool Click(string name)
 		{
 			foreach (GameObject go in ActiveNamed(name))
 			{
+				Toggle toggle = go.GetComponent<Toggle>();
+				if (toggle != null && toggle.isActiveAndEnabled && toggle.interactable) { toggle.isOn = !toggle.isOn; Engine.Frame(); return true; }
 				Button b = go.GetComponent<Button>();
 				UnityEngine.EventSystems.IPointerDownHandler[] down = go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>();
 				if (b == null && down.Length == 0) continue;
