@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -19,6 +22,34 @@ namespace Game.Tests
 			GameHost host = new GameHost();
 			host.Start(deepLink);
 			return host;
+		}
+	}
+
+	/// <summary>The game server stand-in (stubs/GameServer) on a free port with its sample folder, started once per test run.</summary>
+	public static class TestServer
+	{
+		static string url;
+
+		public static string Url
+		{
+			get
+			{
+				if (url != null) return url;
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				string root = AppContext.BaseDirectory;
+				while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", "sample"))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+				string sample = Path.Combine(root, "stubs", "GameServer", "sample");
+				new Thread(() => Program.Main(new[] { port.ToString(), sample })) { IsBackground = true }.Start();
+				for (int i = 0; i < 100; i++)
+				{
+					try { using (new TcpClient("127.0.0.1", port)) break; }
+					catch (SocketException) { Thread.Sleep(50); }
+				}
+				return url = "http://127.0.0.1:" + port;
+			}
 		}
 	}
 }
