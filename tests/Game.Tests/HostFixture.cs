@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Starts the game through the host's own code on a fresh GAME_DATA folder, with no server.</summary>
+	/// <summary>Starts the game through the host's own code on a fresh GAME_DATA folder (or the one given), with no server unless given.</summary>
 	public static class TestGame
 	{
 		public static GameHost Start(string server = null, string deepLink = null, string dataDir = null)
@@ -19,6 +19,10 @@ namespace Game.Tests
 			dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA", dataDir);
 			Environment.SetEnvironmentVariable("GAME_SERVER", server);
+			// FBWin.FB keeps its state in statics; each game starts with it fresh, as a new process would
+			FBWin.FB.IsInitialized = false;
+			FBWin.FB.IsLoggedIn = false;
+			FBWin.FB.AccessToken = "0";
 			GameHost host = new GameHost();
 			host.Start(deepLink);
 			return host;
