@@ -242,16 +242,7 @@ public class SaveLoadData : MonoBehaviour {
         CylevexDebug.Log("load - playerDataJson =  " + playerDataJson);
         if (!string.IsNullOrEmpty(playerDataJson))
         {
-            try
-            {
-                user = FromStringToUser(playerDataJson);
-            }
-            catch
-            {
-                CylevexDebug.LogWarning("User data saving corrupted!");
-                SingletoneDBWebService.Instance.SendExceptionData("User data saving corrupted!", 0);
-                user = User.ReturnDefaultUser();
-            }
+            user = FromStringToUser(playerDataJson);
             SetMyUserClass(user, user);
             CylevexDebug.Log("load - installed version " + user.InstalledVersion);
             return user;

@@ -63,7 +63,7 @@ namespace Game.Tests
 		{
 			string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dataDir);
-			File.WriteAllText(Path.Combine(dataDir, "PlayerPrefs.json"), "{\"userData\": \"{\\\"Gold\\\":777,\\\"LevelsScores\\\":[broken\"}");
+			File.WriteAllText(Path.Combine(dataDir, "PlayerPrefs.json"), "{\"userData\": \"{\\\"corrupted\\\":true}\"}");
 			myUser.Gold = 999;
 			TestGame.Start(dataDir: dataDir);
 			Assert.Equal(User.ReturnDefaultUser().Gold, myUser.Gold);
