@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-	public static class Popups
+	public static partial class Popups
 	{
 		public static void Build()
 		{
@@ -32,6 +32,10 @@ namespace Host
 						array.SetValue(component, Placeholders.BlankArray(component, array.Name, array.FieldType.GetElementType(), n));
 				}
 			}
+			MapPopups(main);
+			ShopPopups(main);
+			EventPopups(main);
+			FriendPopups(main);
 		}
 
 		/// <summary>The arrays the popups index, with the sizes their code reads.</summary>
