@@ -14,7 +14,7 @@ namespace Host
 {
 	public class GameHost
 	{
-		public const string Version = "1.0.0";
+		public const string Version = "1.2.40";
 		readonly List<KeyValuePair<float, Action>> scheduled = new List<KeyValuePair<float, Action>>();
 
 		/// <summary>Loads the first scene and runs frames until it settles.</summary>
@@ -102,8 +102,12 @@ namespace Host
 			return true;
 		}
 
+		/// <summary>The active objects of that name (or path); NAME#N picks the Nth of them.</summary>
 		static IEnumerable<GameObject> ActiveNamed(string name)
 		{
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+				return ActiveNamed(name.Substring(0, hash)).Skip(nth - 1).Take(1);
 			GameObject byPath = name.Contains("/") ? GameObject.Find(name) : null;
 			if (byPath != null) return new[] { byPath };
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name);

@@ -67,7 +67,8 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			if (type == typeof(RectTransform) && !(transformValue is RectTransform))
+			if (type == typeof(RectTransform) && transformValue is RectTransform) return transformValue;
+			if (type == typeof(RectTransform))
 			{
 				RectTransform rt = new RectTransform();
 				rt.gameObject = this;
@@ -169,13 +170,16 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
-				string trimmed = name.TrimStart('/');
-				string[] parts = trimmed.Split('/');
-				foreach (GameObject go in Engine.Roots())
+				// A path: from a root when it starts with '/', else the end of any object's path.
+				bool rooted = name.StartsWith("/");
+				string[] parts = name.Trim('/').Split('/');
+				foreach (GameObject go in Engine.AllObjects())
 				{
-					if (go.name != parts[0] || !go.activeInHierarchy) continue;
-					Transform t = parts.Length == 1 ? go.transform : go.transform.Find(trimmed.Substring(parts[0].Length + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+					Transform t = go.transform;
+					int i = parts.Length - 1;
+					while (i > 0 && t.parentValue != null && t.parentValue.name == parts[i - 1]) { t = t.parentValue; i--; }
+					if (i == 0 && (!rooted || t.parentValue == null)) return go;
 				}
 				return null;
 			}
