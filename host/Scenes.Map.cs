@@ -49,6 +49,12 @@ namespace Host
 			sidebar.buttonNoEventRoot = Add<CanvasGroup>("ButtonNoEvent", sidebar.transform).gameObject;
 			typeof(Map).GetField("sideBar", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(map, sidebar);
 			Buttons(map, canvas.transform);
+			foreach (SpecialSkinEdition.SkinType skin in new[] { SpecialSkinEdition.SkinType.NORMAL, SpecialSkinEdition.SkinType.WINTER, SpecialSkinEdition.SkinType.SUMMER, SpecialSkinEdition.SkinType.HALLOWEEN, SpecialSkinEdition.SkinType.VALENTINES, SpecialSkinEdition.SkinType.EASTER })
+			{
+				SpecialSkinEdition edition = Add<SpecialSkinEdition>("Skin" + skin, map.backgroundRoot.transform);
+				edition.type = skin;
+				edition.isActiveSkin = true;
+			}
 			SettingsButton settings = canvas.AddComponent<SettingsButton>();
 			Btn("SettingsButton", canvas.transform, settings.OpenSettingsButtons);
 		}
