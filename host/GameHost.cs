@@ -14,7 +14,7 @@ namespace Host
 {
 	public class GameHost
 	{
-		public const string Version = "1.0.0";
+		public const string Version = "1.2.40";
 		readonly List<KeyValuePair<float, Action>> scheduled = new List<KeyValuePair<float, Action>>();
 
 		/// <summary>Loads the first scene and runs frames until it settles.</summary>
@@ -102,18 +102,24 @@ namespace Host
 			return true;
 		}
 
+		/// <summary>The active objects of that name (or path); NAME#N picks the Nth of them.</summary>
 		static IEnumerable<GameObject> ActiveNamed(string name)
 		{
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+				return ActiveNamed(name.Substring(0, hash)).Skip(nth - 1).Take(1);
 			GameObject byPath = name.Contains("/") ? GameObject.Find(name) : null;
 			if (byPath != null) return new[] { byPath };
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name);
 		}
 
-		/// <summary>Presses the Button (or the press handler) on the active object of that name.</summary>
+		/// <summary>Presses the Button (or the press handler) on the active object of that name; flips a Toggle.</summary>
 		public bool Click(string name)
 		{
 			foreach (GameObject go in ActiveNamed(name))
 			{
+				Toggle toggle = go.GetComponent<Toggle>();
+				if (toggle != null && toggle.isActiveAndEnabled && toggle.interactable) { toggle.isOn = !toggle.isOn; Engine.Frame(); return true; }
 				Button b = go.GetComponent<Button>();
 				UnityEngine.EventSystems.IPointerDownHandler[] down = go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>();
 				if (b == null && down.Length == 0) continue;

@@ -86,6 +86,21 @@ namespace Host
 			return asset;
 		}
 
+		/// <summary>An array of n blanks for a field the code indexes: assets, or children named after the field.</summary>
+		public static Array BlankArray(MonoBehaviour owner, string name, Type element, int n)
+		{
+			Array array = Array.CreateInstance(element, n);
+			for (int i = 0; i < n; i++)
+			{
+				object blank;
+				if (element == typeof(GameObject)) blank = Child(owner, name + i).gameObject;
+				else if (typeof(Component).IsAssignableFrom(element)) blank = element == typeof(Transform) ? Child(owner, name + i) : Child(owner, name + i).gameObject.AddComponent(element);
+				else { UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(element, true); asset.name = name + i; blank = asset; }
+				array.SetValue(blank, i);
+			}
+			return array;
+		}
+
 		static bool IsSerializable(Type t)
 		{
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t) || t.IsValueType || t.IsSerializable && !t.IsAbstract;
@@ -94,6 +109,7 @@ namespace Host
 		static Transform Child(MonoBehaviour owner, string name)
 		{
 			GameObject child = Engine.IsAsset(owner.gameObject) ? Engine.BuildAsset(() => new GameObject(name)) : new GameObject(name);
+			if (owner.transform is RectTransform) child.AddComponent<RectTransform>();
 			child.transform.SetParent(owner.transform, false);
 			return child.transform;
 		}
