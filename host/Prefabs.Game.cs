@@ -69,6 +69,16 @@ namespace Host
 			return Asset(name, null, components);
 		}
 
+		/// <summary>A particle effect with two particle children.</summary>
+		public static GameObject Particles(string name)
+		{
+			return Asset(name, go =>
+			{
+				Child(go, "Particles1", typeof(ParticleSystem));
+				Child(go, "Particles2", typeof(ParticleSystem));
+			}, typeof(ParticleSystem), typeof(ParticleSystemRenderer));
+		}
+
 		/// <summary>HUD label: Text with its Animator on child 0.</summary>
 		public static GameObject Label()
 		{

@@ -162,6 +162,7 @@ namespace Host
 			art.pukpkinBallFly = Prefabs.Fx("PumpkinFly", typeof(WItemLerper));
 			art.swapBallColorEff = Prefabs.ColorEff("SwapColorEff");
 			art.pearlBallColorEff2 = Prefabs.ColorEff("PearlColorEff");
+			art.wokaBombAdditionalAnim = Prefabs.Fx("MegaWokaBombAnim", typeof(Animator));
 			art.booster1Light = Prefabs.LightBooster();
 			art.booster2AddAnim = Prefabs.CannonAddon();
 			art.booster3TornadoParticle = Prefabs.Tornado();
@@ -172,8 +173,9 @@ namespace Host
 				laser.lasers = new[] { Prefabs.Child(go, "Beam1", typeof(LineRenderer)).GetComponent<LineRenderer>(), Prefabs.Child(go, "Beam2", typeof(LineRenderer)).GetComponent<LineRenderer>() };
 			});
 			art.booster5LaserEffect = Prefabs.Fx("LaserEffect", typeof(LineRenderer), typeof(LaserEffect));
-			foreach (string name in new[] { "cloudBallParticle", "ballParticleCommon", "cloudBallImpactParticle", "replacerImpactParticle" })
-				typeof(TextureResources).GetField(name).SetValue(art, Prefabs.Fx(name, typeof(ParticleSystem)));
+			// the other effects are particles (with two particle children the code tints)
+			foreach (System.Reflection.FieldInfo f in typeof(TextureResources).GetFields())
+				if (f.FieldType == typeof(GameObject) && f.GetValue(art) == null) f.SetValue(art, Prefabs.Particles(f.Name));
 		}
 	}
 }
