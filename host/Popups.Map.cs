@@ -20,6 +20,30 @@ namespace Host
 			feedback.topic.AddOptions(new System.Collections.Generic.List<string> { "", "Bug", "Question", "Payment", "Idea" });
 			main.levelPlayPopup.tooltipSuperBall = Prefab("TooltipSuperBall");
 			Scenes.Label("Text", Scenes.Obj("Bubble", main.levelPlayPopup.tooltipSuperBall.transform).transform);
+			GameObject row = Prefab("HighscoreFriendField");
+			Engine.BuildAsset(() =>
+			{
+				Transform box = Scenes.Obj("Box", row.transform).transform;
+				Scenes.Obj("Background", box).AddComponent<Image>();
+				Scenes.Obj("Image", Scenes.Obj("Avatar", box).transform).AddComponent<Image>();
+				for (int i = 2; i < 6; i++) Scenes.Label(i == 2 ? "Score" : i == 3 ? "Name" : "Text" + i, box);
+				return row;
+			});
+			main.levelPlayPopup.highscoreList = HighscoreList(main.levelPlayPopup.transform, row);
+			main.levelCompletePopup.highscoreList = HighscoreList(main.levelCompletePopup.transform, row);
+			main.levelFailPopup.highscoreList = HighscoreList(main.levelFailPopup.transform, row);
+		}
+
+		/// <summary>A level popup's score list: a row prefab (child 0 with the avatar at 1, score at 2, name at 3, rank at 5) and the scroll view at child 3.</summary>
+		static HighscoreInPopup HighscoreList(Transform popup, GameObject row)
+		{
+			HighscoreInPopup list = Scenes.Add<HighscoreInPopup>("highscoreList", popup);
+			list.prefabHighscoreFriendField = row;
+			list.rootFriendsFields = Scenes.Obj("rootFriendsFields", list.transform);
+			list.inviteButton = Scenes.Obj("inviteButton", list.transform);
+			list.connectButtonList = Scenes.Obj("connectButtonList", list.transform);
+			Scenes.Add<ScrollRect>("ScrollView", list.transform);
+			return list;
 		}
 
 		/// <summary>A hidden error mark with its message (a Text at child 0).</summary>

@@ -29,7 +29,7 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>Ball (Main.ballPrefab, Shooter.ballPrefab): children 0-6 its sprites, child 7 its trail.</summary>
+		/// <summary>Ball (Main.ballPrefab, Shooter.ballPrefab): children 0-6 its sprites, children 7 and 8 its trails.</summary>
 		public static GameObject Ball()
 		{
 			return Asset("Ball", go =>
@@ -43,6 +43,7 @@ namespace Host
 				ball.ballSpecialSprite = Child(go, "SpecialSprite", typeof(SpriteRenderer));
 				ball.scaleAnimation = Child(go, "Scale", typeof(Animator)).GetComponent<Animator>();
 				Child(go, "Trail", typeof(TrailRenderer));
+				Child(go, "TrailBack", typeof(TrailRenderer));
 			});
 		}
 
