@@ -20,6 +20,14 @@ namespace Host
 			feedback.topic.AddOptions(new System.Collections.Generic.List<string> { "", "Bug", "Question", "Payment", "Idea" });
 			main.levelPlayPopup.tooltipSuperBall = Prefab("TooltipSuperBall");
 			Scenes.Label("Text", Scenes.Obj("Bubble", main.levelPlayPopup.tooltipSuperBall.transform).transform);
+			// each super ball button: 0 background, 1 selected mark, 2 count (Text at its child 0), 3 buy icon
+			foreach (Button b in main.levelPlayPopup.superBallButtons)
+			{
+				Scenes.Obj("Background", b.transform);
+				Scenes.Obj("Selected", b.transform).SetActive(false);
+				Scenes.Label("Text", Scenes.Obj("Count", b.transform).transform);
+				Scenes.Obj("BuyIcon", b.transform);
+			}
 			GameObject row = Prefab("HighscoreFriendField");
 			Engine.BuildAsset(() =>
 			{

@@ -444,13 +444,14 @@ public class SingletonePopupMain : MonoBehaviour
     }
 
     /// <summary>
-    /// A pointer aims at balls, boosters or the shooter of the running level, so it waits until
-    /// the start ramp has laid the chain out.
+    /// In a level the pointer aims at balls, boosters or the shooter, so it waits until the start
+    /// ramp has laid the chain out.
     /// </summary>
     System.Collections.IEnumerator ShowTutorialPointerWhenChainIsIn(TutorialPointer tutorial, float delayTime)
     {
+        bool inLevel = Main.instance != null;
         yield return new WaitUntil(() => Main.instance == null || Main.instance.initSpeedUp);
-        if (Main.instance != null)
+        if (!inLevel || Main.instance != null)
             Show(levelTutorialPointerPopup).OnShow(tutorial, delayTime);
     }
 
