@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Levels played from the program's start: title, map, the level's play popup, the level.</summary>
+	public class PlayLevelTests
+	{
+		/// <summary>Starts the game, lets setup change the fresh user, and plays level n (1-based) from its map button until the chain rolls.</summary>
+		public static GameHost ToLevel(int level, Action setup = null, params string[] inPlayPopup)
+		{
+			GameHost host = TestGame.Start();
+			// the level's statics start as in a new process
+			Main.isGamePaused = false;
+			Map.lastPlayedLevel = -1;
+			Map.playMovingPlayerAnimation = false;
+			UnityEngine.Random.InitState(level);
+			host.Execute("call privacyPolicyPopup BtnAccept");
+			host.Wait(3f);
+			setup?.Invoke();
+			host.Execute("click PlayButton");
+			host.Wait(3f);
+			host.Execute("call welcomePopup HidePopupWelcome");
+			host.Execute("click LvlButton" + level);
+			foreach (string line in inPlayPopup) host.Execute(line);
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			host.Wait(1f);
+			Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
+			while (!Main.instance.gameIsStarted) host.Wait(0.5f);
+			return host;
+		}
+
+		/// <summary>Taps as a player would: at the nearest ball that makes a group with the shooter's ball (else one of its colour, else the nearest).</summary>
+		public static void Shoot(GameHost host)
+		{
+			for (int i = 0; i < 40 && !(Shooter.instance.canShot && Shooter.instance.currentBallToShoot); i++) host.Wait(0.1f);
+			if (!Shooter.instance.currentBallToShoot) return;
+			string colour = Shooter.instance.currentBallToShoot.GetComponent<Ball>().ballType;
+			Vector3 from = Shooter.instance.transform.position;
+			Ball[] balls = Main.instance.pathsInLevel.SelectMany(p => p.listOfAllBallsInPath).Where(b => b.isInPath).ToArray();
+			Func<Ball, bool> clear = b => !balls.Any(o => o != b && Distance(o.transform.position, from, b.transform.position) < 0.6f && (o.transform.position - from).magnitude < (b.transform.position - from).magnitude);
+			Func<Ball, int> rank = b =>
+			{
+				if (b.ballType != colour) return 2;
+				var list = b.pathLevel.listOfAllBallsInPath;
+				int i = list.IndexOf(b);
+				return (i > 0 && list[i - 1].ballType == colour) || (i + 1 < list.Count && list[i + 1].ballType == colour) ? 0 : 1;
+			};
+			Ball target = balls.Where(clear).OrderBy(rank).ThenBy(b => (b.transform.position - from).magnitude).FirstOrDefault();
+			if (target == null) return;
+			Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+			host.Tap(screen.x, screen.y);
+			host.Wait(1f);
+		}
+
+
+		/// <summary>Balls that entered the path and left it (destroyed).</summary>
+		static int Gone() { return Main.instance.pathsInLevel.Sum(p => p.NumberOfCreatedBalls - p.listOfAllBallsInPath.Count); }
+
+		static bool Open(string popup) { return Objects.OpenPopups().Contains(popup); }
+
+		static void WaitFor(GameHost host, Func<bool> done, float seconds = 120f)
+		{
+			for (float t = 0; t < seconds && !done(); t += 0.5f) host.Wait(0.5f);
+			Assert.True(done());
+		}
+
+		/// <summary>Level 1 through its tutorial: the pointer's shot makes the first group.</summary>
+		static GameHost PlayFirstLevel(Action setup = null)
+		{
+			GameHost host = ToLevel(1, setup);
+			WaitFor(host, () => Open("levelTutorialPointerPopup"));
+			host.Execute("call levelTutorialPointerPopup btnTriggerTutorial");
+			WaitFor(host, () => Open("wellDonePopup"));
+			host.Execute("call wellDonePopup BtnContinue");
+			host.Wait(1f);
+			return host;
+		}
+
+		[Fact]
+		public void J06_ShotsJoinTheChainMatchThreeAndScore_MovesAndTimeCountDown()
+		{
+			GameHost host = ToLevel(1);
+			Assert.Equal(4, myUser.GetLives());
+			WaitFor(host, () => Open("levelTutorialPointerPopup"));
+			int before = Gone();
+			host.Execute("call levelTutorialPointerPopup btnTriggerTutorial");
+			host.Wait(3f);
+			Assert.Equal(150, Main.instance.scoreInCurrentLevel);
+			Assert.Equal(before + 2, Gone());
+			host.Execute("call wellDonePopup BtnContinue");
+			host.Wait(1f);
+			for (int i = 0; i < 6; i++) Shoot(host);
+			host.Wait(2f);
+			Assert.True(Main.instance.scoreInCurrentLevel >= MetaData.scoreStars[1]);
+			Assert.Equal(Main.instance.scoreInCurrentLevel.ToString(), HUD.instance.scoreText.text);
+			Assert.True(HUD.instance.star2.transform.GetChild(1).gameObject.activeSelf);
+
+			host = ToLevel(8, () => { for (int i = 1; i < 8; i++) myUser.LevelsScores[i] = 3000; });
+			Assert.Equal("40", HUD.instance.movesText.text);
+			Shoot(host);
+			Assert.Equal("39", HUD.instance.movesText.text);
+
+			host = ToLevel(20, () => { for (int i = 1; i < 20; i++) myUser.LevelsScores[i] = 3000; });
+			host.Wait(10f);
+			Assert.InRange(HUD.instance.tempTimeInLevel, 45f, 55f);
+		}
+
+		[Fact]
+		public void J08_ClearingThePathWinsRecordsTheScoreAndMovesTheAvatarOn()
+		{
+			GameHost host = PlayFirstLevel();
+			for (int i = 0; i < 100 && !Main.endGame; i++) Shoot(host);
+			WaitFor(host, () => Open("levelCompletePopup"), 30f);
+			int score = Main.instance.scoreInCurrentLevel;
+			Assert.True(score >= MetaData.scoreStars[0]);
+			Assert.Equal(score, myUser.LevelsScores[1]);
+			Assert.Equal(5, myUser.GetLives());
+			Assert.Equal(50, myUser.Gold);
+			Assert.Contains("\"LevelsScores\":{\"1\":" + score, PlayerPrefs.GetString("userData").Replace(" ", ""));
+
+			Assert.True(Map.playMovingPlayerAnimation);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			host.Wait(8f);
+			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
+			Assert.False(Map.playMovingPlayerAnimation);
+			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
+		}
+
+		/// <summary>Distance of point p from the segment a-b (x and y).</summary>
+		static float Distance(Vector3 p, Vector3 a, Vector3 b)
+		{
+			Vector2 ab = new Vector2(b.x - a.x, b.y - a.y), ap = new Vector2(p.x - a.x, p.y - a.y);
+			float t = Mathf.Clamp01(Vector2.Dot(ap, ab) / ab.sqrMagnitude);
+			return (ap - ab * t).magnitude;
+		}
+	}
+}
