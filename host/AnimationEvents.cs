@@ -21,6 +21,12 @@ namespace Host
 			{ "ArenaIntroducePopup_out", new[] { "OnClosePopup" } },
 			{ "ValentineArenaIntroduce_Out", new[] { "OnClosePopup" } },
 			{ "HardArenaIntroduce_Out", new[] { "OnClosePopup" } },
+			// the level: the challenge intro shows its items, its close clip flies them to the HUD and starts the level;
+			// each hammer blow of the smasher; the hole's end clip
+			{ "ChallangeAnim", new[] { "animPlayParticle", "ShowWokaItems" } },
+			{ "close", new[] { "StartFlyingItems", "DestroyChallange" } },
+			{ "smash", new[] { "AnimDestroySetOfBalls", "AnimCheckIsEnd" } },
+			{ "triggerEnd", new[] { "SoundHoleExplode" } },
 		};
 	}
 }

@@ -111,6 +111,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J07_BoostersFireFromTheHudAndAreBoughtForGold_TheChosenSuperBallIsSpent()
+		{
+			GameHost host = ToLevel(10, () =>
+			{
+				for (int i = 1; i < 10; i++) myUser.LevelsScores[i] = 3000;
+				myUser.Boosters = new[] { 1, 0, 0, 1, 0 };
+				myUser.SuperBalls = new[] { 0, 1 };
+				myUser.Gold = 100;
+			}, "call levelPlayPopup BtnSelectSuperBall 2");
+			Assert.Equal(0, myUser.SuperBalls[1]);
+			Assert.Equal("ball_sticky", Main.instance.pathsInLevel[0].arrayOfBallsForPathCurrentLevel[0].image);
+
+			host.Execute("click Booster1");
+			host.Wait(0.5f);
+			Assert.Equal(0, myUser.Boosters[0]);
+			Assert.Equal("ball_light", Shooter.instance.currentBallToShoot.GetComponent<Ball>().ballType);
+			Shoot(host);
+			host.Wait(2f);
+			Assert.NotEqual("ball_light", Shooter.instance.currentBallToShoot.GetComponent<Ball>().ballType);
+
+			int gone = Gone();
+			host.Execute("click Booster4");
+			host.Wait(3f);
+			Assert.Equal(0, myUser.Boosters[3]);
+			Assert.True(Gone() >= gone + 7);
+
+			host.Execute("click Booster1");
+			Assert.True(Open("buyBoosterPopup"));
+			host.Execute("call buyBoosterPopup BuyBooster");
+			host.Wait(1f);
+			Assert.Equal(100 - GameSettings.boostersPrices[0], myUser.Gold);
+			Assert.Equal(2, myUser.Boosters[0]);
+			Assert.Equal("ball_light", Shooter.instance.currentBallToShoot.GetComponent<Ball>().ballType);
+		}
+
+		[Fact]
 		public void J08_ClearingThePathWinsRecordsTheScoreAndMovesTheAvatarOn()
 		{
 			GameHost host = PlayFirstLevel();
