@@ -10,21 +10,28 @@ namespace Game.Tests
 	/// <summary>Levels played from the program's start: title, map, the level's play popup, the level.</summary>
 	public class PlayLevelTests
 	{
-		/// <summary>Starts the game, lets setup change the fresh user, and plays level n (1-based) from its map button until the chain rolls.</summary>
-		public static GameHost ToLevel(int level, Action setup = null, params string[] inPlayPopup)
+		/// <summary>Starts the game, lets setup change the fresh user, and goes from the title to the map.</summary>
+		public static GameHost ToMap(Action setup = null)
 		{
 			GameHost host = TestGame.Start();
 			// the level's statics start as in a new process
 			Main.isGamePaused = false;
 			Map.lastPlayedLevel = -1;
 			Map.playMovingPlayerAnimation = false;
-			UnityEngine.Random.InitState(level);
 			host.Execute("call privacyPolicyPopup BtnAccept");
 			host.Wait(3f);
 			setup?.Invoke();
 			host.Execute("click PlayButton");
 			host.Wait(3f);
 			host.Execute("call welcomePopup HidePopupWelcome");
+			return host;
+		}
+
+		/// <summary>Plays level n (1-based) from its map button (after the given calls in its play popup) until the chain rolls.</summary>
+		public static GameHost ToLevel(int level, Action setup = null, params string[] inPlayPopup)
+		{
+			UnityEngine.Random.InitState(level);
+			GameHost host = ToMap(setup);
 			host.Execute("click LvlButton" + level);
 			foreach (string line in inPlayPopup) host.Execute(line);
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
@@ -165,6 +172,52 @@ namespace Game.Tests
 			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
 			Assert.False(Map.playMovingPlayerAnimation);
 			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
+		}
+
+		[Fact]
+		public void J09_BallsInTheHoleOfferARewindForGold_ThenFailAndRetryTakeLives()
+		{
+			GameHost host = PlayFirstLevel(() => myUser.Gold = 20);
+			Assert.Equal(4, myUser.GetLives());
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup DoRewindBtn true");
+			host.Wait(2f);
+			Assert.False(Open("levelContinuePopup"));
+			Assert.Equal(11, myUser.Gold);
+			Assert.Equal(1, Main.instance.rewindCounter);
+			Assert.False(Main.isGamePaused);
+
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup QuitButton");
+			WaitFor(host, () => Open("levelFailPopup"), 30f);
+			Assert.Equal(1, myUser.LastLevelFailCounter);
+			Assert.Equal(4, myUser.GetLives());
+
+			host.Execute("call levelFailPopup RestartLevel");
+			Assert.True(Open("levelPlayPopup"));
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			host.Wait(2f);
+			Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
+			Assert.Equal(3, myUser.GetLives());
+		}
+
+		[Fact]
+		public void J34_TutorialLevelShowsItsPointerAndIsMarkedWatched_UnlockPopupAtItsLevel()
+		{
+			GameHost host = ToLevel(1);
+			Assert.True(myUser.TutorialWatched[1]);
+			Assert.Contains("\"TutorialWatched\":{\"1\":true", PlayerPrefs.GetString("userData").Replace(" ", ""));
+			WaitFor(host, () => Open("levelTutorialPointerPopup"));
+			Assert.True(Main.isGamePaused);
+			host.Execute("call levelTutorialPointerPopup btnTriggerTutorial");
+			WaitFor(host, () => Open("wellDonePopup"));
+			Assert.False(Main.instance.tutorialManager.IsTutorialActiveInLevel);
+
+			// back on the map after winning level 5 (the smasher's level)
+			host = ToMap(() => { for (int i = 1; i <= 5; i++) myUser.LevelsScores[i] = 3000; Map.playMovingPlayerAnimation = true; });
+			WaitFor(host, () => Open("treasurePopup"), 10f);
+			host.Execute("call treasurePopup OpenBoosterPopup");
+			Assert.True(Open("boosterUnlockedPopup"));
 		}
 
 		/// <summary>Distance of point p from the segment a-b (x and y).</summary>
