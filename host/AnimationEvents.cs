@@ -6,7 +6,7 @@ namespace Host
 {
 	public static class AnimationEvents
 	{
-		/// <summary>Game time a clip takes before its events are sent.</summary>
+		/// <summary>Seconds (unscaled, as the popups' animators run) a clip takes before its events are sent.</summary>
 		public const float ClipLength = 0.5f;
 
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>

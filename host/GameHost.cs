@@ -35,21 +35,22 @@ namespace Host
 		/// <summary>Runs frames until no scene load is waiting and two seconds of game time have passed quietly.</summary>
 		public void Settle(float maxSeconds = 120f)
 		{
-			float quietSince = Time.time;
-			float end = Time.time + maxSeconds;
-			while (Time.time < end)
+			float quietSince = Time.unscaledTime;
+			float end = Time.unscaledTime + maxSeconds;
+			while (Time.unscaledTime < end)
 			{
 				bool loading = SceneManager.IsLoading;
 				Engine.Frame();
-				if (loading || SceneManager.IsLoading) quietSince = Time.time;
-				else if (Time.time - quietSince >= 2f) break;
+				if (loading || SceneManager.IsLoading) quietSince = Time.unscaledTime;
+				else if (Time.unscaledTime - quietSince >= 2f) break;
 			}
 		}
 
+		/// <summary>Runs frames for that many seconds of the clock (unscaled: a paused game still runs its frames).</summary>
 		public void Wait(float seconds)
 		{
-			float end = Time.time + seconds;
-			while (Time.time < end) Engine.Frame();
+			float end = Time.unscaledTime + seconds;
+			while (Time.unscaledTime < end) Engine.Frame();
 		}
 
 		// ---- animation events ----
@@ -58,7 +59,7 @@ namespace Host
 			string[] messages;
 			if (!AnimationEvents.Table.TryGetValue(state, out messages)) return;
 			GameObject target = animator.gameObject;
-			scheduled.Add(new KeyValuePair<float, Action>(Time.time + AnimationEvents.ClipLength, () =>
+			scheduled.Add(new KeyValuePair<float, Action>(Time.unscaledTime + AnimationEvents.ClipLength, () =>
 			{
 				if (target == null) return;
 				foreach (string m in messages) target.SendMessage(m);
@@ -69,7 +70,7 @@ namespace Host
 		{
 			foreach (KeyValuePair<float, Action> item in scheduled.ToArray())
 			{
-				if (item.Key > Time.time) continue;
+				if (item.Key > Time.unscaledTime) continue;
 				scheduled.Remove(item);
 				item.Value();
 			}

@@ -18,6 +18,24 @@ namespace Host
 			feedback.errorTopic = ErrorMark("errorTopic", feedback.transform);
 			feedback.topic = Scenes.Add<Dropdown>("topic", feedback.transform);
 			feedback.topic.AddOptions(new System.Collections.Generic.List<string> { "", "Bug", "Question", "Payment", "Idea" });
+			LevelPlayPopup play = main.levelPlayPopup;
+			play.superBallButtons = new Button[2];
+			for (int i = 0; i < play.superBallButtons.Length; i++)
+			{
+				// the ball, the chosen mark, the count badge (its Text at child 0), the buy badge; shown once unlocked
+				Button button = Scenes.Btn("superBallButton" + (i + 1), play.transform, null);
+				int number = i + 1;
+				button.onClick.AddListener(() => play.BtnSelectSuperBall(number));
+				Scenes.Obj("Ball", button.transform).AddComponent<Image>();
+				Scenes.Obj("Chosen", button.transform).SetActive(false);
+				Scenes.Label("Count", Scenes.Obj("CountBadge", button.transform).transform);
+				Scenes.Obj("BuyBadge", button.transform);
+				button.gameObject.SetActive(false);
+				play.superBallButtons[i] = button;
+			}
+			play.purpleStar = Scenes.Obj("purpleStar", play.transform);
+			Scenes.Obj("Star", play.purpleStar.transform);
+			Scenes.Obj("Collected", play.purpleStar.transform).SetActive(false);
 			main.levelPlayPopup.tooltipSuperBall = Prefab("TooltipSuperBall");
 			Scenes.Label("Text", Scenes.Obj("Bubble", main.levelPlayPopup.tooltipSuperBall.transform).transform);
 		}

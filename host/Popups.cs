@@ -41,7 +41,7 @@ namespace Host
 		/// <summary>The arrays the popups index, with the sizes their code reads.</summary>
 		static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
 		{
-			{ "LevelPlayPopup.starsCollected", 3 }, { "LevelPlayPopup.levelTypesImages", 6 }, { "LevelPlayPopup.superBallButtons", 2 },
+			{ "LevelPlayPopup.starsCollected", 3 }, { "LevelPlayPopup.levelTypesImages", 6 },
 			{ "BoosterUnlockedPopup.boosterImages", 7 }, { "BoosterUnlockedPopup.fireworksParticles", 2 }, { "BuyBoosterPopup.boostersImages", 7 },
 			{ "BuyGoldPopup.goldValues", 6 }, { "BuyGoldPopup.pricePackages", 6 }, { "ChaptersPopup.chaptersSprtes", 36 },
 			{ "DailyPrizePopup.prizesRoot", 7 }, { "DailyPrizePopup.coinsAdditionalOnDays", 7 }, { "FBConnectPopup.fbImageType", 2 },

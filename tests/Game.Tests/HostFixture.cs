@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -19,13 +23,46 @@ namespace Game.Tests
 			dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA", dataDir);
 			Environment.SetEnvironmentVariable("GAME_SERVER", server);
-			// FBWin.FB keeps its state in statics; each game starts with it fresh, as a new process would
-			FBWin.FB.IsInitialized = false;
-			FBWin.FB.IsLoggedIn = false;
-			FBWin.FB.AccessToken = "0";
+			Statics.Restore();
 			GameHost host = new GameHost();
 			host.Start(deepLink);
 			return host;
+		}
+	}
+
+	/// <summary>
+	/// The static fields of the game and of the SDK stand-ins as a new process has them: kept when the test
+	/// assembly loads and put back before each game, so no game sees what an earlier one left.
+	/// </summary>
+	public static class Statics
+	{
+		static readonly List<KeyValuePair<FieldInfo, object>> initial = new List<KeyValuePair<FieldInfo, object>>();
+		static readonly string[] engineNamespaces = { "UnityEngine", "UnityEngine.SceneManagement", "UnityEngine.UI", "UnityEngine.Events", "UnityEngine.EventSystems" };
+
+		[ModuleInitializer]
+		internal static void Keep()
+		{
+			foreach (Type t in typeof(Loading).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes()))
+			{
+				if (t.IsGenericTypeDefinition || t.Assembly == typeof(GameObject).Assembly && engineNamespaces.Contains(t.Namespace)) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			}
+		}
+
+		public static void Restore()
+		{
+			foreach (KeyValuePair<FieldInfo, object> field in initial) field.Key.SetValue(null, Copy(field.Value));
+		}
+
+		static object Copy(object value)
+		{
+			if (value is Array array) return array.Clone();
+			Type t = value?.GetType();
+			if (t != null && t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(List<>) || t.GetGenericTypeDefinition() == typeof(Dictionary<,>) || t.GetGenericTypeDefinition() == typeof(Queue<>)))
+				return Activator.CreateInstance(t, value);
+			return value;
 		}
 	}
 
