@@ -1,6 +1,7 @@
 // The host's animation events: clips are missing assets, so a clip or state name maps to the messages its
 // events send to the animator's object when it ends.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Host
 {
@@ -21,6 +22,30 @@ namespace Host
 			{ "ArenaIntroducePopup_out", new[] { "OnClosePopup" } },
 			{ "ValentineArenaIntroduce_Out", new[] { "OnClosePopup" } },
 			{ "HardArenaIntroduce_Out", new[] { "OnClosePopup" } },
+			// the chests' splash slides its chests onto their levels, the bronze one last (it ends the splash)
+			{ "ChestsSplash_in", new[] { "SlideGoldChest", "SlideSilverChest", "SlideBronzeChest" } },
+			// a chest popup's chest: opening grants the rewards, going out hides them and closes the popup
+			{ "Chest_open", new[] { "chestOpen" } },
+			{ "Chest_out", new[] { "chestHideRewards", "chestClose" } },
+			// the hard and Valentine arenas' chest splash moves its chest to the arena's map chest
+			{ "HardArenaChestSplash_in", new[] { "MoveChestToMap" } },
 		};
+
+		/// <summary>WItemLerper.OnLerpEnd as the inspector wires it: at the lerp's end the message goes to the target.</summary>
+		public static void OnLerpEnd(WItemLerper lerper, GameObject target, string message)
+		{
+			lerper.OnLerpEnd.AddListener(() => { if (target != null) target.SendMessage(message); });
+		}
+	}
+
+	/// <summary>An animator's entry state: it plays when its object is enabled (the clip is a missing asset; its events come from the table).</summary>
+	public class EntryClip : MonoBehaviour
+	{
+		public string state;
+
+		void OnEnable()
+		{
+			GetComponent<Animator>().Play(state);
+		}
 	}
 }

@@ -27,9 +27,25 @@ namespace Host
 			Prefabs.Register();
 			Animator.Played += OnAnimatorPlayed;
 			Engine.EndOfFrame += RunScheduled;
+			if (!string.IsNullOrEmpty(deepLink)) HandInDeepLink(deepLink);
 			SceneManager.LoadNow(Scenes.First, LoadSceneMode.Single);
 			Settle();
 			Console.WriteLine("[Host] language " + Language.activeLanguage + " (" + Language.CountNodesStartWith("") + " strings)");
+		}
+
+		/// <summary>The system hands the launch link to the game once its SDKs are up (SceneLoading has loaded the
+		/// player and started them), as the title scene loads and before its Start reads the link's flags.</summary>
+		void HandInDeepLink(string link)
+		{
+			Action<Scene, LoadSceneMode> handIn = null;
+			handIn = (scene, mode) =>
+			{
+				if (scene.name != "ScenePlay") return;
+				SceneManager.sceneLoaded -= handIn;
+				Console.WriteLine("[Host] deep link " + link);
+				DeepLinksController.DeserializeDeepLink(link);
+			};
+			SceneManager.sceneLoaded += handIn;
 		}
 
 		/// <summary>Runs frames until no scene load is waiting and two seconds of game time have passed quietly.</summary>

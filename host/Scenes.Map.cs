@@ -32,7 +32,8 @@ namespace Host
 			map.flyCoin = Engine.BuildAsset(() => { GameObject coin = Obj("FlyCoin"); coin.AddComponent<GoldFly>(); Placeholders.Fill(coin); return coin; });
 			map.mapIconsButtons = Sprites("map_icon_", 6);
 			map.chests = new GameObject[3];
-			for (int i = 0; i < map.chests.Length; i++) map.chests[i] = Obj("Chest" + (i + 1), canvas.transform);
+			for (int i = 0; i < map.chests.Length; i++) map.chests[i] = Prefabs.Chest("Chest" + (i + 1), canvas.transform);
+			map.chestSplash = Prefabs.ChestSplash();
 			map.piggyBankButton = Add<PiggyBankButton>("PiggyBankButton", canvas.transform);
 			map.piggyBankButton.gameObject.AddComponent<Button>().onClick.AddListener(map.piggyBankButton.OnButtonClicked);
 			map.goldsTxt = Label("Gold", canvas.transform);

@@ -638,7 +638,7 @@ public class Map : MonoBehaviour
                 return true;
             }
 
-            if (myUser.TreasureChests.state == TreasureChests.State.ACTIVE)
+            if (myUser.TreasureChests.state == TreasureChests.State.NEW)
             {
                 ActivateTreasureChests();
                 return true;

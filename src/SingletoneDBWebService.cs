@@ -2555,7 +2555,7 @@ public class SingletoneDBWebService : MonoBehaviour
                 }
 
                 TreasureChests myArenaChests = new TreasureChests(version, startDate, endDate, minutesLeft,
-                    myChests, TreasureChests.State.READY);
+                    myChests, TreasureChests.State.INACTIVE);
                 myUser.arena = Arena.NewArena(version,
                     DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.NOT_AVAILABLE_YET, startDate,
                     endDate, minutesLeft, arenaMode, levelsList, myArenaChests, null);
