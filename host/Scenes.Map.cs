@@ -41,6 +41,7 @@ namespace Host
 			map.timeLifeTxt = Label("LifeTime", canvas.transform);
 			map.starsCollected = Label("Stars", canvas.transform);
 			map.messageCounterTxt = Label("Messages", canvas.transform);
+			Btn("MsgButton", canvas.transform, map.BtnOpenMessagesPopup);
 			map.buyLivesButton = Btn("BuyLivesButton", canvas.transform, map.BtnShowMoreLives);
 			QuestsSidebar sidebar = Add<QuestsSidebar>("Sidebar", canvas.transform);
 			sidebar.sidebarButton = Obj("SidebarButton", sidebar.transform).AddComponent<Toggle>();

@@ -1,0 +1,321 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The timed events (arena modes, the map's treasure chests), server gifts and deep links, from the program's start.</summary>
+	public class EventTests
+	{
+		static readonly Dictionary<string, string> servers = new Dictionary<string, string>();
+
+		/// <summary>The server stand-in on one of its event sample folders (stubs/GameServer/sample-*), once per run.</summary>
+		static string Server(string folder)
+		{
+			if (servers.TryGetValue(folder, out string url)) return url;
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string root = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", folder))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			string data = Path.Combine(root, "stubs", "GameServer", folder);
+			new Thread(() => Program.Main(new[] { port.ToString(), data })) { IsBackground = true }.Start();
+			for (int i = 0; i < 100; i++)
+			{
+				try { using (new TcpClient("127.0.0.1", port)) break; }
+				catch (SocketException) { Thread.Sleep(50); }
+			}
+			return servers[folder] = "http://127.0.0.1:" + port;
+		}
+
+		/// <summary>The statics of the map, the arena and the deep links, and the player's events, as a new process has them.</summary>
+		static void FreshStatics()
+		{
+			foreach (Type t in new[] { typeof(Map), typeof(SceneArena), typeof(DeepLinksController) })
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsArray)
+						f.SetValue(null, f.FieldType == typeof(string) ? string.Empty : f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			Map.lastPlayedLevel = Map.purpleStarAnimLevel = SceneArena.lastPlayedLevel = -1;
+			myUser.arena = null;
+			myUser.arena = new Arena();
+			myUser.TreasureChests = default(TreasureChests);
+			myUser.superSaleCheckTimer = default(DateTime);
+			myUser.PumpkinCounter = 0;
+			myUser.PumpkinAdWatched = false;
+			myUser.ListOfReceivedMessages = new List<Message>();
+		}
+
+		/// <summary>Starts with the server on that folder, accepts the privacy policy and goes to the map; closes the popups other jobs open first.</summary>
+		static GameHost ToMap(string folder, string deepLink = null)
+		{
+			FreshStatics();
+			GameHost host = TestGame.Start(server: Server(folder), deepLink: deepLink);
+			host.Execute("call privacyPolicyPopup BtnAccept");
+			host.Wait(5f);
+			host.Click("PlayButton");
+			host.Wait(3f);
+			foreach (string other in new[] { "piggyBankPopup", "wheelOfFortunePopup" })
+				if (Open(other))
+				{
+					host.Call(other, "ClosePopup", null);
+					host.Wait(2f);
+				}
+			return host;
+		}
+
+		/// <summary>From the map through the arena's introduction and its popup to the arena map.</summary>
+		static void IntoArena(GameHost host, Arena.ArenaMode mode)
+		{
+			ArenaTreasures.numberOfChests = Arena.GetNumberOfChests((int)mode);
+			if (mode != Arena.ArenaMode.HALLOWEEN)
+			{
+				Assert.Contains("arenaIntroducePopup", Objects.OpenPopups());
+				host.Click("OkButton");
+				host.Wait(2f);
+			}
+			Assert.Contains("arenaTreasuresPopup", Objects.OpenPopups());
+			host.Click("ArenaOkButton");
+			host.Wait(4f);
+			Assert.Equal("SceneArena", SceneManager.GetActiveScene().name);
+		}
+
+		static void NoEventExceptions()
+		{
+			// the game's frame that threw, in one of the events' files
+			foreach (Exception e in Engine.Exceptions)
+			{
+				string frame = e.StackTrace.Split('\n').FirstOrDefault(l => l.Contains("/src/")) ?? "";
+				Assert.False(new[] { "Arena", "Treasure", "Chest", "Pumpkin", "Halloween", "DeepLink", "CustomReward", "Woka" }.Any(frame.Contains), e.ToString());
+			}
+		}
+
+		static bool Open(string popup) { return Objects.OpenPopups().Contains(popup); }
+
+		[Fact]
+		public void ArenaActivatesFromTheServerGivesItsChestsAndEnds()
+		{
+			GameHost host = ToMap("sample-arena");
+			host.Click("CloseButton"); // the map's chests popup comes first
+			host.Wait(2f);
+			Assert.Equal(Arena.ArenaState.ACTIVE, myUser.arena.State);
+			Assert.InRange((myUser.arena.endDate - DateTime.Now).TotalMinutes, 1430, 1440);
+			IntoArena(host, Arena.ArenaMode.STANDARD);
+			Assert.Equal(new[] { 3, 6, 10 }, myUser.arena.arenaChests.chests.Select(c => c.level));
+			Assert.True(Open("levelPlayPopup")); // the splash ends on the first level
+			Assert.Equal(5, myUser.GetUserArenaLives());
+
+			// two levels won (what the complete popup saves), back on the arena: the first chest opens with its rewards
+			myUser.arena.arenaScores.Add(1, 5000);
+			myUser.arena.arenaScores.Add(2, 5000);
+			int booster = myUser.Boosters[0];
+			LoadingScene.LoadScene("SceneArena");
+			host.Wait(3f);
+			Assert.True(Open("arenaTreasureChestRewardPopup"));
+			host.Click("OpenChest");
+			host.Wait(2f);
+			Assert.Equal(booster + 1, myUser.Boosters[0]);
+			Assert.True(myUser.arena.arenaChests.chests[0].opened);
+			host.Click("CollectButton");
+			host.Wait(2f);
+			Assert.False(Open("arenaTreasureChestRewardPopup"));
+
+			// time is up: the map ends the arena
+			myUser.arena.endDate = DateTime.Now.AddMinutes(-1);
+			host.Click("BackButton");
+			host.Wait(3f);
+			Assert.True(Open("arenaTreasuresPopup"));
+			Assert.Equal(Language.Get("arena_failed"), GameObject.Find("StandardArena/message").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal(Arena.ArenaState.INACTIVE, myUser.arena.State);
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void MapChestsActivateOpenAtTheirLevelsAndEnd()
+		{
+			GameHost host = ToMap("sample-arena");
+			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
+			Assert.Equal(new[] { 62, 63, 64 }, myUser.TreasureChests.chests.Select(c => c.level));
+			Assert.True(Open("treasureChestsPopup")); // after the splash
+			host.Click("CloseButton");
+			host.Wait(1f);
+			host.Call("arenaIntroducePopup", "ClosePopup", null);
+			host.Wait(1f);
+			host.Call("arenaTreasuresPopup", "ClosePopup", null);
+			host.Wait(1f);
+
+			// level 61 won: the chest at level 62 opens and gives its gold
+			myUser.LevelsScores.Add(61, 5000);
+			int gold = myUser.Gold;
+			LoadingScene.LoadScene("SceneMap");
+			host.Wait(3f);
+			Assert.True(Open("treasureChestRewardPopup"));
+			host.Click("OpenChest");
+			host.Wait(2f);
+			Assert.Equal(gold + 20, myUser.Gold);
+			host.Click("CollectButton");
+			host.Wait(2f);
+			Assert.True(Open("treasureChestsPopup"));
+			host.Click("CloseButton");
+			host.Wait(1f);
+
+			myUser.TreasureChests.endDate = DateTime.Now.AddMinutes(-1);
+			LoadingScene.LoadScene("SceneMap");
+			host.Wait(3f);
+			Assert.Equal(TreasureChests.State.INACTIVE, myUser.TreasureChests.state);
+			Assert.Equal(Language.Get("treasures_failed"), GameObject.Find("treasureChestsPopup/message").GetComponent<UnityEngine.UI.Text>().text);
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void HalloweenGateWaitsForPumpkinsAndOpensWithGoldOrAnAd()
+		{
+			GameHost host = ToMap("sample-halloween");
+			IntoArena(host, Arena.ArenaMode.HALLOWEEN);
+			Assert.Equal(new[] { 5, 13, 25 }, myUser.arena.arenaChests.chests.Select(c => c.level));
+			// five levels won with pumpkins from play: the first gate's timer starts and the status popup shows
+			for (int level = 1; level <= 5; level++) myUser.arena.arenaScores.Add(level, 5000);
+			myUser.PumpkinCounter = 40;
+			myUser.Gold = 40;
+			LoadingScene.LoadScene("SceneArena");
+			host.Wait(2f);
+			Assert.True(Open("halloweenStatusPopup"));
+			Assert.True(myUser.IsPumpkinTimerActive);
+			Assert.Equal("40/150", GameObject.Find("PumpkinButton/Pumpkins").GetComponent<UnityEngine.UI.Text>().text);
+			host.Click("BuyButton");
+			host.Wait(2f);
+			Assert.Equal(40 - GameSettings.marbleweenGateCosts[0], myUser.Gold);
+			Assert.Equal(PumpkinState.SecondChest, myUser.PumpkinState);
+			Assert.True(Open("arenaTreasureChestRewardPopup")); // the first chest
+			int pumpkins = myUser.PumpkinCounter;
+			host.Call("halloweenStatusPopup", "GivePumpkins", null); // the rewarded ad's callback
+			Assert.Equal(pumpkins + 10, myUser.PumpkinCounter);
+			NoEventExceptions();
+		}
+
+		[Theory]
+		[InlineData(0, 0, 0)]
+		[InlineData(149, 5, 0)]
+		[InlineData(150, 4, 0)]
+		[InlineData(150, 5, 1)]
+		[InlineData(400, 5, 1)]
+		[InlineData(400, 13, 2)]
+		[InlineData(780, 25, 3)]
+		public void PumpkinStateIsTheLowerOfThresholdAndGate(int pumpkins, int levelsWon, int state)
+		{
+			myUser.arena = new Arena();
+			for (int level = 1; level <= levelsWon; level++) myUser.arena.arenaScores.Add(level, 1);
+			myUser.PumpkinCounter = pumpkins;
+			Assert.Equal(state, (int)myUser.PumpkinState);
+		}
+
+		[Theory]
+		[InlineData("sample-valentine", Arena.ArenaMode.VALENTINE)]
+		[InlineData("sample-hard", Arena.ArenaMode.HARD)]
+		public void SingleChestArenaLosesItsScoresWithALife(string folder, Arena.ArenaMode mode)
+		{
+			GameHost host = ToMap(folder);
+			IntoArena(host, mode);
+			Assert.Equal(new[] { 5 }, myUser.arena.arenaChests.chests.Select(c => c.level));
+			Assert.True(Open("levelPlayPopup")); // the chest splash ends on the first level
+			Assert.True(myUser.arena.RewindWarningPopup());
+			myUser.arena.arenaScores.Add(1, 5000);
+			myUser.arena.LifeLostAction();
+			Assert.Empty(myUser.arena.arenaScores);
+			SingletonePopupMain.Instance.ShowArenaRewindWarningPopup(false);
+			host.Click("ContinueButton");
+			host.Wait(1f);
+			Assert.False(Open("arenaRewindWarningPopup"));
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void ArenaActivationNeedsANewerVersionAndFiftyLevels()
+		{
+			myUser.arena = new Arena();
+			myUser.arena.version = 60;
+			myUser.LevelsScores = Enumerable.Range(1, 50).ToDictionary(l => l, l => 1);
+			Assert.True(Arena.CheckArenaActivation(61));
+			Assert.False(Arena.CheckArenaActivation(60));
+			myUser.LevelsScores.Remove(50);
+			Assert.False(Arena.CheckArenaActivation(61));
+			myUser.LevelsScores = Enumerable.Range(1, 40).ToDictionary(l => l, l => 1);
+			Assert.Equal(new[] { 3, 1, 1, 3 }, new[] { 1, 2, 3, 4 }.Select(Arena.GetNumberOfChests));
+			// map chests: the first and the next level share a map part, the last chest level exists
+			Assert.True(Treasures.CheckAvailableLevels(9, 10)); // 40 played: levels 41 and 50 share a part
+			Assert.False(Treasures.CheckAvailableLevels(10, 10)); // levels 41 and 51 do not
+			Assert.False(Treasures.CheckAvailableLevels(1, 1000)); // past the last level
+		}
+
+		[Theory]
+		[InlineData("https://app.example/?deeplinkid=d1&deeplinktype=linkpartappk&linkparttype=shop", "LinkPartShopShow")]
+		[InlineData("{\"data\":{\"deeplinkid\":\"d2\",\"deeplinktype\":\"linkpartappk\",\"linkparttype\":\"leaderboard\"}}", "LinkPartLeaderboardShow")]
+		[InlineData("{\"url\":\"https://app.example/?deeplinkid=d3&deeplinktype=linkpartappk&linkparttype=supersale\"}", "LinkPartSuperSaleShow")]
+		[InlineData("{\"deeplinkid\":\"d4\",\"deeplinktype\":\"specialoffer\"}", "LinkPartSpecialOfferShow")]
+		[InlineData("{\"l\":\"https://app.example/?deeplinkid=d5&deeplinktype=fbconnect\"}", "FacebookConnectFlag")]
+		[InlineData("https://app.example/?deeplinkid=d6&deeplinktype=simpleopenappk", null)]
+		[InlineData("not a link", null)]
+		public void DeepLinkSetsItsFlag(string link, string flag)
+		{
+			FreshStatics();
+			DeepLinksController.DeserializeDeepLink(link);
+			foreach (FieldInfo f in typeof(DeepLinksController).GetFields().Where(f => f.FieldType == typeof(bool)))
+				Assert.Equal(f.Name == flag, (bool)f.GetValue(null));
+		}
+
+		[Fact]
+		public void RewardLinkGivesItsGoldThroughTheServersAnswer()
+		{
+			GameHost host = ToMap("sample-arena", "{\"userdata\":{\"deeplinkid\":\"r1\",\"deeplinktype\":\"reward\",\"deeplinkreachhowmany\":\"20\",\"rewardtype\":\"goldamount\",\"rewardamount\":\"25\"}}");
+			// the piggy bank and the wheel go first; the reward is the deep link's popup
+			Assert.True(Open("customRewardPopup"));
+			int gold = myUser.Gold;
+			host.Click("CollectButton");
+			host.Wait(1f);
+			Assert.Equal(gold + 25, myUser.Gold);
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void ShopLinkOpensTheShopOnTheMap()
+		{
+			ToMap("sample-arena", "https://app.example/?deeplinkid=d1&deeplinktype=linkpartappk&linkparttype=shop");
+			Assert.True(Open("shopPopupNew"));
+		}
+
+		[Fact]
+		public void MondayMessageWaitsInTheInbox()
+		{
+			FreshStatics();
+			GameHost host = TestGame.Start(server: TestServer.Url);
+			host.Execute("call privacyPolicyPopup BtnAccept");
+			host.Wait(3f);
+			// the server's Monday message, as its answer adds it
+			bool monday = DateTime.Now.DayOfWeek == DayOfWeek.Monday;
+			Assert.Equal(monday, myUser.ListOfReceivedMessages.Any(m => m.messageType == "daily3"));
+			if (!monday)
+			{
+				myUser.AddMessageToList(new Message("daily3", "CylevexCylevex" + DateTime.Now, "1", Language.Get("free_3lives_received")));
+				Map.wokaMessageRecived = true;
+			}
+			host.Click("PlayButton");
+			host.Wait(3f);
+			host.Call("welcomePopup", "HidePopupWelcome", null);
+			host.Wait(1f);
+			Assert.True(Open("wokaMessagePopup"));
+			host.Click("CollectButton");
+			host.Wait(3f);
+			Assert.False(Open("wokaMessagePopup"));
+			Assert.Contains(myUser.ListOfReceivedMessages, m => m.messageType == "daily3");
+		}
+	}
+}
