@@ -22,12 +22,14 @@ namespace Host
 			GameObject root = Scenes.Obj("MapSegment" + part);
 			root.AddComponent<RectTransform>();
 			MapSegment segment = root.AddComponent<MapSegment>();
+			segment.mapXCoordinateMax = 200f * (GameSettings.mapLevelParts[part - 1] - (part == 1 ? 0 : GameSettings.mapLevelParts[part - 2])) + 200f;
 			int first = part == 1 ? 1 : GameSettings.mapLevelParts[part - 2] + 1;
 			int last = GameSettings.mapLevelParts[part - 1];
 			for (int level = first; level <= last; level++)
 			{
 				Button button = Scenes.Btn("LvlButton" + level, root.transform, null);
 				button.tag = "LevelButton";
+				button.transform.localPosition = new Vector3(200f * (level - first) + 100f, level % 2 == 0 ? 150f : -150f, 0f);
 				for (int star = 1; star <= 3; star++) Scenes.Obj("Star" + star, button.transform).AddComponent<Image>();
 				Scenes.Label("Label", button.transform);
 			}
