@@ -43,11 +43,11 @@ namespace Host
 		{
 			{ "LevelPlayPopup.starsCollected", 3 }, { "LevelPlayPopup.levelTypesImages", 6 }, { "LevelPlayPopup.superBallButtons", 2 },
 			{ "BoosterUnlockedPopup.boosterImages", 7 }, { "BoosterUnlockedPopup.fireworksParticles", 2 }, { "BuyBoosterPopup.boostersImages", 7 },
-			{ "BuyGoldPopup.goldValues", 6 }, { "BuyGoldPopup.pricePackages", 6 }, { "ChaptersPopup.chaptersSprtes", 36 },
+			{ "BuyGoldPopup.goldValues", 8 }, { "BuyGoldPopup.pricePackages", 8 }, { "ChaptersPopup.chaptersSprtes", 36 },
 			{ "DailyPrizePopup.prizesRoot", 7 }, { "DailyPrizePopup.coinsAdditionalOnDays", 7 }, { "FBConnectPopup.fbImageType", 2 },
 			{ "InitialSpecialOfferPopup.plusSign", 3 }, { "LeaderboardPopup.rankSprites", 3 }, { "LevelTutorialPointerPopup.boosters", 7 },
 			{ "ShopPopup.tabs", 3 }, { "ShopPopup.buttonsTabs", 3 }, { "ShopPopup.tabItemRoot", 3 }, { "ShopPopup.boostersStock", 5 }, { "ShopPopup.superBallStock", 2 },
-			{ "ShopPopupNew.Golds", 6 }, { "ShopPopupNew.goldValues", 6 }, { "ShopPopupNew.pricePackages", 6 }, { "ShopPopupNew.hidePackage", 6 }, { "ShopPopupNew.showPackage", 6 },
+			{ "ShopPopupNew.Golds", 6 }, { "ShopPopupNew.goldValues", 8 }, { "ShopPopupNew.pricePackages", 8 }, { "ShopPopupNew.hidePackage", 6 }, { "ShopPopupNew.showPackage", 6 },
 			{ "TreasureChestRewardPopup.chests", 3 }, { "TreasureChestsPopup.levels", 3 }, { "TreasureChestsPopup.chestsClosed", 3 }, { "TreasureChestsPopup.chestsOpenned", 3 },
 			{ "VideoAds.closeVideoPop", 2 }, { "VideoAds.storeBadges", 3 },
 		};
