@@ -21,6 +21,9 @@ namespace Host
 			{ "ArenaIntroducePopup_out", new[] { "OnClosePopup" } },
 			{ "ValentineArenaIntroduce_Out", new[] { "OnClosePopup" } },
 			{ "HardArenaIntroduce_Out", new[] { "OnClosePopup" } },
+			// the wheel's spin clips end by showing the prize
+			{ "WheelOfFortune_Spin_white", new[] { "ShowPrizes" } },
+			{ "WheelOfFortune_Spin_red", new[] { "ShowPrizes" } },
 		};
 	}
 }

@@ -40,6 +40,13 @@ namespace Host
 			wheel.prizePopup.SetActive(false);
 			wheel.TurnButton = Scenes.Btn("TurnButton", wheel.transform, wheel.SpinTheWheel);
 			wheel.comeBackLaterTimeTxt = Scenes.Label("ComeBackTime", wheel.transform).gameObject.AddComponent<TimerTextCountdown>();
+			// the gate: its time, keys and price show while it is locked
+			UnlockGatePopup gate = main.unlockGatePopup;
+			gate.lockedRoot = Scenes.Obj("Locked", gate.transform);
+			gate.timeLeftText = Scenes.Label("TimeLeft", gate.lockedRoot.transform);
+			gate.keysText = Scenes.Label("Keys", gate.lockedRoot.transform);
+			gate.priceText = Scenes.Label("Price", gate.lockedRoot.transform);
+			gate.unlockedRoot = Scenes.Obj("Unlocked", gate.transform);
 			// the quests popup: three quest fields under its handler
 			main.questsPopup.questHandler = QuestFields(main.questsPopup.transform);
 		}
