@@ -38,6 +38,9 @@ namespace Host
 			wheel.prizePopup.AddComponent<Animator>();
 			wheel.prizeRoot = Scenes.Obj("PrizeRoot", wheel.prizePopup.transform);
 			wheel.prizePopup.SetActive(false);
+			// the ad-spin addon and the come-back cover are off until the wheel's state shows them
+			(wheel.adSpinAddon = Scenes.Obj("AdSpinAddon", wheel.transform)).SetActive(false);
+			(wheel.comeBackLater = Scenes.Obj("ComeBackLater", wheel.transform)).SetActive(false);
 			wheel.TurnButton = Scenes.Btn("TurnButton", wheel.transform, wheel.SpinTheWheel);
 			wheel.comeBackLaterTimeTxt = Scenes.Label("ComeBackTime", wheel.transform).gameObject.AddComponent<TimerTextCountdown>();
 			// the gate: its time, keys and price show while it is locked
