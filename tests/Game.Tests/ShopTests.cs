@@ -19,8 +19,10 @@ namespace Game.Tests
 			string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			user["privacyPolicyAccepted"] = true;
+			// the wheel waits its time unless the test says otherwise (null: the default wheel)
 			if (!user.ContainsKey("WheelOfFortune"))
 				user["WheelOfFortune"] = new Dictionary<string, object> { { "Version", 1 }, { "RewardList", new List<object>() }, { "LastPrizeDate", DateTime.Now.ToString() }, { "AdAvailable", 2 } };
+			if (user["WheelOfFortune"] == null) user.Remove("WheelOfFortune");
 			string prefs = Cylevex.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "userData", Cylevex.MiniJSON.Json.Serialize(user) } });
 			File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), prefs);
 			// the statics these jobs read start as in a new process
