@@ -29,6 +29,9 @@ namespace Host
 			{ "Chest_out", new[] { "chestHideRewards", "chestClose" } },
 			// the hard and Valentine arenas' chest splash moves its chest to the arena's map chest
 			{ "HardArenaChestSplash_in", new[] { "MoveChestToMap" } },
+			// the wheel's spin clips end by showing the prize
+			{ "WheelOfFortune_Spin_white", new[] { "ShowPrizes" } },
+			{ "WheelOfFortune_Spin_red", new[] { "ShowPrizes" } },
 		};
 
 		/// <summary>WItemLerper.OnLerpEnd as the inspector wires it: at the lerp's end the message goes to the target.</summary>
