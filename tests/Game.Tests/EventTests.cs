@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,50 +13,10 @@ namespace Game.Tests
 	/// <summary>The timed events (arena modes, the map's treasure chests), server gifts and deep links, from the program's start.</summary>
 	public class EventTests
 	{
-		static readonly Dictionary<string, string> servers = new Dictionary<string, string>();
-
-		/// <summary>The server stand-in on one of its event sample folders (stubs/GameServer/sample-*), once per run.</summary>
-		static string Server(string folder)
-		{
-			if (servers.TryGetValue(folder, out string url)) return url;
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			string root = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", folder))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-			string data = Path.Combine(root, "stubs", "GameServer", folder);
-			new Thread(() => Program.Main(new[] { port.ToString(), data })) { IsBackground = true }.Start();
-			for (int i = 0; i < 100; i++)
-			{
-				try { using (new TcpClient("127.0.0.1", port)) break; }
-				catch (SocketException) { Thread.Sleep(50); }
-			}
-			return servers[folder] = "http://127.0.0.1:" + port;
-		}
-
-		/// <summary>The statics of the map, the arena and the deep links, and the player's events, as a new process has them.</summary>
-		static void FreshStatics()
-		{
-			foreach (Type t in new[] { typeof(Map), typeof(SceneArena), typeof(DeepLinksController) })
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsArray)
-						f.SetValue(null, f.FieldType == typeof(string) ? string.Empty : f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			Map.lastPlayedLevel = Map.purpleStarAnimLevel = SceneArena.lastPlayedLevel = -1;
-			myUser.arena = null;
-			myUser.arena = new Arena();
-			myUser.TreasureChests = default(TreasureChests);
-			myUser.superSaleCheckTimer = default(DateTime);
-			myUser.PumpkinCounter = 0;
-			myUser.PumpkinAdWatched = false;
-			myUser.ListOfReceivedMessages = new List<Message>();
-		}
-
 		/// <summary>Starts with the server on that folder, accepts the privacy policy and goes to the map; closes the popups other jobs open first.</summary>
 		static GameHost ToMap(string folder, string deepLink = null)
 		{
-			FreshStatics();
-			GameHost host = TestGame.Start(server: Server(folder), deepLink: deepLink);
+			GameHost host = TestGame.Start(server: TestServer.For(folder), deepLink: deepLink);
 			host.Execute("call privacyPolicyPopup BtnAccept");
 			host.Wait(5f);
 			host.Click("PlayButton");
@@ -266,7 +223,7 @@ namespace Game.Tests
 		[InlineData("not a link", null)]
 		public void DeepLinkSetsItsFlag(string link, string flag)
 		{
-			FreshStatics();
+			Statics.Restore();
 			DeepLinksController.DeserializeDeepLink(link);
 			foreach (FieldInfo f in typeof(DeepLinksController).GetFields().Where(f => f.FieldType == typeof(bool)))
 				Assert.Equal(f.Name == flag, (bool)f.GetValue(null));
@@ -295,7 +252,6 @@ namespace Game.Tests
 		[Fact]
 		public void MondayMessageWaitsInTheInbox()
 		{
-			FreshStatics();
 			GameHost host = TestGame.Start(server: TestServer.Url);
 			host.Execute("call privacyPolicyPopup BtnAccept");
 			host.Wait(3f);

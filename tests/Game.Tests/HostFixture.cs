@@ -66,31 +66,30 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>The game server stand-in (stubs/GameServer) on a free port with its sample folder, started once per test run.</summary>
+	/// <summary>The game server stand-in (stubs/GameServer) on a free port with one of its sample folders, started once per folder and test run.</summary>
 	public static class TestServer
 	{
-		static string url;
+		static readonly Dictionary<string, string> servers = new Dictionary<string, string>();
 
-		public static string Url
+		public static string Url { get { return For("sample"); } }
+
+		public static string For(string folder)
 		{
-			get
+			if (servers.TryGetValue(folder, out string url)) return url;
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string root = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", folder))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			string data = Path.Combine(root, "stubs", "GameServer", folder);
+			new Thread(() => Program.Main(new[] { port.ToString(), data })) { IsBackground = true }.Start();
+			for (int i = 0; i < 100; i++)
 			{
-				if (url != null) return url;
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				string root = AppContext.BaseDirectory;
-				while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", "sample"))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-				string sample = Path.Combine(root, "stubs", "GameServer", "sample");
-				new Thread(() => Program.Main(new[] { port.ToString(), sample })) { IsBackground = true }.Start();
-				for (int i = 0; i < 100; i++)
-				{
-					try { using (new TcpClient("127.0.0.1", port)) break; }
-					catch (SocketException) { Thread.Sleep(50); }
-				}
-				return url = "http://127.0.0.1:" + port;
+				try { using (new TcpClient("127.0.0.1", port)) break; }
+				catch (SocketException) { Thread.Sleep(50); }
 			}
+			return servers[folder] = "http://127.0.0.1:" + port;
 		}
 	}
 }

@@ -107,14 +107,12 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementsSignInSaveTheIdAndOpenTheirUi()
 		{
-			Loading.dataLoaded = false;
 			GameHost host = StartOnMap(new Dictionary<string, object>());
 			Assert.Equal(Social.localUser.id, myUser.GoogleServiceID);
 			host.Execute("click BtnShowAchievements");
 			Assert.False(Popups.googleServicePopup.gameObject.activeSelf);
 
 			// a player whose sign-in failed before is told, and can connect from there
-			Loading.dataLoaded = false;
 			host = StartOnMap(new Dictionary<string, object> { { "GoogleServiceID", "-1" } });
 			host.Execute("click BtnShowAchievements");
 			Assert.True(Popups.googleServicePopup.gameObject.activeSelf);

@@ -25,12 +25,6 @@ namespace Game.Tests
 			if (user["WheelOfFortune"] == null) user.Remove("WheelOfFortune");
 			string prefs = Cylevex.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "userData", Cylevex.MiniJSON.Json.Serialize(user) } });
 			File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), prefs);
-			// the statics these jobs read start as in a new process
-			Map.firstEnterInMap = Map.isPopupSuperSaleShowed = Map.showQuestsPopup = Map.isPopupGateShowing = false;
-			Map.showingSpecialOfferPopup = Map.showingMoreLivesPopup = WheelOfFortunePopup.freeSpin = false;
-			Map.lastPlayedLevel = -1;
-			Map.firstEnteringCheckPopups = null;
-			myUser.superSaleCheckTimer = DateTime.MinValue;
 			GameHost host = TestGame.Start(server: online ? TestServer.Url : null, dataDir: dir);
 			host.Execute("click PlayButton");
 			host.Wait(6f);
