@@ -14,6 +14,7 @@ namespace Host
 			GameObject canvas = Obj("CanvasHUD");
 			canvas.AddComponent<RectTransform>();
 			canvas.AddComponent<CanvasScaler>();
+			canvas.AddComponent<Animator>();
 			GameObject mapObj = Obj("Map");
 			Map map = mapObj.AddComponent<Map>();
 			map.canvasHUD = canvas;

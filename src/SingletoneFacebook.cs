@@ -224,6 +224,10 @@ public class SingletoneFacebook : MonoBehaviour
             delegateLogIn();
         }
 
+        if (firstLogIn)
+        {
+            myUser.AddUserGold(GameSettings.goldAddFirstFBConnect, GameSettings.logFBFirstConnection, SingletoneAnalytics.EnumEventGoldWhereSpent.Init);
+        }
         SaveLoadData.Instance.SaveUserDataInstance(log);
 
         if (byPlayer)
