@@ -86,7 +86,7 @@ namespace Host
 				switch (words[0])
 				{
 					case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
-					case "click": Click(words[1]); break;
+					case "click": Click(string.Join(" ", words.Skip(1))); break;
 					case "call": Call(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
 					case "tap": Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 					case "focus": Focus(words.Length < 2 || words[1] == "on"); break;

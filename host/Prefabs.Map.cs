@@ -57,7 +57,7 @@ namespace Host
 			return root;
 		}
 
-		/// <summary>A switch to the next or previous part: child 0 the arrow button, child 1 the gate (its child 2 holds the gate's button).</summary>
+		/// <summary>A switch to the next or previous part: child 0 the arrow button, child 1 the gate (its child 1 holds the avatars of the three friends who sent keys, child 2 the gate's button).</summary>
 		static void Switch(string name, Transform parent)
 		{
 			GameObject sw = Scenes.Obj(name, parent);
@@ -66,7 +66,8 @@ namespace Host
 			GameObject gate = Scenes.Obj("Gate", sw.transform);
 			gate.SetActive(false);
 			Scenes.Obj("GateImage", gate.transform);
-			Scenes.Obj("GateText", gate.transform);
+			Transform keys = Scenes.Obj("GateKeys", gate.transform).transform;
+			for (int i = 0; i < 3; i++) Scenes.Obj("Picture", Scenes.Obj("Key" + i, keys).transform).AddComponent<Image>();
 			Scenes.Btn("GateButton", Scenes.Obj("GateButtonRoot", gate.transform).transform, null);
 		}
 	}

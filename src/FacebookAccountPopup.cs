@@ -36,6 +36,7 @@ public class FacebookAccountPopup : Popup
 
     public override void OnClosePopup()
     {
+        HideFbAccountPopup();
     }
 
 }

@@ -36,24 +36,34 @@ namespace Game.Tests
 
 		public static string Url
 		{
+			get { return url ?? (url = Start(Sample)); }
+		}
+
+		/// <summary>The shipped sample folder.</summary>
+		public static string Sample
+		{
 			get
 			{
-				if (url != null) return url;
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
 				string root = AppContext.BaseDirectory;
 				while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", "sample"))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-				string sample = Path.Combine(root, "stubs", "GameServer", "sample");
-				new Thread(() => Program.Main(new[] { port.ToString(), sample })) { IsBackground = true }.Start();
-				for (int i = 0; i < 100; i++)
-				{
-					try { using (new TcpClient("127.0.0.1", port)) break; }
-					catch (SocketException) { Thread.Sleep(50); }
-				}
-				return url = "http://127.0.0.1:" + port;
+				return Path.Combine(root, "stubs", "GameServer", "sample");
 			}
+		}
+
+		/// <summary>Another server on a free port answering from the given folder.</summary>
+		public static string Start(string folder)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			new Thread(() => Program.Main(new[] { port.ToString(), folder })) { IsBackground = true }.Start();
+			for (int i = 0; i < 100; i++)
+			{
+				try { using (new TcpClient("127.0.0.1", port)) break; }
+				catch (SocketException) { Thread.Sleep(50); }
+			}
+			return "http://127.0.0.1:" + port;
 		}
 	}
 }
