@@ -284,6 +284,12 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Nora Bell", "Mia Stone", "Leo Park" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(3).GetComponent<Text>()));
 			Assert.Equal(new[] { "75000", "52000", "31000" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(2).GetComponent<Text>()));
 			Assert.Equal(new[] { "1", "2", "3" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(5).GetComponent<Text>()));
+
+			// a standard arena starting loads the friends' arena scores
+			myUser.arena = Arena.NewArena(61, Arena.ArenaState.ACTIVE, DateTime.Now, DateTime.Now.AddDays(1), 1440, Arena.ArenaMode.STANDARD, new List<int> { 11, 12, 13 }, new TreasureChests());
+			Arena.StartArenaAnimation();
+			host.Wait(1f);
+			Assert.Equal(new[] { 27500, 9000, 0 }, myUser.ListFBUFrindsUsingApp.Select(f => f.ArenaTotalScore));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -309,6 +315,7 @@ namespace Game.Tests
 			string back = Printed(() => host.Focus(true));
 			Assert.Contains("CancelAllNotifications()", back);
 			Assert.DoesNotContain("SetNotification", back);
+			Assert.Empty(Engine.Exceptions);
 		}
 
 		[Fact]
@@ -330,6 +337,7 @@ namespace Game.Tests
 				Assert.Contains(wrapper + "Messages {type=life, received=True, count=1}", printed);
 				Assert.Contains(wrapper + "SocialEngagement {action=FBLifeSent}", printed);
 			}
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 }
