@@ -73,16 +73,25 @@ namespace Game.Tests
 
 		public static string Url { get { return For("sample"); } }
 
+		/// <summary>The shipped sample folder.</summary>
+		public static string Sample { get { return Folder("sample"); } }
+
+		static string Folder(string name)
+		{
+			string root = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", name))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			return Path.Combine(root, "stubs", "GameServer", name);
+		}
+
+		/// <summary>A server answering from a folder of stubs/GameServer (sample, sample-arena …) or from a folder of the test's own.</summary>
 		public static string For(string folder)
 		{
 			if (servers.TryGetValue(folder, out string url)) return url;
+			string data = Path.IsPathRooted(folder) ? folder : Folder(folder);
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			string root = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", folder))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-			string data = Path.Combine(root, "stubs", "GameServer", folder);
 			new Thread(() => Program.Main(new[] { port.ToString(), data })) { IsBackground = true }.Start();
 			for (int i = 0; i < 100; i++)
 			{
