@@ -36,11 +36,11 @@ public class SuperSalePopup : Popup
         }
         title.text = sale.superSaleType == 4 ? Language.Get("valentines_super_sale") : Language.Get("super_sale");
         CreatePackage(sale);
-        StartCoroutine(SaleCountdown());
+        StartCoroutine(SaleCountdown(() => myUser.userSuperSale));
         GetComponent<Animator>().Play("Popup_template_in");
     }
 
-    private void CreatePackage(SuperSale sale)
+    protected void CreatePackage(SuperSale sale)
     {
         if (sale.productBoosters == null)
         {
@@ -78,16 +78,17 @@ public class SuperSalePopup : Popup
     }
 
     /// <summary>
-    /// Counts down to timeOfUpdate plus timeLeftInSeconds; the popup closes when the sale ends.
+    /// Counts down to timeOfUpdate plus timeLeftInSeconds of the sale; the popup closes when it ends.
     /// </summary>
-    private IEnumerator SaleCountdown()
+    protected IEnumerator SaleCountdown(Func<SuperSale> current)
     {
         while (true)
         {
             TimeSpan timeLeft = TimeSpan.Zero;
-            if (!string.IsNullOrEmpty(myUser.userSuperSale.timeOfUpdate))
+            SuperSale sale = current();
+            if (!string.IsNullOrEmpty(sale.timeOfUpdate))
             {
-                timeLeft = Convert.ToDateTime(myUser.userSuperSale.timeOfUpdate).AddSeconds(myUser.userSuperSale.timeLeftInSeconds).Subtract(DateTime.Now);
+                timeLeft = Convert.ToDateTime(sale.timeOfUpdate).AddSeconds(sale.timeLeftInSeconds).Subtract(DateTime.Now);
             }
             if (timeLeft.TotalSeconds <= 0)
             {
