@@ -27,9 +27,25 @@ namespace Host
 			Prefabs.Register();
 			Animator.Played += OnAnimatorPlayed;
 			Engine.EndOfFrame += RunScheduled;
+			if (!string.IsNullOrEmpty(deepLink)) HandInDeepLink(deepLink);
 			SceneManager.LoadNow(Scenes.First, LoadSceneMode.Single);
 			Settle();
 			Console.WriteLine("[Host] language " + Language.activeLanguage + " (" + Language.CountNodesStartWith("") + " strings)");
+		}
+
+		/// <summary>The system hands the launch link to the game once its SDKs are up (SceneLoading has loaded the
+		/// player and started them), as the title scene loads and before its Start reads the link's flags.</summary>
+		void HandInDeepLink(string link)
+		{
+			Action<Scene, LoadSceneMode> handIn = null;
+			handIn = (scene, mode) =>
+			{
+				if (scene.name != "ScenePlay") return;
+				SceneManager.sceneLoaded -= handIn;
+				Console.WriteLine("[Host] deep link " + link);
+				DeepLinksController.DeserializeDeepLink(link);
+			};
+			SceneManager.sceneLoaded += handIn;
 		}
 
 		/// <summary>Runs frames until no scene load is waiting and two seconds of game time have passed quietly.</summary>
@@ -46,9 +62,9 @@ namespace Host
 			}
 		}
 
+		/// <summary>Runs frames for that many seconds of the clock (unscaled: a paused game still runs its frames).</summary>
 		public void Wait(float seconds)
 		{
-			// the player's clock: a popup that stops game time (timeScale 0) doesn't stop the wait
 			float end = Time.unscaledTime + seconds;
 			while (Time.unscaledTime < end) Engine.Frame();
 		}
@@ -59,7 +75,6 @@ namespace Host
 			string[] messages;
 			if (!AnimationEvents.Table.TryGetValue(state, out messages)) return;
 			GameObject target = animator.gameObject;
-			// popup clips run on unscaled time, as popups shown while the game is stopped (timeScale 0) need
 			scheduled.Add(new KeyValuePair<float, Action>(Time.unscaledTime + AnimationEvents.ClipLength, () =>
 			{
 				if (target == null) return;
@@ -88,7 +103,7 @@ namespace Host
 				switch (words[0])
 				{
 					case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
-					case "click": Click(words[1]); break;
+					case "click": Click(string.Join(" ", words.Skip(1))); break;
 					case "call": Call(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
 					case "tap": Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 					case "focus": Focus(words.Length < 2 || words[1] == "on"); break;

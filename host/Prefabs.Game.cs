@@ -115,7 +115,7 @@ namespace Host
 				anim.itemsRoot = Child(go, "Items", typeof(RectTransform)).transform;
 				anim.particleText = Child(go, "ParticleText");
 				anim.particleText.SetActive(false);
-				go.AddComponent<DefaultClip>().state = "ChallangeAnim";
+				go.AddComponent<EntryClip>().state = "ChallangeAnim";
 			}, typeof(RectTransform), typeof(Animator));
 		}
 
@@ -169,17 +169,6 @@ namespace Host
 				Child(go, "Sprite", typeof(SpriteRenderer));
 				Child(go, "Particle", typeof(ParticleSystem));
 			});
-		}
-	}
-
-	/// <summary>An animator controller's default state: it plays when the object is enabled (the clip is a missing asset).</summary>
-	public class DefaultClip : MonoBehaviour
-	{
-		public string state;
-
-		void OnEnable()
-		{
-			GetComponent<Animator>().Play(state);
 		}
 	}
 }

@@ -22,12 +22,14 @@ namespace Host
 			GameObject root = Scenes.Obj("MapSegment" + part);
 			root.AddComponent<RectTransform>();
 			MapSegment segment = root.AddComponent<MapSegment>();
+			segment.mapXCoordinateMax = 200f * (GameSettings.mapLevelParts[part - 1] - (part == 1 ? 0 : GameSettings.mapLevelParts[part - 2])) + 200f;
 			int first = part == 1 ? 1 : GameSettings.mapLevelParts[part - 2] + 1;
 			int last = GameSettings.mapLevelParts[part - 1];
 			for (int level = first; level <= last; level++)
 			{
 				Button button = Scenes.Btn("LvlButton" + level, root.transform, null);
 				button.tag = "LevelButton";
+				button.transform.localPosition = new Vector3(200f * (level - first) + 100f, level % 2 == 0 ? 150f : -150f, 0f);
 				for (int star = 1; star <= 3; star++) Scenes.Obj("Star" + star, button.transform).AddComponent<Image>();
 				Scenes.Label("Label", button.transform);
 			}
@@ -57,7 +59,7 @@ namespace Host
 			return root;
 		}
 
-		/// <summary>A switch to the next or previous part: child 0 the arrow button, child 1 the gate (its child 2 holds the gate's button).</summary>
+		/// <summary>A switch to the next or previous part: child 0 the arrow button, child 1 the gate (its child 1 holds the avatars of the three friends who sent keys, child 2 the gate's button).</summary>
 		static void Switch(string name, Transform parent)
 		{
 			GameObject sw = Scenes.Obj(name, parent);
@@ -66,7 +68,8 @@ namespace Host
 			GameObject gate = Scenes.Obj("Gate", sw.transform);
 			gate.SetActive(false);
 			Scenes.Obj("GateImage", gate.transform);
-			Scenes.Obj("GateText", gate.transform);
+			Transform keys = Scenes.Obj("GateKeys", gate.transform).transform;
+			for (int i = 0; i < 3; i++) Scenes.Obj("Picture", Scenes.Obj("Key" + i, keys).transform).AddComponent<Image>();
 			Scenes.Btn("GateButton", Scenes.Obj("GateButtonRoot", gate.transform).transform, null);
 		}
 	}

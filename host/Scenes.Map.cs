@@ -14,6 +14,7 @@ namespace Host
 			GameObject canvas = Obj("CanvasHUD");
 			canvas.AddComponent<RectTransform>();
 			canvas.AddComponent<CanvasScaler>();
+			canvas.AddComponent<Animator>();
 			GameObject mapObj = Obj("Map");
 			Map map = mapObj.AddComponent<Map>();
 			map.canvasHUD = canvas;
@@ -32,7 +33,8 @@ namespace Host
 			map.flyCoin = Engine.BuildAsset(() => { GameObject coin = Obj("FlyCoin"); coin.AddComponent<GoldFly>(); Placeholders.Fill(coin); return coin; });
 			map.mapIconsButtons = Sprites("map_icon_", 6);
 			map.chests = new GameObject[3];
-			for (int i = 0; i < map.chests.Length; i++) map.chests[i] = Obj("Chest" + (i + 1), canvas.transform);
+			for (int i = 0; i < map.chests.Length; i++) map.chests[i] = Prefabs.Chest("Chest" + (i + 1), canvas.transform);
+			map.chestSplash = Prefabs.ChestSplash();
 			map.piggyBankButton = Add<PiggyBankButton>("PiggyBankButton", canvas.transform);
 			map.piggyBankButton.gameObject.AddComponent<Button>().onClick.AddListener(map.piggyBankButton.OnButtonClicked);
 			map.goldsTxt = Label("Gold", canvas.transform);
@@ -40,6 +42,7 @@ namespace Host
 			map.timeLifeTxt = Label("LifeTime", canvas.transform);
 			map.starsCollected = Label("Stars", canvas.transform);
 			map.messageCounterTxt = Label("Messages", canvas.transform);
+			Btn("MsgButton", canvas.transform, map.BtnOpenMessagesPopup);
 			map.buyLivesButton = Btn("BuyLivesButton", canvas.transform, map.BtnShowMoreLives);
 			QuestsSidebar sidebar = Add<QuestsSidebar>("Sidebar", canvas.transform);
 			sidebar.sidebarButton = Obj("SidebarButton", sidebar.transform).AddComponent<Toggle>();
