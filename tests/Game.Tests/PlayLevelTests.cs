@@ -14,10 +14,6 @@ namespace Game.Tests
 		public static GameHost ToMap(Action setup = null)
 		{
 			GameHost host = TestGame.Start();
-			// the level's statics start as in a new process
-			Main.isGamePaused = false;
-			Map.lastPlayedLevel = -1;
-			Map.playMovingPlayerAnimation = false;
 			host.Execute("call privacyPolicyPopup BtnAccept");
 			host.Wait(3f);
 			setup?.Invoke();
