@@ -873,7 +873,7 @@ public class HUD : MonoBehaviour
 
         if (listOfFrends.Count >= 2)
         {
-            posOfAvatarF1 = listOfFrends[0].LevelsScores[level + 1];
+            posOfAvatarF1 = (SceneArena.inArenaFlag ? listOfFrends[0].ArenaScores : listOfFrends[0].LevelsScores)[level + 1];
             if (posOfAvatarF1 > scoreSliderMaxValue) posOfAvatarF1 = scoreSliderMaxValue;
             // Avatar y is the clamped score / top star score of the root height, moved down by the
             // full height. The *100 / 100 cancels out. Example: 2000/4000 on a 300 high root gives
@@ -886,12 +886,12 @@ public class HUD : MonoBehaviour
             // The int range leaves out the top value, so the pick is never the first or last
             // friend. With exactly 3 friends it is always index 1.
             int avat = UnityEngine.Random.Range(1, listOfFrends.Count - 1);
-            posOfAvatarF2 = listOfFrends[avat].LevelsScores[level + 1];
+            posOfAvatarF2 = (SceneArena.inArenaFlag ? listOfFrends[avat].ArenaScores : listOfFrends[avat].LevelsScores)[level + 1];
             if (posOfAvatarF2 > scoreSliderMaxValue) posOfAvatarF2 = scoreSliderMaxValue;
             totalPosOfStars = ((posOfAvatarF2 / scoreSliderMaxValue) * 100 * avatarRootPos) / 100;
             CreateAvatarOnHud(listOfFrends[avat], new Vector3(18, totalPosOfStars - avatarRootPos));
         }
-        posOfAvatarF3 = listOfFrends[listOfFrends.Count - 1].LevelsScores[level + 1];
+        posOfAvatarF3 = (SceneArena.inArenaFlag ? listOfFrends[listOfFrends.Count - 1].ArenaScores : listOfFrends[listOfFrends.Count - 1].LevelsScores)[level + 1];
         if (posOfAvatarF3 > scoreSliderMaxValue) posOfAvatarF3 = scoreSliderMaxValue;
         totalPosOfStars = ((posOfAvatarF3 / scoreSliderMaxValue) * 100 * avatarRootPos) / 100;
         CreateAvatarOnHud(listOfFrends[listOfFrends.Count - 1], new Vector3(18, totalPosOfStars - avatarRootPos));

@@ -423,6 +423,7 @@ public class SingletonePopupMain : MonoBehaviour
     public void HideLevelFailPopup()
     {
         Hide(levelFailPopup);
+        ResumeGame();
     }
 
     public void ShowLevelCompletePopup()
@@ -433,6 +434,7 @@ public class SingletonePopupMain : MonoBehaviour
     public void HideLevelCompletePopup()
     {
         Hide(levelCompletePopup);
+        ResumeGame();
     }
 
     /// <summary>

@@ -58,9 +58,23 @@ namespace Game.Tests
 
 		static bool Open(string popup) { return Objects.OpenPopups().Contains(popup); }
 
-		[Fact]
-		public void ArenaActivatesFromTheServerGivesItsChestsAndEnds()
+		/// <summary>Plays the arena level whose play popup is open: shoots until it is won, or lets the balls reach the hole.</summary>
+		static void PlayArenaLevel(GameHost host, bool win)
 		{
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			host.Wait(1f);
+			Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
+			for (int i = 0; i < 40 && !Main.instance.gameIsStarted; i++) host.Wait(0.5f);
+			for (int i = 0; win && i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
+			string popup = win ? "levelCompletePopup" : "levelContinuePopup";
+			for (int i = 0; i < 120 && !Open(popup); i++) host.Wait(1f);
+			Assert.True(Open(popup));
+		}
+
+		[Fact]
+		public void ArenaLevelsWonFromItsMapGiveScoresAndChestsUntilItIsCompleted()
+		{
+			UnityEngine.Random.InitState(1);
 			GameHost host = ToMap("sample-arena");
 			host.Click("CloseButton"); // the map's chests popup comes first
 			host.Wait(2f);
@@ -71,12 +85,21 @@ namespace Game.Tests
 			Assert.True(Open("levelPlayPopup")); // the splash ends on the first level
 			Assert.Equal(5, myUser.GetUserArenaLives());
 
-			// two levels won (what the complete popup saves), back on the arena: the first chest opens with its rewards
-			myUser.arena.arenaScores.Add(1, 5000);
-			myUser.arena.arenaScores.Add(2, 5000);
+			// the first level won: its score, the arena life taken at its start given back
+			PlayArenaLevel(host, true);
+			Assert.NotEqual(0, HUD.instance.avatarRoot.childCount); // the friends' scores beside the score bar
+			Assert.Equal(Main.instance.scoreInCurrentLevel, myUser.arena.arenaScores[1]);
+			Assert.Equal(5, myUser.GetUserArenaLives());
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			host.Wait(8f); // the player's avatar walks to the next level
+			Assert.Equal("SceneArena", SceneManager.GetActiveScene().name);
+
+			// the second from the arena map's button: the first chest opens with its rewards
 			int booster = myUser.Boosters[0];
-			LoadingScene.LoadScene("SceneArena");
-			host.Wait(3f);
+			host.Click("LvlButton2");
+			PlayArenaLevel(host, true);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			host.Wait(8f);
 			Assert.True(Open("arenaTreasureChestRewardPopup"));
 			host.Click("OpenChest");
 			host.Wait(2f);
@@ -85,8 +108,45 @@ namespace Game.Tests
 			host.Click("CollectButton");
 			host.Wait(2f);
 			Assert.False(Open("arenaTreasureChestRewardPopup"));
+			NoEventExceptions();
+		}
 
-			// time is up: the map ends the arena
+		[Fact]
+		public void ArenasLastLevelWonOpensTheLastChestAndCompletesIt()
+		{
+			UnityEngine.Random.InitState(1);
+			GameHost host = ToMap("sample-arena");
+			host.Click("CloseButton");
+			host.Wait(2f);
+			IntoArena(host, Arena.ArenaMode.STANDARD);
+			// nine levels won and two chests opened (as saved), back through the map; the last level won
+			for (int level = 1; level <= 9; level++) myUser.arena.arenaScores.Add(level, 5000);
+			myUser.arena.arenaChests.chests[0].opened = myUser.arena.arenaChests.chests[1].opened = true;
+			host.Click("BackButton");
+			host.Wait(3f);
+			host.Execute("call Sidebar btnGoToArena");
+			host.Wait(4f);
+			host.Click("LvlButton10");
+			PlayArenaLevel(host, true);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			for (int i = 0; i < 20 && !Open("arenaTreasureChestRewardPopup"); i++) host.Wait(1f);
+			host.Click("OpenChest");
+			host.Wait(2f);
+			host.Click("CollectButton");
+			host.Wait(2f);
+			Assert.True(myUser.arena.arenaChests.chests[2].opened);
+			Assert.True(Open("arenaTreasuresPopup"));
+			Assert.Equal(Language.Get("arena_completed"), GameObject.Find("StandardArena/message").GetComponent<UnityEngine.UI.Text>().text);
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void ArenaEndsWhenItsTimeIsUp()
+		{
+			GameHost host = ToMap("sample-arena");
+			host.Click("CloseButton");
+			host.Wait(2f);
+			IntoArena(host, Arena.ArenaMode.STANDARD);
 			myUser.arena.endDate = DateTime.Now.AddMinutes(-1);
 			host.Click("BackButton");
 			host.Wait(3f);
