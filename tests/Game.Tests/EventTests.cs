@@ -196,18 +196,27 @@ namespace Game.Tests
 		[Fact]
 		public void HalloweenGateWaitsForPumpkinsAndOpensWithGoldOrAnAd()
 		{
+			UnityEngine.Random.InitState(1);
 			GameHost host = ToMap("sample-halloween");
 			IntoArena(host, Arena.ArenaMode.HALLOWEEN);
 			Assert.Equal(new[] { 5, 13, 25 }, myUser.arena.arenaChests.chests.Select(c => c.level));
-			// five levels won with pumpkins from play: the first gate's timer starts and the status popup shows
-			for (int level = 1; level <= 5; level++) myUser.arena.arenaScores.Add(level, 5000);
-			myUser.PumpkinCounter = 40;
+			// four levels won (as saved), back through the map; the fifth won with its pumpkin balls: the first gate's timer starts
+			for (int level = 1; level <= 4; level++) myUser.arena.arenaScores.Add(level, 5000);
 			myUser.Gold = 40;
-			LoadingScene.LoadScene("SceneArena");
-			host.Wait(2f);
+			host.Click("BackButton");
+			host.Wait(3f);
+			host.Execute("call Sidebar btnGoToArena");
+			host.Wait(4f);
+			host.Click("LvlButton5");
+			PlayArenaLevel(host, true);
+			int stars = MetaData.scoreStars.Take(3).Count(t => Main.instance.scoreInCurrentLevel >= t);
+			Assert.True(Main.instance.pumpkinsInCurrentLevel > 0);
+			Assert.Equal(Main.instance.pumpkinsInCurrentLevel + GameSettings.marbleweenStarValues[stars], myUser.PumpkinCounter);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			for (int i = 0; i < 20 && !Open("halloweenStatusPopup"); i++) host.Wait(1f);
 			Assert.True(Open("halloweenStatusPopup"));
 			Assert.True(myUser.IsPumpkinTimerActive);
-			Assert.Equal("40/150", GameObject.Find("PumpkinButton/Pumpkins").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal(myUser.PumpkinCounter + "/150", GameObject.Find("PumpkinButton/Pumpkins").GetComponent<UnityEngine.UI.Text>().text);
 			host.Click("BuyButton");
 			host.Wait(2f);
 			Assert.Equal(40 - GameSettings.marbleweenGateCosts[0], myUser.Gold);
@@ -240,18 +249,26 @@ namespace Game.Tests
 		[InlineData("sample-hard", Arena.ArenaMode.HARD)]
 		public void SingleChestArenaLosesItsScoresWithALife(string folder, Arena.ArenaMode mode)
 		{
+			UnityEngine.Random.InitState(1);
 			GameHost host = ToMap(folder);
 			IntoArena(host, mode);
 			Assert.Equal(new[] { 5 }, myUser.arena.arenaChests.chests.Select(c => c.level));
 			Assert.True(Open("levelPlayPopup")); // the chest splash ends on the first level
 			Assert.True(myUser.arena.RewindWarningPopup());
-			myUser.arena.arenaScores.Add(1, 5000);
-			myUser.arena.LifeLostAction();
-			Assert.Empty(myUser.arena.arenaScores);
-			SingletonePopupMain.Instance.ShowArenaRewindWarningPopup(false);
-			host.Click("ContinueButton");
-			host.Wait(1f);
+			// the first level won, the next one lost: quitting past the warning loses the arena's scores with the life
+			PlayArenaLevel(host, true);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			for (int i = 0; i < 20 && !Open("levelPlayPopup"); i++) host.Wait(1f);
+			PlayArenaLevel(host, false);
+			Assert.Single(myUser.arena.arenaScores);
+			host.Execute("call levelContinuePopup QuitButton");
+			Assert.True(Open("arenaRewindWarningPopup"));
+			host.Click("QuitButton");
+			host.Wait(3f);
 			Assert.False(Open("arenaRewindWarningPopup"));
+			Assert.Empty(myUser.arena.arenaScores);
+			for (int i = 0; i < 30 && !Open("levelFailPopup"); i++) host.Wait(1f);
+			Assert.True(Open("levelFailPopup"));
 			NoEventExceptions();
 		}
 
