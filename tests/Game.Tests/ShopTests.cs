@@ -235,6 +235,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WinningLevelFiftyClosesTheGate()
+		{
+			GameHost host = PlayLevelTests.ToLevel(50, () => { for (int i = 1; i < 50; i++) myUser.LevelsScores[i] = 3000; });
+			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
+			for (int i = 0; i < 20 && !Open(Popups.levelCompletePopup); i++) host.Wait(1f);
+			Assert.Equal(50, myUser.LevelsScores.Count);
+			Assert.True(myUser.IsSomeGateActivated());
+			Assert.False(myUser.GatesPassed[0]);
+			Assert.InRange((DateTime.UtcNow - DateTime.Parse(myUser.GateStartDate)).TotalMinutes, 0, 1);
+			Assert.True(Map.isPopupGateShowing);
+		}
+
+		[Fact]
 		public void GateOpensWithTheServersTimeAfterItsWait()
 		{
 			StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(50) }, { "GatesPassed", new List<object> { false } }, { "GateStartDate", DateTime.UtcNow.AddDays(-3).AddMinutes(-1).ToString() } });
