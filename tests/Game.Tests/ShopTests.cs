@@ -100,15 +100,31 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0, 0, 0, 2, 2 }, myUser.Boosters);
 			host.Wait(2.5f);
 			Assert.Equal(0, Popups.shopPopupNew.toolTipGoldRoot.transform.childCount);
+			Assert.Empty(Engine.Exceptions);
+		}
 
-			// a booster for gold with too little gold opens the buy-gold popup
-			Popups.ShowBuyBoosterPopup(0);
-			myUser.Gold = GameSettings.boostersPrices[0] - 1;
+		[Fact]
+		public void BoosterBoughtForGoldInTheLevelFires_TooLittleGoldOpensTheBuyGoldPopup()
+		{
+			GameHost host = PlayLevelTests.ToLevel(10, () => { for (int i = 1; i < 10; i++) myUser.LevelsScores[i] = 3000; myUser.Gold = GameSettings.boostersPrices[0]; });
+			host.Execute("click Booster1");
+			Assert.True(Open(Popups.buyBoosterPopup));
+			host.Execute("call buyBoosterPopup BuyBooster");
+			host.Wait(1f);
+			Assert.Equal(0, myUser.Gold);
+			Assert.Equal(2, myUser.Boosters[0]); // three bought, one fired at once
+			Assert.Equal("ball_light", Shooter.instance.currentBallToShoot.GetComponent<Ball>().ballType);
+			for (int i = 0; i < 2; i++)
+			{
+				PlayLevelTests.Shoot(host);
+				host.Execute("click Booster1");
+			}
+			PlayLevelTests.Shoot(host);
+
+			host.Execute("click Booster1");
 			host.Execute("call buyBoosterPopup BuyBooster");
 			Assert.True(Open(Popups.buyGoldPopup));
 			Assert.Equal(0, myUser.Boosters[0]);
-			Time.timeScale = 1f;
-			Assert.Empty(Engine.Exceptions);
 		}
 
 		[Fact]
