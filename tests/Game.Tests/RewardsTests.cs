@@ -73,16 +73,26 @@ namespace Game.Tests
 		public void QuestsProgressFromPlayAreClaimedAndSkipped()
 		{
 			UnityEngine.Random.InitState(3);
-			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(5) }, { "Gold", 0 }, { "QuestsVersion", 0 } });
+			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(1) }, { "Gold", 0 }, { "QuestsVersion", 0 }, { "TutorialWatched", new Dictionary<string, object> { { "2", true } } } });
 			// the server's list (a newer version) was added to the quests
 			Assert.Contains(myUser.MyQuests, q => q.questText == "pop_balls" && q.questCount == 200);
 			Assert.Equal(3, myUser.MyQuests.Count(q => q.isActive));
 			Quest levels = myUser.MyQuests.First(q => q.isActive && q.questText == "complete_levels");
+			Quest balls = myUser.MyQuests.First(q => q.isActive && q.questText == "pop_balls");
 
-			// what the level code reports as levels are won
-			for (int i = 0; i < levels.questCount; i++) Quests.Instance.CheckQuests("levelCompleted");
-			Assert.True(levels.completed);
+			// level 2 won for the first time: one more level (the last it needs), its popped balls
+			levels.completedCount = levels.questCount - 1;
+			host.Execute("click LvlButton2");
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			host.Wait(2f);
+			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
+			for (int i = 0; i < 20 && !Popups.levelCompletePopup.gameObject.activeSelf; i++) host.Wait(1f);
+			Assert.True(levels.completed, host.Show() + " " + levels.completedCount + "/" + levels.questCount + " " + Main.instance.scoreInCurrentLevel + string.Join("\n", Engine.Exceptions));
+			Assert.Equal(Main.instance.destroyedBallByType.Values.Sum(), balls.completedCount);
 			Assert.True(Map.showQuestsPopup);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			host.Wait(8f);
+			host.Execute("click CloseButton"); // the map's chests, which the second level starts, come first; the quests wait for the map's next load
 			LoadingScene.LoadScene("SceneMap");
 			host.Wait(3f);
 			Assert.True(Popups.questsPopup.gameObject.activeSelf);
