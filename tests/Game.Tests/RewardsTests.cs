@@ -87,7 +87,7 @@ namespace Game.Tests
 			host.Wait(2f);
 			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
 			for (int i = 0; i < 20 && !Popups.levelCompletePopup.gameObject.activeSelf; i++) host.Wait(1f);
-			Assert.True(levels.completed, host.Show() + " " + levels.completedCount + "/" + levels.questCount + " " + Main.instance.scoreInCurrentLevel + string.Join("\n", Engine.Exceptions));
+			Assert.True(levels.completed);
 			Assert.Equal(Main.instance.destroyedBallByType.Values.Sum(), balls.completedCount);
 			Assert.True(Map.showQuestsPopup);
 			host.Execute("call levelCompletePopup GoToBackToMainMenu");
