@@ -10,6 +10,7 @@ namespace Host
 		/// <summary>Seconds (unscaled, as the popups' animators run) a clip takes before its events are sent.</summary>
 		public const float ClipLength = 0.5f;
 
+		// a message may carry an int argument after a space ("PlayGlowOnStar 1"), as an event's parameter
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			// each popup's out clip closes it
@@ -35,6 +36,12 @@ namespace Host
 			{ "Chest_out", new[] { "chestHideRewards", "chestClose" } },
 			// the hard and Valentine arenas' chest splash moves its chest to the arena's map chest
 			{ "HardArenaChestSplash_in", new[] { "MoveChestToMap" } },
+			// the level complete popup's entry clip shows its stars (each star's clip makes it glow), the purple star and the piggy,
+			// then counts the score up (which gives the close button back and may ask for a rating)
+			{ "LevelComplete_in", new[] { "ShowStarsInPopup", "PlayPurpleStar", "PlayPiggyAnimation", "ScoreCompleteAnimation" } },
+			{ "1StarAnim", new[] { "PlayGlowOnStar 1" } },
+			{ "2StarAnim", new[] { "PlayGlowOnStar 1", "PlayGlowOnStar 2" } },
+			{ "3StarAnim", new[] { "PlayGlowOnStar 1", "PlayGlowOnStar 2", "PlayGlowOnStar 3" } },
 			// the wheel's spin clips end by showing the prize
 			{ "WheelOfFortune_Spin_white", new[] { "ShowPrizes" } },
 			{ "WheelOfFortune_Spin_red", new[] { "ShowPrizes" } },

@@ -78,7 +78,12 @@ namespace Host
 			scheduled.Add(new KeyValuePair<float, Action>(Time.unscaledTime + AnimationEvents.ClipLength, () =>
 			{
 				if (target == null) return;
-				foreach (string m in messages) target.SendMessage(m);
+				foreach (string m in messages)
+				{
+					string[] parts = m.Split(' ');
+					if (parts.Length > 1) target.SendMessage(parts[0], int.Parse(parts[1]));
+					else target.SendMessage(m);
+				}
 			}));
 		}
 
@@ -161,15 +166,20 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>A finger down and up at a screen point, one frame each; the release reaches the active pointer-up handlers (the event system's part).</summary>
+		/// <summary>A finger down and up at a screen point, one frame each; the release reaches the active pointer-up handlers (the event system's part):
+		/// the nearest object whose 2D box lies under the finger (the shooter, its replace areas) takes it alone, else every handler without a box (the input plane).</summary>
 		public void Tap(float x, float y)
 		{
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
 			Engine.Frame();
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Ended);
 			UnityEngine.EventSystems.PointerEventData up = new UnityEngine.EventSystems.PointerEventData { position = new Vector2(x, y) };
-			foreach (UnityEngine.EventSystems.IPointerUpHandler h in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<UnityEngine.EventSystems.IPointerUpHandler>().ToArray())
-				h.OnPointerUp(up);
+			MonoBehaviour[] handlers = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is UnityEngine.EventSystems.IPointerUpHandler).ToArray();
+			Vector3 p = Camera.main != null ? Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0f)) : Vector3.zero;
+			Func<BoxCollider2D, bool> under = box => box != null && box.isActiveAndEnabled && Mathf.Abs(p.x - box.bounds.center.x) <= box.size.x / 2f && Mathf.Abs(p.y - box.bounds.center.y) <= box.size.y / 2f;
+			MonoBehaviour hit = handlers.Where(m => under(m.GetComponent<BoxCollider2D>())).OrderBy(m => m.transform.position.z).FirstOrDefault();
+			foreach (MonoBehaviour h in hit != null ? new[] { hit } : handlers.Where(m => m.GetComponent<BoxCollider2D>() == null).ToArray())
+				((UnityEngine.EventSystems.IPointerUpHandler)h).OnPointerUp(up);
 			Engine.Frame();
 		}
 

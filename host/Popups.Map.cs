@@ -57,6 +57,9 @@ namespace Host
 			});
 			main.levelPlayPopup.highscoreList = HighscoreList(main.levelPlayPopup.transform, row);
 			main.levelCompletePopup.highscoreList = HighscoreList(main.levelCompletePopup.transform, row);
+			// the complete popup's own animator plays its entry clip and its stars
+			main.levelCompletePopup.animator = main.levelCompletePopup.GetComponent<Animator>();
+			main.levelCompletePopup.gameObject.AddComponent<EntryClip>().state = "LevelComplete_in";
 			main.levelFailPopup.highscoreList = HighscoreList(main.levelFailPopup.transform, row);
 		}
 

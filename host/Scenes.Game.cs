@@ -76,7 +76,13 @@ namespace Host
 			line.AddComponent<HighlighterLineShooter>().line = line.AddComponent<LineRenderer>();
 			shooter.highlighterLine = line;
 			shooter.particleDust = Prefabs.Fx("ParticleDust", typeof(ParticleSystem));
-			shooter.replaceAreaPrefab = Prefabs.Fx("ReplaceArea", typeof(ShooterReplaceArea));
+			// tapping the shooter swaps its balls; tapping a replace area moves the shooter there (both in front of the input plane)
+			GameObject touch = Obj("ShooterTouchReplace", go.transform);
+			touch.transform.localPosition = new Vector3(0f, 0f, -1f);
+			touch.AddComponent<BoxCollider2D>();
+			touch.AddComponent<ShooterTouchReplace>().shooter = shooter;
+			touch.AddComponent<PointerUpMessage>().message = "MouseUp";
+			shooter.replaceAreaPrefab = Prefabs.Asset("ReplaceArea", a => a.AddComponent<PointerUpMessage>().message = "MouseUp", typeof(BoxCollider2D), typeof(ShooterReplaceArea));
 			shooter.replaceAreaRoot = Obj("ReplaceAreaRoot").transform;
 			return shooter;
 		}
@@ -176,6 +182,17 @@ namespace Host
 			// the other effects are particles (with two particle children the code tints)
 			foreach (System.Reflection.FieldInfo f in typeof(TextureResources).GetFields())
 				if (f.FieldType == typeof(GameObject) && f.GetValue(art) == null) f.SetValue(art, Prefabs.Particles(f.Name));
+		}
+	}
+
+	/// <summary>An EventTrigger's pointer-up entry wired to a method of its own object: it stays with the object's clones.</summary>
+	public class PointerUpMessage : MonoBehaviour, IPointerUpHandler
+	{
+		public string message;
+
+		public void OnPointerUp(PointerEventData eventData)
+		{
+			gameObject.SendMessage(message);
 		}
 	}
 }

@@ -61,6 +61,13 @@ namespace Game.Tests
 		}
 
 
+		/// <summary>A tap at a world point.</summary>
+		static void TapAt(GameHost host, Vector3 world)
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(world);
+			host.Tap(screen.x, screen.y);
+		}
+
 		/// <summary>Balls that entered the path and left it (destroyed).</summary>
 		static int Gone() { return Main.instance.pathsInLevel.Sum(p => p.NumberOfCreatedBalls - p.listOfAllBallsInPath.Count); }
 
@@ -107,10 +114,20 @@ namespace Game.Tests
 			Assert.Equal("40", HUD.instance.movesText.text);
 			Shoot(host);
 			Assert.Equal("39", HUD.instance.movesText.text);
+			// a tap on the shooter swaps its two balls (no shot)
+			string current = Shooter.instance.typeBallToShoot, next = Shooter.instance.typeBallNextToShoot;
+			TapAt(host, Shooter.instance.transform.position);
+			Assert.Equal(new[] { next, current, "39" }, new[] { Shooter.instance.typeBallToShoot, Shooter.instance.typeBallNextToShoot, HUD.instance.movesText.text });
 
 			host = ToLevel(20, () => { for (int i = 1; i < 20; i++) myUser.LevelsScores[i] = 3000; });
 			host.Wait(10f);
 			Assert.InRange(HUD.instance.tempTimeInLevel, 45f, 55f);
+
+			// with two shooter spots a tap on the other spot moves the shooter there
+			host = ToLevel(187, () => { for (int i = 1; i < 187; i++) myUser.LevelsScores[i] = 3000; });
+			TapAt(host, MetaData.shooterCordinate[1]);
+			host.Wait(2f);
+			Assert.Equal(MetaData.shooterCordinate[1].x, Shooter.instance.transform.position.x, 3);
 		}
 
 		[Fact]
@@ -157,6 +174,13 @@ namespace Game.Tests
 			WaitFor(host, () => Open("levelCompletePopup"), 30f);
 			int score = Main.instance.scoreInCurrentLevel;
 			Assert.True(score >= MetaData.scoreStars[0]);
+			// its entry clip shows the stars reached and counts the score up, then gives the close button back
+			LevelCompletePopup popup = SingletonePopupMain.Instance.levelCompletePopup;
+			Assert.False(popup.closeButton.interactable);
+			host.Wait(2f);
+			Assert.Equal(score.ToString(), popup.scoreComplete.text);
+			Assert.True(popup.closeButton.interactable);
+			Assert.Equal(MetaData.scoreStars.Take(3).Select(s => score >= s), new[] { 1, 2, 3 }.Select(i => popup.GetComponent<Animator>().GetBool("glow" + i)));
 			Assert.Equal(score, myUser.LevelsScores[1]);
 			Assert.Equal(5, myUser.GetLives());
 			Assert.Equal(50, myUser.Gold);
