@@ -33,7 +33,8 @@ namespace Game.Tests
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
 			host.Wait(1f);
 			Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
-			while (!Main.instance.gameIsStarted) host.Wait(0.5f);
+			for (int i = 0; i < 60 && !Main.instance.gameIsStarted; i++) host.Wait(0.5f);
+			Assert.True(Main.instance.gameIsStarted);
 			return host;
 		}
 
@@ -123,6 +124,11 @@ namespace Game.Tests
 			host.Wait(10f);
 			Assert.InRange(HUD.instance.tempTimeInLevel, 45f, 55f);
 
+			// a challenge level starts once its intro has put the order's balls on the HUD
+			host = ToLevel(14, () => { for (int i = 1; i < 14; i++) myUser.LevelsScores[i] = 3000; });
+			Assert.Null(UnityEngine.Object.FindObjectOfType<ChallangeAnim>());
+			Assert.Equal(MetaData.cylevexOrderRequiredBalls.Keys.Select(k => "ball_" + k), HUD.instance.wokaOrderRoot.transform.Cast<Transform>().Select(t => t.name));
+
 			// with two shooter spots a tap on the other spot moves the shooter there
 			host = ToLevel(187, () => { for (int i = 1; i < 187; i++) myUser.LevelsScores[i] = 3000; });
 			TapAt(host, MetaData.shooterCordinate[1]);
@@ -197,7 +203,7 @@ namespace Game.Tests
 		[Fact]
 		public void J09_BallsInTheHoleOfferARewindForGold_ThenFailAndRetryTakeLives()
 		{
-			GameHost host = PlayFirstLevel(() => myUser.Gold = 20);
+			GameHost host = PlayFirstLevel(() => { myUser.Gold = 20; myUser.PurpleStars = 1; });
 			Assert.Equal(4, myUser.GetLives());
 			WaitFor(host, () => Open("levelContinuePopup"));
 			host.Execute("call levelContinuePopup DoRewindBtn true");
@@ -206,6 +212,18 @@ namespace Game.Tests
 			Assert.Equal(11, myUser.Gold);
 			Assert.Equal(1, Main.instance.rewindCounter);
 			Assert.False(Main.isGamePaused);
+
+			// then for a purple star, then (free) after an ad: neither costs gold nor raises the price
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup DoRewindBtn false");
+			host.Wait(2f);
+			Assert.Equal(new[] { 0, 11, 1 }, new[] { myUser.PurpleStars, myUser.Gold, Main.instance.rewindCounter });
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup ShowAdBtn");
+			host.Execute("call levelContinuePopup DoRewindBtn true");
+			host.Wait(2f);
+			Assert.False(Open("levelContinuePopup"));
+			Assert.Equal(new[] { 11, 1 }, new[] { myUser.Gold, Main.instance.rewindCounter });
 
 			WaitFor(host, () => Open("levelContinuePopup"));
 			host.Execute("call levelContinuePopup QuitButton");
