@@ -167,6 +167,8 @@ namespace UnityEngine
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+			// listeners added at run time stay with the original, as the engine keeps only the inspector's
+			if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
 			if (depth > 3) return v;
 			Type t = v.GetType();
 			if (v is Array arr)
