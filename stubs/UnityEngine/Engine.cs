@@ -93,7 +93,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Register(GameObject root, bool unused)
+		internal static void Register(GameObject root)
 		{
 			if (BuildingAssets > 0) return;
 			List<Component> added = new List<Component>();
@@ -134,7 +134,7 @@ namespace UnityEngine
 		{
 			if (go.isAsset) return;
 			List<Component> list = new List<Component>();
-			CollectActive(go.transform, list, active);
+			CollectActive(go.transform, list);
 			foreach (Component c in list)
 			{
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
@@ -151,11 +151,11 @@ namespace UnityEngine
 			}
 		}
 
-		static void CollectActive(Transform t, List<Component> list, bool active)
+		static void CollectActive(Transform t, List<Component> list)
 		{
 			list.AddRange(t.gameObject.components);
 			foreach (Transform c in t.children.ToArray())
-				if (c.gameObject.activeSelfValue) CollectActive(c, list, active);
+				if (c.gameObject.activeSelfValue) CollectActive(c, list);
 		}
 
 		internal static void EnabledChanged(Behaviour b, bool value)

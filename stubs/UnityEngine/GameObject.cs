@@ -18,14 +18,14 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, false, false) { Engine.Register(this, true); }
+		public GameObject(string name) : this(name, false) { Engine.Register(this); }
 
 		public GameObject(string name, params Type[] components) : this(name)
 		{
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		internal GameObject(string name, bool rect, bool unregistered)
+		internal GameObject(string name, bool rect)
 		{
 			this.name = name;
 			isAsset = Engine.BuildingAssets > 0;

@@ -113,13 +113,13 @@ namespace UnityEngine
 			if (parent != null) root.transform.SetParent(parent, false);
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
-			if (Engine.BuildingAssets == 0) Engine.Register(root, srcGo.activeSelf);
+			if (Engine.BuildingAssets == 0) Engine.Register(root);
 			return original is GameObject ? (Object)root : map[original];
 		}
 
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			GameObject dst = new GameObject(src.name, src.transform is RectTransform, true);
+			GameObject dst = new GameObject(src.name, src.transform is RectTransform);
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.activeSelfValue = src.activeSelf;
@@ -159,8 +159,7 @@ namespace UnityEngine
 
 		internal static bool Serialized(FieldInfo f)
 		{
-			if (f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), false) && !f.IsPublic) return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+			return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
