@@ -262,7 +262,7 @@ namespace Game.Tests
 		static float Distance(Vector3 p, Vector3 a, Vector3 b)
 		{
 			Vector2 ab = new Vector2(b.x - a.x, b.y - a.y), ap = new Vector2(p.x - a.x, p.y - a.y);
-			float t = Mathf.Clamp01(Vector2.Dot(ap, ab) / ab.sqrMagnitude);
+			float t = Mathf.Clamp01((ap.x * ab.x + ap.y * ab.y) / ab.sqrMagnitude);
 			return (ap - ab * t).magnitude;
 		}
 	}
