@@ -29,12 +29,9 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 
 		public void SetTrigger(string name) { parameters[name] = true; Played?.Invoke(this, name); }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 		public void StopPlayback() { currentState = null; }
 
 		internal static void ClearHooks() { Played = null; }

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
@@ -73,7 +72,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public enum Space { World, Self }
@@ -103,7 +101,6 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -156,20 +153,8 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string path) { return Find(path); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true;
-			return false;
-		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.SetParent(null);
-		}
 
 		// ---- space ----
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
@@ -210,11 +195,9 @@ namespace UnityEngine
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
@@ -231,7 +214,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public void LookAt(Vector3 target) { }
 	}
 
 	public sealed class RectTransform : Transform
@@ -247,11 +229,7 @@ namespace UnityEngine
 
 		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin;
-		public Vector2 offsetMax;
 
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 
@@ -264,7 +242,7 @@ namespace UnityEngine
 		internal override void CopyExtra(Transform t)
 		{
 			if (!(t is RectTransform r)) return;
-			sizeDelta = r.sizeDelta; anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; offsetMin = r.offsetMin; offsetMax = r.offsetMax;
+			sizeDelta = r.sizeDelta; pivot = r.pivot;
 		}
 	}
 }

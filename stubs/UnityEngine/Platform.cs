@@ -63,7 +63,6 @@ namespace UnityEngine
 		}
 
 		public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
-		public static void Quit() { Console.WriteLine("[Application] Quit"); }
 	}
 
 	public static class Screen
@@ -98,14 +97,13 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 
 		public static Camera main
 		{
 			get
 			{
 				foreach (Object o in Engine.FindAll(typeof(Camera)))
-					if (((Camera)o).CompareTag("MainCamera")) return (Camera)o;
+					if (((Camera)o).tag == "MainCamera") return (Camera)o;
 				return null;
 			}
 		}
@@ -129,7 +127,6 @@ namespace UnityEngine
 	{
 		public Vector2 position;
 		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	/// <summary>What the host's pointer did this frame; cleared after the frame.</summary>
@@ -143,9 +140,7 @@ namespace UnityEngine
 		public static bool touchSupported { get { return true; } }
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 
 		/// <summary>The host's finger: touches the screen point for this frame with the given phase.</summary>
 		public static void SetTouch(Vector2 position, TouchPhase phase)
@@ -196,9 +191,7 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{
@@ -218,9 +211,7 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { Console.WriteLine("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }
 		public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Default<T>(); }
 		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { Call(methodName, args); return Default<T>(); }
 		public T GetStatic<T>(string fieldName) { Console.WriteLine("[Android] " + className + "." + fieldName); return Default<T>(); }
-		public T Get<T>(string fieldName) { return GetStatic<T>(fieldName); }
 		public void Dispose() { }
 	}
 

@@ -89,6 +89,5 @@ namespace UnityEngine
 
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 
-		public static void UnloadUnusedAssets() { }
 	}
 }

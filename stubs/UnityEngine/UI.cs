@@ -18,9 +18,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
-		public int ListenerCount { get { return listeners.Count; } }
 
 		public void Invoke()
 		{
@@ -37,7 +35,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke(T0 arg0)
@@ -107,7 +104,6 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
 		public void SetNativeSize() { }
 	}
 
@@ -224,7 +220,6 @@ namespace UnityEngine.UI
 		public int value;
 
 		public void AddOptions(List<string> list) { foreach (string s in list) options.Add(new OptionData(s)); }
-		public void ClearOptions() { options.Clear(); }
 	}
 
 	public class ScrollRect : UIBehaviour
