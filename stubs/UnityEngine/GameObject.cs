@@ -18,14 +18,14 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, false, false) { Engine.Register(this, true); }
+		public GameObject(string name) : this(name, false) { Engine.Register(this); }
 
 		public GameObject(string name, params Type[] components) : this(name)
 		{
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		internal GameObject(string name, bool rect, bool unregistered)
+		internal GameObject(string name, bool rect)
 		{
 			this.name = name;
 			isAsset = Engine.BuildingAssets > 0;
@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneName); } }
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -187,8 +186,6 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{

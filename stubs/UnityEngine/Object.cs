@@ -58,8 +58,6 @@ namespace UnityEngine
 			Engine.QueueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
@@ -113,13 +111,13 @@ namespace UnityEngine
 			if (parent != null) root.transform.SetParent(parent, false);
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
-			if (Engine.BuildingAssets == 0) Engine.Register(root, srcGo.activeSelf);
+			if (Engine.BuildingAssets == 0) Engine.Register(root);
 			return original is GameObject ? (Object)root : map[original];
 		}
 
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			GameObject dst = new GameObject(src.name, src.transform is RectTransform, true);
+			GameObject dst = new GameObject(src.name, src.transform is RectTransform);
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.activeSelfValue = src.activeSelf;
@@ -159,14 +157,15 @@ namespace UnityEngine
 
 		internal static bool Serialized(FieldInfo f)
 		{
-			if (f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), false) && !f.IsPublic) return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+			return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+			// listeners added at run time stay with the original, as the engine keeps only the inspector's
+			if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
 			if (depth > 3) return v;
 			Type t = v.GetType();
 			if (v is Array arr)
@@ -197,9 +196,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }

@@ -33,7 +33,8 @@ namespace Game.Tests
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
 			host.Wait(1f);
 			Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
-			while (!Main.instance.gameIsStarted) host.Wait(0.5f);
+			for (int i = 0; i < 60 && !Main.instance.gameIsStarted; i++) host.Wait(0.5f);
+			Assert.True(Main.instance.gameIsStarted);
 			return host;
 		}
 
@@ -60,6 +61,13 @@ namespace Game.Tests
 			host.Wait(1f);
 		}
 
+
+		/// <summary>A tap at a world point.</summary>
+		static void TapAt(GameHost host, Vector3 world)
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(world);
+			host.Tap(screen.x, screen.y);
+		}
 
 		/// <summary>Balls that entered the path and left it (destroyed).</summary>
 		static int Gone() { return Main.instance.pathsInLevel.Sum(p => p.NumberOfCreatedBalls - p.listOfAllBallsInPath.Count); }
@@ -107,10 +115,25 @@ namespace Game.Tests
 			Assert.Equal("40", HUD.instance.movesText.text);
 			Shoot(host);
 			Assert.Equal("39", HUD.instance.movesText.text);
+			// a tap on the shooter swaps its two balls (no shot)
+			string current = Shooter.instance.typeBallToShoot, next = Shooter.instance.typeBallNextToShoot;
+			TapAt(host, Shooter.instance.transform.position);
+			Assert.Equal(new[] { next, current, "39" }, new[] { Shooter.instance.typeBallToShoot, Shooter.instance.typeBallNextToShoot, HUD.instance.movesText.text });
 
 			host = ToLevel(20, () => { for (int i = 1; i < 20; i++) myUser.LevelsScores[i] = 3000; });
 			host.Wait(10f);
 			Assert.InRange(HUD.instance.tempTimeInLevel, 45f, 55f);
+
+			// a challenge level starts once its intro has put the order's balls on the HUD
+			host = ToLevel(14, () => { for (int i = 1; i < 14; i++) myUser.LevelsScores[i] = 3000; });
+			Assert.Null(UnityEngine.Object.FindObjectOfType<ChallangeAnim>());
+			Assert.Equal(MetaData.cylevexOrderRequiredBalls.Keys.Select(k => "ball_" + k), HUD.instance.wokaOrderRoot.transform.Cast<Transform>().Select(t => t.name));
+
+			// with two shooter spots a tap on the other spot moves the shooter there
+			host = ToLevel(187, () => { for (int i = 1; i < 187; i++) myUser.LevelsScores[i] = 3000; });
+			TapAt(host, MetaData.shooterCordinate[1]);
+			host.Wait(2f);
+			Assert.Equal(MetaData.shooterCordinate[1].x, Shooter.instance.transform.position.x, 3);
 		}
 
 		[Fact]
@@ -157,6 +180,13 @@ namespace Game.Tests
 			WaitFor(host, () => Open("levelCompletePopup"), 30f);
 			int score = Main.instance.scoreInCurrentLevel;
 			Assert.True(score >= MetaData.scoreStars[0]);
+			// its entry clip shows the stars reached and counts the score up, then gives the close button back
+			LevelCompletePopup popup = SingletonePopupMain.Instance.levelCompletePopup;
+			Assert.False(popup.closeButton.interactable);
+			host.Wait(2f);
+			Assert.Equal(score.ToString(), popup.scoreComplete.text);
+			Assert.True(popup.closeButton.interactable);
+			Assert.Equal(MetaData.scoreStars.Take(3).Select(s => score >= s), new[] { 1, 2, 3 }.Select(i => popup.GetComponent<Animator>().GetBool("glow" + i)));
 			Assert.Equal(score, myUser.LevelsScores[1]);
 			Assert.Equal(5, myUser.GetLives());
 			Assert.Equal(50, myUser.Gold);
@@ -173,7 +203,7 @@ namespace Game.Tests
 		[Fact]
 		public void J09_BallsInTheHoleOfferARewindForGold_ThenFailAndRetryTakeLives()
 		{
-			GameHost host = PlayFirstLevel(() => myUser.Gold = 20);
+			GameHost host = PlayFirstLevel(() => { myUser.Gold = 20; myUser.PurpleStars = 1; });
 			Assert.Equal(4, myUser.GetLives());
 			WaitFor(host, () => Open("levelContinuePopup"));
 			host.Execute("call levelContinuePopup DoRewindBtn true");
@@ -182,6 +212,18 @@ namespace Game.Tests
 			Assert.Equal(11, myUser.Gold);
 			Assert.Equal(1, Main.instance.rewindCounter);
 			Assert.False(Main.isGamePaused);
+
+			// then for a purple star, then (free) after an ad: neither costs gold nor raises the price
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup DoRewindBtn false");
+			host.Wait(2f);
+			Assert.Equal(new[] { 0, 11, 1 }, new[] { myUser.PurpleStars, myUser.Gold, Main.instance.rewindCounter });
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup ShowAdBtn");
+			host.Execute("call levelContinuePopup DoRewindBtn true");
+			host.Wait(2f);
+			Assert.False(Open("levelContinuePopup"));
+			Assert.Equal(new[] { 11, 1 }, new[] { myUser.Gold, Main.instance.rewindCounter });
 
 			WaitFor(host, () => Open("levelContinuePopup"));
 			host.Execute("call levelContinuePopup QuitButton");
@@ -220,7 +262,7 @@ namespace Game.Tests
 		static float Distance(Vector3 p, Vector3 a, Vector3 b)
 		{
 			Vector2 ab = new Vector2(b.x - a.x, b.y - a.y), ap = new Vector2(p.x - a.x, p.y - a.y);
-			float t = Mathf.Clamp01(Vector2.Dot(ap, ab) / ab.sqrMagnitude);
+			float t = Mathf.Clamp01((ap.x * ab.x + ap.y * ab.y) / ab.sqrMagnitude);
 			return (ap - ab * t).magnitude;
 		}
 	}
