@@ -87,7 +87,6 @@ namespace Game.Tests
 
 			// the first level won: its score, the arena life taken at its start given back
 			PlayArenaLevel(host, true);
-			Assert.NotEqual(0, HUD.instance.avatarRoot.childCount); // the friends' scores beside the score bar
 			Assert.Equal(Main.instance.scoreInCurrentLevel, myUser.arena.arenaScores[1]);
 			Assert.Equal(5, myUser.GetUserArenaLives());
 			host.Execute("call levelCompletePopup GoToBackToMainMenu");
@@ -137,6 +136,32 @@ namespace Game.Tests
 			Assert.True(myUser.arena.arenaChests.chests[2].opened);
 			Assert.True(Open("arenaTreasuresPopup"));
 			Assert.Equal(Language.Get("arena_completed"), GameObject.Find("StandardArena/message").GetComponent<UnityEngine.UI.Text>().text);
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void FriendsInTheArenaAtTheirLevelsAndBesideTheScoreBar()
+		{
+			UnityEngine.Random.InitState(1);
+			GameHost host = ToMap("sample-arena");
+			Assert.True(host.Click("BtnConnectToFb"));
+			host.Wait(4f);
+			host.Execute("call fbConnectPopup ClosePopup");
+			host.Wait(1f);
+			host.Click("CloseButton");
+			host.Wait(2f);
+			IntoArena(host, Arena.ArenaMode.STANDARD);
+			// the friends' arena scores (Mia won two levels, Leo one; players made up fill the board); each stands at the next level's button
+			Assert.Equal(new[] { 27500, 9000, 0 }, myUser.ListFBUFrindsUsingApp.Take(3).Select(f => f.ArenaTotalScore));
+			SceneArena arena = SceneArena._instance;
+			Transform mia = arena.friendAvatarRoot.Find("FrinedAvatar100002");
+			Assert.Equal(arena.buttonsArena[2].transform.localPosition + new Vector3(-4f, 115f), mia.localPosition);
+
+			// in the arena's first level the lowest, one between and the highest are beside the score bar
+			host.Click("LvlButton1");
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			host.Wait(2f);
+			Assert.Equal(3, HUD.instance.avatarRoot.childCount);
 			NoEventExceptions();
 		}
 

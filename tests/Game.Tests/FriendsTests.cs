@@ -284,12 +284,6 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Nora Bell", "Mia Stone", "Leo Park" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(3).GetComponent<Text>()));
 			Assert.Equal(new[] { "75000", "52000", "31000" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(2).GetComponent<Text>()));
 			Assert.Equal(new[] { "1", "2", "3" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(5).GetComponent<Text>()));
-
-			// a standard arena starting loads the friends' arena scores
-			myUser.arena = Arena.NewArena(61, Arena.ArenaState.ACTIVE, DateTime.Now, DateTime.Now.AddDays(1), 1440, Arena.ArenaMode.STANDARD, new List<int> { 11, 12, 13 }, new TreasureChests());
-			Arena.StartArenaAnimation();
-			host.Wait(1f);
-			Assert.Equal(new[] { 27500, 9000, 0 }, myUser.ListFBUFrindsUsingApp.Select(f => f.ArenaTotalScore));
 			Assert.Empty(Engine.Exceptions);
 		}
 
