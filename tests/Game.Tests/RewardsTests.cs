@@ -161,14 +161,21 @@ namespace Game.Tests
 		[Fact]
 		public void RateAppAfterItsLevelsAndDaysLaterAndNeverAreKept()
 		{
-			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(9) }, { "RateItLastDate", DateTime.Now.AddDays(-3).ToString() } });
-			Assert.True(myUser.RateApp());
+			UnityEngine.Random.InitState(1);
+			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(9) }, { "RateItLastDate", DateTime.Now.AddDays(-3).ToString() }, { "TutorialWatched", new Dictionary<string, object> { { "1", true } } } });
+			// a level won: the complete popup's score count ends with the prompt
+			host.Execute("click LvlButton1");
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			host.Wait(2f);
+			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
+			for (int i = 0; i < 20 && !Popups.rateAppPopup.gameObject.activeSelf; i++) host.Wait(1f);
+			Assert.True(Popups.levelCompletePopup.gameObject.activeSelf);
+			Assert.True(Popups.rateAppPopup.gameObject.activeSelf);
 			myUser.RateItLastDate = DateTime.Now.AddDays(-1).ToString();
 			Assert.False(myUser.RateApp());
 			myUser.LevelsScores = new Dictionary<int, int>(Enumerable.Range(1, 15).ToDictionary(i => i, i => 1000));
 			Assert.True(myUser.RateApp());
 
-			Popups.ShowRateAppPopup();
 			host.Execute("call rateAppPopup BtnLater");
 			host.Wait(1f);
 			Assert.False(Popups.rateAppPopup.gameObject.activeSelf);
