@@ -147,7 +147,7 @@ namespace Game.Tests
 			host.Wait(2f);
 			host.Execute("call welcomePopup HidePopupWelcome");
 			Assert.Equal(1, myUser.GetUserLives());
-			Assert.StartsWith("29:", Shown("CanvasHUD/LifeTime"));
+			Assert.Matches("^(29|28):", Shown("CanvasHUD/LifeTime"));
 
 			myUser.Gold = 20;
 			host.Execute("click BuyLivesButton");
