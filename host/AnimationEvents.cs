@@ -50,7 +50,7 @@ namespace Host
 		/// <summary>WItemLerper.OnLerpEnd as the inspector wires it: at the lerp's end the message goes to the target.</summary>
 		public static void OnLerpEnd(WItemLerper lerper, GameObject target, string message)
 		{
-			lerper.OnLerpEnd.AddListener(() => { if (target != null) target.SendMessage(message); });
+			UnityEditor.Events.UnityEventTools.AddPersistentListener(lerper.OnLerpEnd, () => { if (target != null) target.SendMessage(message); });
 		}
 	}
 

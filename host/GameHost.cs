@@ -124,7 +124,7 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>The active objects of that name (or path); NAME#N picks the Nth of them.</summary>
+		/// <summary>The active objects of that name (or path), those on open popups first (they cover the scene); NAME#N picks the Nth of them.</summary>
 		static IEnumerable<GameObject> ActiveNamed(string name)
 		{
 			int hash = name.LastIndexOf('#');
@@ -132,7 +132,7 @@ namespace Host
 				return ActiveNamed(name.Substring(0, hash)).Skip(nth - 1).Take(1);
 			GameObject byPath = name.Contains("/") ? GameObject.Find(name) : null;
 			if (byPath != null) return new[] { byPath };
-			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name);
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).OrderBy(g => g.GetComponentInParent<Popup>() == null);
 		}
 
 		/// <summary>Presses the Button (or the press handler) on the active object of that name; flips a Toggle.</summary>

@@ -30,10 +30,10 @@ namespace Host
 			popup.selectAll = Scenes.Add<Toggle>("ToggleCheckAllGame", root.transform);
 			popup.sendLivesButton = Scenes.Btn("SendButton", popup.transform, popup.InviteCheckedCylevexFriends);
 			popup.buttonText = Scenes.Label("ButtonText", popup.sendLivesButton.transform);
-			popup.cylevexFriendPrefab = Engine.BuildAsset(() => FriendRow("CylevexFriend", 5, 4, popup, "ToggleStateChange"));
+			popup.cylevexFriendPrefab = Template(Engine.BuildAsset(() => FriendRow("CylevexFriend", 5, 4, popup, "ToggleStateChange")), popup);
 		}
 
-		/// <summary>A friend row: child 0 the avatar frame (its child 0 the picture), child 1 the name, the toggle at the given child, wired to the popup's handler.</summary>
+		/// <summary>A friend row: child 0 the avatar frame (its child 0 the picture), child 1 the name, the toggle at the given child, wired in the inspector to the popup's handler.</summary>
 		static GameObject FriendRow(string name, int children, int toggleAt, MonoBehaviour popup, string handler)
 		{
 			GameObject row = Scenes.Avatar(name);
@@ -42,7 +42,7 @@ namespace Host
 			{
 				if (i != toggleAt) { Scenes.Obj("Part" + i, row.transform).AddComponent<RectTransform>(); continue; }
 				Toggle toggle = Scenes.Add<Toggle>("Toggle", row.transform);
-				InspectorCall.Wire(toggle, popup, handler, toggle);
+				UnityEditor.Events.UnityEventTools.AddPersistentListener(toggle.onValueChanged, value => popup.SendMessage(handler, toggle));
 			}
 			Placeholders.Fill(row);
 			return row;
@@ -102,19 +102,18 @@ namespace Host
 		/// <summary>The invitable friends: a pool of 50 rows (child 0 the avatar frame, 1 the name, 3 the toggle) the popup fills, and the objects its handlers look up by name.</summary>
 		static void Invite(InviteFriendPopup popup)
 		{
-			popup.allFriendPrefab = Engine.BuildAsset(() =>
+			popup.allFriendPrefab = Template(Engine.BuildAsset(() =>
 			{
 				GameObject row = FriendRow("InvitableFriend", 4, 3, popup, "ToggleStateChange");
 				row.AddComponent<FBFriendBox>();
 				return row;
-			});
+			}), popup);
 			popup.allFriensRootList = Scenes.Obj("InvitableFriendsBoxRoot", popup.transform);
 			popup.allFriensRootList.AddComponent<RectTransform>();
 			for (int i = 0; i < 50; i++)
 			{
 				GameObject row = UnityEngine.Object.Instantiate(popup.allFriendPrefab, popup.allFriensRootList.transform);
 				row.name = "InvitableFriend" + i;
-				row.GetComponentInChildren<InspectorCall>(true).Listen();
 				row.SetActive(false);
 			}
 			popup.inviteButton = Scenes.Btn("InviteButton", popup.transform, popup.btnInviteFriends).gameObject;
@@ -156,48 +155,6 @@ namespace Host
 				Placeholders.Fill(row);
 				return row;
 			});
-		}
-	}
-
-	/// <summary>
-	/// A handler wired in the inspector on a row's Toggle or Button (a persistent call, with its argument): Instantiate
-	/// keeps it, the copy's argument pointing at the copy's own control, and the copy listens from its Awake.
-	/// </summary>
-	public class InspectorCall : MonoBehaviour
-	{
-		[HideInInspector] public MonoBehaviour target;
-		[HideInInspector] public string method;
-		[HideInInspector] public UnityEngine.Object argument;
-		[NonSerialized] bool listening;
-
-		public static void Wire(Selectable control, MonoBehaviour target, string method, UnityEngine.Object argument)
-		{
-			InspectorCall call = control.gameObject.AddComponent<InspectorCall>();
-			call.target = target;
-			call.method = method;
-			call.argument = argument;
-			call.Listen();
-		}
-
-		void Awake()
-		{
-			Listen();
-		}
-
-		/// <summary>Persistent calls run on inactive objects too: a scene's own rows listen from the start.</summary>
-		public void Listen()
-		{
-			if (listening) return;
-			listening = true;
-			Toggle toggle = GetComponent<Toggle>();
-			if (toggle != null) toggle.onValueChanged.AddListener(value => Send());
-			Button button = GetComponent<Button>();
-			if (button != null) button.onClick.AddListener(Send);
-		}
-
-		void Send()
-		{
-			if (target != null) target.gameObject.SendMessage(method, argument);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Host
 	{
 		static void MapPopups(SingletonePopupMain main)
 		{
-			main.chaptersPopup.ChapterImagePrefab = Prefab("ChapterCard", typeof(ChapterPrefab));
+			main.chaptersPopup.ChapterImagePrefab = Template(Prefab("ChapterCard", typeof(ChapterPrefab)), main.chaptersPopup);
 			main.chaptersPopup.ChapterImagePrefab.GetComponent<ChapterPrefab>().ChaptersPopupPrefab = main.chaptersPopup.gameObject;
 			ScrollRect chapterScroll = Scenes.Add<ScrollRect>("ScrollView", main.chaptersPopup.transform);
 			main.chaptersPopup.scrollPanel = Scenes.Obj("scrollPanel", chapterScroll.transform).AddComponent<RectTransform>();
@@ -25,7 +25,7 @@ namespace Host
 				// the ball, the chosen mark, the count badge (its Text at child 0), the buy badge; shown once unlocked
 				Button button = Scenes.Btn("superBallButton" + (i + 1), play.transform, null);
 				int number = i + 1;
-				button.onClick.AddListener(() => play.BtnSelectSuperBall(number));
+				UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, () => play.BtnSelectSuperBall(number));
 				Scenes.Obj("Ball", button.transform).AddComponent<Image>();
 				Scenes.Obj("Chosen", button.transform).SetActive(false);
 				Scenes.Label("Count", Scenes.Obj("CountBadge", button.transform).transform);

@@ -1,5 +1,6 @@
 // The popup layer of SceneLoading: SingletonePopupMain on its canvas with one object per popup field, each
-// carrying its popup component and its own Animator (the out clip's event closes it).
+// carrying its popup component and its own Animator (the out clip's event closes it); SingletonePopupMain
+// shows a copy of it at each showing.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -36,6 +37,15 @@ namespace Host
 			ShopPopups(main);
 			EventPopups(main);
 			FriendPopups(main);
+		}
+
+		/// <summary>A row or card the popup instantiates, kept inside the popup under a hidden holder: what it wires to the popup points at the shown copy.</summary>
+		static GameObject Template(GameObject template, Component popup)
+		{
+			Transform holder = popup.transform.Find("Templates") ?? Scenes.Obj("Templates", popup.transform).transform;
+			holder.gameObject.SetActive(false);
+			template.transform.SetParent(holder, false);
+			return template;
 		}
 
 		/// <summary>The arrays the popups index, with the sizes their code reads.</summary>

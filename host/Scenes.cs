@@ -62,7 +62,7 @@ namespace Host
 			go.AddComponent<Image>();
 			Button b = go.AddComponent<Button>();
 			go.AddComponent<ButtonUI>();
-			if (onClick != null) b.onClick.AddListener(onClick);
+			if (onClick != null) UnityEditor.Events.UnityEventTools.AddPersistentListener(b.onClick, onClick);
 			return b;
 		}
 

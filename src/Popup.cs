@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of every popup. SingletonePopupMain shows a popup by activating it and calling its own show
-/// method, and hides it by deactivating it. ClosePopup starts a close (the
+/// Base of every popup. SingletonePopupMain shows a popup by making a fresh copy of it and calling the
+/// copy's own show method, and hides it by removing that copy. ClosePopup starts a close (the
 /// generic close and the Android back key); OnClosePopup runs when the out clip ends, called by
 /// the clip's animation event. A popup that keeps the base close is simply switched off, which
 /// SingletonePopupMain counts as closed.

@@ -5,8 +5,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The popup layer. It lives in SceneLoading on the popup canvas (which carries a CanvasScaler) and
-/// survives scene loads. It holds one instance of each popup as an inspector field, kept inactive;
-/// showing activates it and calls its own show method with the arguments, hiding deactivates it.
+/// survives scene loads. Each popup field holds the popup as it comes in the scene, kept inactive;
+/// showing makes a fresh copy of it under this canvas, activates it and calls the copy's own show
+/// method with the arguments, so nothing is left over from an earlier showing. Hiding removes the copy.
 /// </summary>
 public class SingletonePopupMain : MonoBehaviour
 {
@@ -103,8 +104,9 @@ public class SingletonePopupMain : MonoBehaviour
     public InviteFriendPopup inviteFriendPopup;
     public VideoAds videoAdsPopup;
 
-    // The open popups in the order they were shown.
-    private readonly List<Popup> openedPopups = new List<Popup>();
+    // The open copy of each popup field.
+    private readonly Dictionary<Popup, Popup> opened = new Dictionary<Popup, Popup>();
+    private ValentinesChestSplash openedHardArenaSplash;
 
     private float canvasMatch;
 
@@ -121,7 +123,7 @@ public class SingletonePopupMain : MonoBehaviour
             return;
         }
 
-        // Every popup starts closed.
+        // The popups under this canvas are only the patterns of the copies.
         foreach (Popup popup in GetComponentsInChildren<Popup>(true))
         {
             popup.gameObject.SetActive(false);
@@ -136,40 +138,58 @@ public class SingletonePopupMain : MonoBehaviour
     }
 
     /// <summary>
-    /// A popup that is already open is shown again with the new arguments.
+    /// A popup that is already open is shown again with the new arguments instead of a second copy.
     /// </summary>
     private T Show<T>(T popup) where T : Popup
     {
         RemoveClosed();
-        if (!openedPopups.Contains(popup))
+        Popup open;
+        if (opened.TryGetValue(popup, out open))
         {
-            openedPopups.Add(popup);
+            return (T)open;
         }
-        popup.gameObject.SetActive(true);
-        return popup;
+
+        T copy = Instantiate(popup, transform);
+        copy.name = popup.name;
+        copy.gameObject.SetActive(true);
+        opened[popup] = copy;
+        return copy;
     }
 
     private void Hide(Popup popup)
     {
-        openedPopups.Remove(popup);
-        if (popup != null)
+        Popup open;
+        if (!opened.TryGetValue(popup, out open))
         {
-            popup.gameObject.SetActive(false);
+            return;
+        }
+
+        opened.Remove(popup);
+        if (open != null)
+        {
+            open.gameObject.SetActive(false);
+            Destroy(open.gameObject);
         }
     }
 
     /// <summary>
-    /// A popup that switched itself off (the base Popup.OnClosePopup) counts as closed.
+    /// A copy that switched itself off (the base Popup.OnClosePopup) or was destroyed counts as closed.
     /// </summary>
     private void RemoveClosed()
     {
-        openedPopups.RemoveAll(p => p == null || !p.gameObject.activeSelf);
+        foreach (KeyValuePair<Popup, Popup> pair in new List<KeyValuePair<Popup, Popup>>(opened))
+        {
+            if (pair.Value == null || !pair.Value.gameObject.activeSelf)
+            {
+                Hide(pair.Key);
+            }
+        }
     }
 
     private bool IsOpened(Popup popup)
     {
         RemoveClosed();
-        return openedPopups.Contains(popup);
+        return opened.ContainsKey(popup);
     }
 
     private Popup GetPopupByType(PopupType type)
@@ -197,22 +217,22 @@ public class SingletonePopupMain : MonoBehaviour
     public bool IsAnyPopupOpened()
     {
         RemoveClosed();
-        return openedPopups.Count != 0;
+        return opened.Count != 0;
     }
 
     public int GetOpenedPopupsCount()
     {
         RemoveClosed();
-        return openedPopups.Count;
+        return opened.Count;
     }
 
     /// <summary>
-    /// That popup's object, or null when it is not open.
+    /// The open copy of that popup, or null when it is not open.
     /// </summary>
     public GameObject publicGetPopupObject(PopupType type)
     {
         Popup popup = GetPopupByType(type);
-        return IsOpened(popup) ? popup.gameObject : null;
+        return IsOpened(popup) ? opened[popup].gameObject : null;
     }
 
     /// <summary>
@@ -220,7 +240,7 @@ public class SingletonePopupMain : MonoBehaviour
     /// </summary>
     public void CloseAllPopups()
     {
-        foreach (Popup popup in new List<Popup>(openedPopups))
+        foreach (Popup popup in new List<Popup>(opened.Keys))
         {
             Hide(popup);
         }
@@ -773,17 +793,28 @@ public class SingletonePopupMain : MonoBehaviour
     }
 
     /// <summary>
-    /// The hard (Valentine) arena chest splash is not a popup; it runs from its own OnEnable and
+    /// The hard (Valentine) arena chest splash is not a popup; its copy runs from its own OnEnable and
     /// clip, and its end hides it.
     /// </summary>
     public void ShowHardArenaChestSplashPopup()
     {
-        hardArenaChestSplash.gameObject.SetActive(true);
+        if (openedHardArenaSplash != null)
+        {
+            return;
+        }
+        openedHardArenaSplash = Instantiate(hardArenaChestSplash, transform);
+        openedHardArenaSplash.name = hardArenaChestSplash.name;
+        openedHardArenaSplash.gameObject.SetActive(true);
     }
 
     public void HideHardArenaSplash()
     {
-        hardArenaChestSplash.gameObject.SetActive(false);
+        if (openedHardArenaSplash != null)
+        {
+            openedHardArenaSplash.gameObject.SetActive(false);
+            Destroy(openedHardArenaSplash.gameObject);
+        }
+        openedHardArenaSplash = null;
     }
 
     public void ShowHalloweenStatusPopup()

@@ -160,12 +160,29 @@ namespace UnityEngine
 			return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
+		// a persistent call's object, or the objects its handler captured, inside the copied hierarchy become the copies
+		static object Retarget(object target, Dictionary<Object, Object> map, int depth)
+		{
+			if (target is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+			if (depth > 2 || !target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) return target;
+			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+			foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				if (f.GetValue(target) != null) f.SetValue(copy, Retarget(f.GetValue(target), map, depth + 1));
+			return copy;
+		}
+
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
 			// listeners added at run time stay with the original, as the engine keeps only the inspector's
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
+			if (v is Events.UnityEventBase original)
+			{
+				Events.UnityEventBase events = (Events.UnityEventBase)Activator.CreateInstance(v.GetType());
+				foreach (Delegate call in original.persistentCalls)
+					events.persistentCalls.Add(call.Target == null ? call : Delegate.CreateDelegate(call.GetType(), Retarget(call.Target, map, 0), call.Method));
+				return events;
+			}
 			if (depth > 3) return v;
 			Type t = v.GetType();
 			if (v is Array arr)

@@ -2,6 +2,7 @@
 // The UI components hold what is set; Button.onClick and Toggle.onValueChanged call their listeners.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -10,6 +11,9 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
+		// calls wired in the inspector (UnityEditor.Events.UnityEventTools): they run first, RemoveAllListeners
+		// keeps them, and Instantiate gives a copy its own, pointed at the copy's objects
+		internal readonly List<Delegate> persistentCalls = new List<Delegate>();
 		public abstract void RemoveAllListeners();
 	}
 
@@ -22,7 +26,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
-			foreach (UnityAction call in listeners.ToArray())
+			foreach (UnityAction call in persistentCalls.Cast<UnityAction>().Concat(listeners).ToArray())
 			{
 				try { call(); }
 				catch (Exception ex) { Engine.Report(ex); }
@@ -39,12 +43,24 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
-			foreach (UnityAction<T0> call in listeners.ToArray())
+			foreach (UnityAction<T0> call in persistentCalls.Cast<UnityAction<T0>>().Concat(listeners).ToArray())
 			{
 				try { call(arg0); }
 				catch (Exception ex) { Engine.Report(ex); }
 			}
 		}
+	}
+}
+
+namespace UnityEditor.Events
+{
+	using UnityEngine.Events;
+
+	/// <summary>The editor's wiring of a handler in the inspector (the host wires its scenes and prefabs with it).</summary>
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { unityEvent.persistentCalls.Add(call); }
+		public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) { unityEvent.persistentCalls.Add(call); }
 	}
 }
 

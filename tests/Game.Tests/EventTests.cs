@@ -107,6 +107,23 @@ namespace Game.Tests
 			host.Click("CollectButton");
 			host.Wait(2f);
 			Assert.False(Open("arenaTreasureChestRewardPopup"));
+
+			// levels 3 and 4 won (as saved), the fifth from the arena map: the second chest opens with its own rewards
+			myUser.arena.arenaScores.Add(3, 5000);
+			myUser.arena.arenaScores.Add(4, 5000);
+			host.Click("BackButton");
+			host.Wait(3f);
+			host.Execute("call Sidebar btnGoToArena");
+			host.Wait(4f);
+			booster = myUser.Boosters[3];
+			host.Click("LvlButton5");
+			PlayArenaLevel(host, true);
+			host.Execute("call levelCompletePopup GoToBackToMainMenu");
+			host.Wait(8f);
+			host.Click("OpenChest");
+			host.Wait(2f);
+			Assert.True(myUser.arena.arenaChests.chests[1].opened);
+			Assert.Equal(booster + 1, myUser.Boosters[3]);
 			NoEventExceptions();
 		}
 

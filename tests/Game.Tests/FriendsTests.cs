@@ -91,7 +91,7 @@ namespace Game.Tests
 			host.Wait(1f);
 			Assert.True(myUser.GatesPassed[0]);
 			Assert.DoesNotContain(myUser.ListOfReceivedMessages, m => m.messageType.Contains("ey"));
-			Assert.True(SingletonePopupMain.Instance.unlockGatePopup.gameObject.activeSelf);
+			Assert.Contains("unlockGatePopup", Objects.OpenPopups());
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -101,7 +101,7 @@ namespace Game.Tests
 			GameHost host = OnMapConnected();
 			host.Click("BtnSendLives");
 			host.Wait(1f);
-			SendLivesPopup popup = SingletonePopupMain.Instance.sendLivesPopup;
+			SendLivesPopup popup = TestGame.Popup<SendLivesPopup>();
 			Assert.Equal(new[] { "100002", "100003", "100004" }, popup.cylevexFriendsRootList.transform.Cast<Transform>().Select(t => t.name));
 			Assert.False(popup.sendLivesButton.interactable);
 
@@ -116,6 +116,7 @@ namespace Game.Tests
 			host.Wait(1f);
 			host.Click("ShowAskForLifePopup");
 			host.Wait(1f);
+			popup = TestGame.Popup<SendLivesPopup>();
 			Assert.Equal(Language.Get("ask_for_help"), popup.titleText.text);
 			host.Click("ToggleCheckAllGame");
 			string dialog = Printed(() => host.Click("SendButton"));
@@ -171,7 +172,7 @@ namespace Game.Tests
 			host.Wait(1f);
 			host.Click("BtnOpenLBPopup");
 			host.Wait(1f);
-			LeaderboardPopup popup = SingletonePopupMain.Instance.leaderboardPopup;
+			LeaderboardPopup popup = TestGame.Popup<LeaderboardPopup>();
 			Assert.Equal(new[] { "Mia Stone", "Alex Player", "Leo Park", "Nora Bell" }, Texts(popup.rankingFriendsRoot.transform, r => r.GetComponent<LeaderboardEntryPrefab>().playerName));
 			Assert.Equal(new[] { " 161 000", " 120 000", " 98 500", " 75 000" }, Texts(popup.rankingFriendsRoot.transform, r => r.GetComponent<LeaderboardEntryPrefab>().playerXP));
 
@@ -188,7 +189,7 @@ namespace Game.Tests
 			GameHost host = OnMapConnected();
 			host.Click("BtnShowInviteFriendsPopup");
 			host.Wait(1f);
-			InviteFriendPopup popup = SingletonePopupMain.Instance.inviteFriendPopup;
+			InviteFriendPopup popup = TestGame.Popup<InviteFriendPopup>();
 			Func<string[]> shown = () => popup.allFriensRootList.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
 			Assert.Equal(new[] { "Sam Reed", "Ivy Lane", "Tom Hart" }, shown());
 			Assert.True(popup.inviteButton.GetComponent<Button>().interactable);
@@ -203,7 +204,7 @@ namespace Game.Tests
 			host.Wait(1f);
 			Assert.EndsWith("to%5B0%5D=AVkInvite0003", FB.result);
 			Assert.True(myUser.IsFriendBannedInvite("AVkInvite0003"));
-			Assert.False(SingletonePopupMain.Instance.loadingPopup.gameObject.activeSelf);
+			Assert.DoesNotContain("loadingPopup", Objects.OpenPopups());
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -216,7 +217,7 @@ namespace Game.Tests
 			host.Click("FBConnectButton");
 			host.Wait(3f);
 			Assert.Equal(GameSettings.goldAddFirstFBConnect, myUser.Gold);
-			Assert.Equal(Language.Get("fb_connected_reward"), SingletonePopupMain.Instance.fbConnectPopup.description.text);
+			Assert.Equal(Language.Get("fb_connected_reward"), TestGame.Popup<FBConnectPopup>().description.text);
 			host.Execute("call fbConnectPopup ClosePopup");
 			host.Click("PlayButton");
 			host.Wait(3f);
@@ -255,12 +256,12 @@ namespace Game.Tests
 			host.Wait(5f);
 			host.Click("FBConnectButton");
 			host.Wait(3f);
-			Assert.True(SingletonePopupMain.Instance.facebookAccountPopup.gameObject.activeSelf);
+			Assert.Contains("facebookAccountPopup", Objects.OpenPopups());
 			Assert.Equal(0, myUser.Gold);
 
 			host.Execute("call facebookAccountPopup UseRemoteDevice");
 			host.Wait(2f);
-			Assert.False(SingletonePopupMain.Instance.facebookAccountPopup.gameObject.activeSelf);
+			Assert.DoesNotContain("facebookAccountPopup", Objects.OpenPopups());
 			Assert.Equal(140, myUser.Gold);
 			Assert.Equal(new Dictionary<int, int> { { 1, 4000 }, { 2, 5000 } }, myUser.LevelsScores);
 			Assert.Equal("100001", myUser.FBID);
@@ -280,7 +281,7 @@ namespace Game.Tests
 
 			host.Click("LvlButton1");
 			host.Wait(1f);
-			HighscoreInPopup scores = SingletonePopupMain.Instance.levelPlayPopup.highscoreList;
+			HighscoreInPopup scores = TestGame.Popup<LevelPlayPopup>().highscoreList;
 			Assert.Equal(new[] { "Nora Bell", "Mia Stone", "Leo Park" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(3).GetComponent<Text>()));
 			Assert.Equal(new[] { "75000", "52000", "31000" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(2).GetComponent<Text>()));
 			Assert.Equal(new[] { "1", "2", "3" }, Texts(scores.rootFriendsFields.transform, r => r.GetChild(0).GetChild(5).GetComponent<Text>()));

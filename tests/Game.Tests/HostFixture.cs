@@ -28,6 +28,12 @@ namespace Game.Tests
 			host.Start(deepLink);
 			return host;
 		}
+
+		/// <summary>The open copy of a popup (null when it is not open).</summary>
+		public static T Popup<T>() where T : global::Popup
+		{
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
 	}
 
 	/// <summary>

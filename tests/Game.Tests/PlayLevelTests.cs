@@ -181,7 +181,7 @@ namespace Game.Tests
 			int score = Main.instance.scoreInCurrentLevel;
 			Assert.True(score >= MetaData.scoreStars[0]);
 			// its entry clip shows the stars reached and counts the score up, then gives the close button back
-			LevelCompletePopup popup = SingletonePopupMain.Instance.levelCompletePopup;
+			LevelCompletePopup popup = TestGame.Popup<LevelCompletePopup>();
 			Assert.False(popup.closeButton.interactable);
 			host.Wait(2f);
 			Assert.Equal(score.ToString(), popup.scoreComplete.text);
@@ -237,6 +237,11 @@ namespace Game.Tests
 			host.Wait(2f);
 			Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
 			Assert.Equal(3, myUser.GetLives());
+			// the ad paid for its one rewind: the next level's continue popup charges gold again
+			WaitFor(host, () => Open("levelContinuePopup"));
+			host.Execute("call levelContinuePopup DoRewindBtn true");
+			host.Wait(2f);
+			Assert.Equal(2, myUser.Gold);
 		}
 
 		[Fact]

@@ -20,10 +20,9 @@ namespace Game.Tests
 		{
 			UnityEngine.Random.InitState(7);
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(40) }, { "WheelOfFortune", null } });
-			WheelOfFortunePopup wheel = Popups.wheelOfFortunePopup;
 			host.Execute("call superSalePopup ClosePopup");
 			host.Wait(1f);
-			Assert.True(wheel.gameObject.activeSelf);
+			WheelOfFortunePopup wheel = TestGame.Popup<WheelOfFortunePopup>();
 			Assert.Equal(QuateLio.WheelState.SpinAvailable, myUser.wheelOfFortune.GetWheelState());
 			Assert.Equal(8, wheel.rewardRoots.Count(r => r.transform.childCount == 1));
 
@@ -86,7 +85,7 @@ namespace Game.Tests
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
 			host.Wait(2f);
 			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
-			for (int i = 0; i < 20 && !Popups.levelCompletePopup.gameObject.activeSelf; i++) host.Wait(1f);
+			for (int i = 0; i < 20 && TestGame.Popup<LevelCompletePopup>() == null; i++) host.Wait(1f);
 			Assert.True(levels.completed);
 			Assert.Equal(Main.instance.destroyedBallByType.Values.Sum(), balls.completedCount);
 			Assert.True(Map.showQuestsPopup);
@@ -95,16 +94,16 @@ namespace Game.Tests
 			host.Execute("click CloseButton"); // the map's chests, which the second level starts, come first; the quests wait for the map's next load
 			LoadingScene.LoadScene("SceneMap");
 			host.Wait(3f);
-			Assert.True(Popups.questsPopup.gameObject.activeSelf);
+			Assert.Contains("questsPopup", Objects.OpenPopups());
 
 			host.Execute("click CompleteQuest");
 			Assert.Equal(levels.rewardCount, myUser.Gold);
 			Assert.False(levels.completed);
 			Assert.Equal(0, levels.completedCount);
 			Assert.Single(myUser.questsOnHold);
-			Assert.True(Popups.questRewardPopup.gameObject.activeSelf);
+			Assert.Contains("questRewardPopup", Objects.OpenPopups());
 			host.Wait(1f);
-			Assert.False(Popups.questsPopup.gameObject.activeSelf);
+			Assert.DoesNotContain("questsPopup", Objects.OpenPopups());
 
 			Map._instance.SidebarOpen();
 			Popups.ShowQuestsPopup();
@@ -120,12 +119,12 @@ namespace Game.Tests
 			GameHost host = StartOnMap(new Dictionary<string, object>());
 			Assert.Equal(Social.localUser.id, myUser.GoogleServiceID);
 			host.Execute("click BtnShowAchievements");
-			Assert.False(Popups.googleServicePopup.gameObject.activeSelf);
+			Assert.DoesNotContain("googleServicePopup", Objects.OpenPopups());
 
 			// a player whose sign-in failed before is told, and can connect from there
 			host = StartOnMap(new Dictionary<string, object> { { "GoogleServiceID", "-1" } });
 			host.Execute("click BtnShowAchievements");
-			Assert.True(Popups.googleServicePopup.gameObject.activeSelf);
+			Assert.Contains("googleServicePopup", Objects.OpenPopups());
 			host.Execute("call googleServicePopup btnConnect");
 			host.Wait(1f);
 			Assert.Equal(Social.localUser.id, myUser.GoogleServiceID);
@@ -137,7 +136,7 @@ namespace Game.Tests
 		{
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "Lives", 0 }, { "Last5LivesTime", DateTime.Now.ToString() } });
 			host.Execute("click BuyLivesButton");
-			Assert.True(Popups.moreLivesPopup.gameObject.activeSelf);
+			Assert.Contains("moreLivesPopup", Objects.OpenPopups());
 			host.Execute("call moreLivesPopup BtnWatchAd");
 			host.Wait(2f);
 			Assert.Equal(5, myUser.GetUserLives());
@@ -168,9 +167,9 @@ namespace Game.Tests
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
 			host.Wait(2f);
 			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
-			for (int i = 0; i < 20 && !Popups.rateAppPopup.gameObject.activeSelf; i++) host.Wait(1f);
-			Assert.True(Popups.levelCompletePopup.gameObject.activeSelf);
-			Assert.True(Popups.rateAppPopup.gameObject.activeSelf);
+			for (int i = 0; i < 20 && TestGame.Popup<RateAppPopup>() == null; i++) host.Wait(1f);
+			Assert.Contains("levelCompletePopup", Objects.OpenPopups());
+			Assert.Contains("rateAppPopup", Objects.OpenPopups());
 			myUser.RateItLastDate = DateTime.Now.AddDays(-1).ToString();
 			Assert.False(myUser.RateApp());
 			myUser.LevelsScores = new Dictionary<int, int>(Enumerable.Range(1, 15).ToDictionary(i => i, i => 1000));
@@ -178,7 +177,7 @@ namespace Game.Tests
 
 			host.Execute("call rateAppPopup BtnLater");
 			host.Wait(1f);
-			Assert.False(Popups.rateAppPopup.gameObject.activeSelf);
+			Assert.DoesNotContain("rateAppPopup", Objects.OpenPopups());
 			Assert.False(myUser.RateApp());
 			Assert.Contains("\"RateItLastDate\":\"" + myUser.RateItLastDate + "\"", PlayerPrefs.GetString("userData"));
 

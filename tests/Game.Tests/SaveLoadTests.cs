@@ -68,7 +68,7 @@ namespace Game.Tests
 			TestGame.Start(dataDir: dataDir);
 			Assert.Equal(User.ReturnDefaultUser().Gold, myUser.Gold);
 			Assert.Empty(myUser.LevelsScores);
-			Assert.True(SingletonePopupMain.Instance.privacyPolicyPopup.gameObject.activeSelf);
+			Assert.Contains("privacyPolicyPopup", Host.Objects.OpenPopups());
 		}
 	}
 }

@@ -40,20 +40,20 @@ namespace Game.Tests
 
 		static SingletonePopupMain Popups { get { return SingletonePopupMain.Instance; } }
 
-		static bool Open(Popup popup) { return popup.gameObject.activeSelf; }
+		static bool Open(string popup) { return Objects.OpenPopups().Contains(popup); }
 
 		[Fact]
 		public void ShopListsGoldPackagesAndTheStoreAnswersUnpaid()
 		{
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "Gold", 0 } });
 			host.Execute("click BtnShowShopNew");
-			Assert.True(Open(Popups.shopPopupNew));
-			Assert.Equal(new[] { "x10", "x55", "x110", "x220", "x260", "x320", "x510", "x1050" }, Popups.shopPopupNew.goldValues.Select(t => t.text));
-			Assert.Equal("$75.30", Popups.shopPopupNew.pricePackages[7].text);
+			Assert.True(Open("shopPopupNew"));
+			Assert.Equal(new[] { "x10", "x55", "x110", "x220", "x260", "x320", "x510", "x1050" }, TestGame.Popup<ShopPopupNew>().goldValues.Select(t => t.text));
+			Assert.Equal("$75.30", TestGame.Popup<ShopPopupNew>().pricePackages[7].text);
 
 			host.Execute("call shopPopupNew BtnBuyPackageWithMoney gold_10");
 			host.Wait(1f);
-			Assert.True(Open(Popups.purchaseCancelPopup));
+			Assert.True(Open("purchaseCancelPopup"));
 			Assert.Equal(0, myUser.Gold);
 
 			// a purchase the store calls paid still fails the game's own receipt check
@@ -67,7 +67,7 @@ namespace Game.Tests
 			SingletoneStore.storeInstance.PurchaseSuccssesCallback("coinpackage2");
 			host.Wait(4f);
 			Assert.Equal(55, myUser.Gold);
-			Assert.True(Open(Popups.purchaseCompletePopup));
+			Assert.True(Open("purchaseCompletePopup"));
 		}
 
 		[Fact]
@@ -76,7 +76,7 @@ namespace Game.Tests
 			GameHost host = StartOnMap(new Dictionary<string, object>(), online: false);
 			host.Execute("click BtnShowShopNew");
 			host.Execute("call shopPopupNew BtnBuyPackageWithMoney gold_55");
-			Assert.True(Open(Popups.infoPopup));
+			Assert.True(Open("infoPopup"));
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<Text>(), t => t.text == Language.Get("no_internet_connection"));
 			Assert.Equal(0, myUser.Gold);
 		}
@@ -90,16 +90,16 @@ namespace Game.Tests
 			Assert.Equal(60 - 49, myUser.Gold);
 			Assert.Equal(new[] { 0, 0, 0, 2, 2 }, myUser.Boosters);
 			Assert.Equal(new[] { 1, 2 }, myUser.SuperBalls);
-			Assert.True(Open(Popups.purchaseCompletePopup));
+			Assert.True(Open("purchaseCompletePopup"));
 
 			// 11 gold: too little for the essentials pack (26), no stars for the loyalty pack (5)
 			host.Execute("call shopPopupNew BtnBuyPackageWithGold pack_essentials");
-			Assert.Equal(1, Popups.shopPopupNew.toolTipGoldRoot.transform.childCount);
+			Assert.Equal(1, TestGame.Popup<ShopPopupNew>().toolTipGoldRoot.transform.childCount);
 			host.Execute("call shopPopupNew BtnBuyPackageWithGold pack_loy_special");
 			Assert.Equal(11, myUser.Gold);
 			Assert.Equal(new[] { 0, 0, 0, 2, 2 }, myUser.Boosters);
 			host.Wait(2.5f);
-			Assert.Equal(0, Popups.shopPopupNew.toolTipGoldRoot.transform.childCount);
+			Assert.Equal(0, TestGame.Popup<ShopPopupNew>().toolTipGoldRoot.transform.childCount);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -108,7 +108,7 @@ namespace Game.Tests
 		{
 			GameHost host = PlayLevelTests.ToLevel(10, () => { for (int i = 1; i < 10; i++) myUser.LevelsScores[i] = 3000; myUser.Gold = GameSettings.boostersPrices[0]; });
 			host.Execute("click Booster1");
-			Assert.True(Open(Popups.buyBoosterPopup));
+			Assert.True(Open("buyBoosterPopup"));
 			host.Execute("call buyBoosterPopup BuyBooster");
 			host.Wait(1f);
 			Assert.Equal(0, myUser.Gold);
@@ -123,7 +123,7 @@ namespace Game.Tests
 
 			host.Execute("click Booster1");
 			host.Execute("call buyBoosterPopup BuyBooster");
-			Assert.True(Open(Popups.buyGoldPopup));
+			Assert.True(Open("buyGoldPopup"));
 			Assert.Equal(0, myUser.Boosters[0]);
 		}
 
@@ -132,14 +132,14 @@ namespace Game.Tests
 		{
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "Gold", 5 } });
 			host.Execute("click BtnShowShopNew");
-			Assert.True(Popups.shopPopupNew.videoAdButton.activeSelf);
+			Assert.True(TestGame.Popup<ShopPopupNew>().videoAdButton.activeSelf);
 			host.Execute("call shopPopupNew btnWatchVideoForCoin");
 			host.Wait(4f);
 			Assert.Equal(6, myUser.Gold);
-			Assert.False(Open(Popups.shopPopupNew));
+			Assert.False(Open("shopPopupNew"));
 
 			host.Execute("click BtnShowShopNew");
-			Assert.False(Popups.shopPopupNew.videoAdButton.activeSelf);
+			Assert.False(TestGame.Popup<ShopPopupNew>().videoAdButton.activeSelf);
 			host.Execute("call shopPopupNew btnWatchVideoForCoin");
 			host.Wait(1f);
 			Assert.Equal(6, myUser.Gold);
@@ -150,14 +150,14 @@ namespace Game.Tests
 		public void SuperSaleFromTheServerGoesToTheStore()
 		{
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(20) } });
-			Assert.True(Open(Popups.superSalePopup));
+			Assert.True(Open("superSalePopup"));
 			Assert.Equal(1, myUser.userSuperSale.superSaleType);
-			Assert.StartsWith("23H", Popups.superSalePopup.timeLeftText.text);
-			Assert.Equal(8, Popups.superSalePopup.rootProducts.transform.childCount);
+			Assert.StartsWith("23H", TestGame.Popup<SuperSalePopup>().timeLeftText.text);
+			Assert.Equal(8, TestGame.Popup<SuperSalePopup>().rootProducts.transform.childCount);
 
 			host.Execute("call superSalePopup BtnBuySuperSale");
 			host.Wait(1f);
-			Assert.True(Open(Popups.purchaseCancelPopup));
+			Assert.True(Open("purchaseCancelPopup"));
 			Assert.Equal(0, myUser.Gold);
 
 			SingletoneStore.storeInstance.PurchaseSuccssesCallback("supersale1");
@@ -180,11 +180,11 @@ namespace Game.Tests
 			MetaData.currentLevel = 4;
 			myUser.LevelFailCounter = 3;
 			host.Execute("call levelFailPopup RestartLevel");
-			Assert.True(Open(Popups.specialOfferPopup));
-			Assert.NotEqual("", Popups.specialOfferPopup.timeLeftText.text);
+			Assert.True(Open("specialOfferPopup"));
+			Assert.NotEqual("", TestGame.Popup<SpecialOfferPopup>().timeLeftText.text);
 			host.Execute("call specialOfferPopup BtnBuySpecialOffer");
 			host.Wait(1f);
-			Assert.True(Open(Popups.purchaseCancelPopup));
+			Assert.True(Open("purchaseCancelPopup"));
 			Assert.Equal(0, myUser.Boosters[0]);
 			MetaData.currentLevel = 0;
 		}
@@ -210,7 +210,7 @@ namespace Game.Tests
 			Assert.Equal(1, myUser.InitialOfferShowCounter);
 			host.Execute("call initialSpecialOfferPopup btnBuyInitaialSpecalOffer");
 			host.Wait(1f);
-			Assert.True(Open(Popups.purchaseCancelPopup));
+			Assert.True(Open("purchaseCancelPopup"));
 			Assert.Equal(3, myUser.Gold);
 			Assert.Empty(Engine.Exceptions);
 			GameSettings.initialOfferFailNum = 0;
@@ -221,7 +221,7 @@ namespace Game.Tests
 		{
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(51) }, { "PiggyState", 0 }, { "PiggyTimer", DateTime.Now.AddDays(-4).ToString() } });
 			// ready after its wait: the map shows it, and showing it starts the filling
-			Assert.True(Open(Popups.piggyBankPopup));
+			Assert.True(Open("piggyBankPopup"));
 			Assert.Equal(PiggyState.Progressing, myUser.PiggyState);
 			host.Execute("call piggyBankPopup ClosePopup");
 			host.Wait(1f);
@@ -236,11 +236,11 @@ namespace Game.Tests
 			Assert.Equal(PiggyState.Complete, myUser.PiggyState);
 
 			host.Execute("click PiggyBankButton");
-			Assert.True(Open(Popups.piggyBankPopup));
-			Assert.True(Popups.piggyBankPopup.buyButton.interactable);
+			Assert.True(Open("piggyBankPopup"));
+			Assert.True(TestGame.Popup<PiggyBankPopup>().buyButton.interactable);
 			host.Execute("call piggyBankPopup BtnBuyPiggyBank");
 			host.Wait(1f);
-			Assert.True(Open(Popups.purchaseCancelPopup));
+			Assert.True(Open("purchaseCancelPopup"));
 			Assert.Equal(0, myUser.Gold);
 
 			SingletoneStore.storeInstance.PurchaseSuccssesCallback("piggybank1");
@@ -255,7 +255,7 @@ namespace Game.Tests
 		{
 			GameHost host = PlayLevelTests.ToLevel(50, () => { for (int i = 1; i < 50; i++) myUser.LevelsScores[i] = 3000; });
 			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
-			for (int i = 0; i < 20 && !Open(Popups.levelCompletePopup); i++) host.Wait(1f);
+			for (int i = 0; i < 20 && !Open("levelCompletePopup"); i++) host.Wait(1f);
 			Assert.Equal(50, myUser.LevelsScores.Count);
 			Assert.True(myUser.IsSomeGateActivated());
 			Assert.False(myUser.GatesPassed[0]);
@@ -268,8 +268,8 @@ namespace Game.Tests
 		{
 			StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(50) }, { "GatesPassed", new List<object> { false } }, { "GateStartDate", DateTime.UtcNow.AddDays(-3).AddMinutes(-1).ToString() } });
 			Assert.Equal(new List<bool> { true }, myUser.GatesPassed);
-			Assert.True(Open(Popups.unlockGatePopup));
-			Assert.True(Popups.unlockGatePopup.unlockedRoot.activeSelf);
+			Assert.True(Open("unlockGatePopup"));
+			Assert.True(TestGame.Popup<UnlockGatePopup>().unlockedRoot.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -281,13 +281,13 @@ namespace Game.Tests
 			Assert.True(myUser.IsSomeGateActivated());
 			Assert.InRange(myUser.gateUnlockDuration.TotalHours, 70.9, 71.1);
 			host.Execute("click GateButton");
-			Assert.True(Open(Popups.unlockGatePopup));
-			Assert.Equal("0/3", Popups.unlockGatePopup.keysText.text);
+			Assert.True(Open("unlockGatePopup"));
+			Assert.Equal("0/3", TestGame.Popup<UnlockGatePopup>().keysText.text);
 
 			host.Execute("call unlockGatePopup BtnUnlockWithGold");
 			Assert.Equal(3, myUser.Gold);
 			Assert.False(myUser.IsSomeGateActivated());
-			Assert.True(Popups.unlockGatePopup.unlockedRoot.activeSelf);
+			Assert.True(TestGame.Popup<UnlockGatePopup>().unlockedRoot.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -299,7 +299,7 @@ namespace Game.Tests
 			host.Execute("call unlockGatePopup BtnUnlockWithGold");
 			Assert.Equal(8, myUser.Gold);
 			Assert.True(myUser.IsSomeGateActivated());
-			Assert.True(Open(Popups.buyGoldPopup));
+			Assert.True(Open("buyGoldPopup"));
 
 			for (int i = 0; i < 2; i++) myUser.AddMessageToList(new Message("gateKeyAccepted", "10000" + i, "1", "key"));
 			Assert.False(myUser.IsGateUnlockedByKeys());

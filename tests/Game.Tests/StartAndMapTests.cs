@@ -68,7 +68,7 @@ namespace Game.Tests
 			host.Execute("click PlayButton");
 			host.Wait(2f);
 			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
-			Assert.True(SingletonePopupMain.Instance.welcomePopup.gameObject.activeSelf);
+			Assert.Contains("welcomePopup", Objects.OpenPopups());
 			host.Execute("call welcomePopup HidePopupWelcome");
 			host.Wait(1f);
 			Assert.False(SingletonePopupMain.Instance.IsAnyPopupOpened());
@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.False(GameObject.Find("LvlButton14").GetComponent<Button>().interactable);
 
 			host.Execute("click BtnOpenChaptersPopup");
-			Assert.True(SingletonePopupMain.Instance.chaptersPopup.gameObject.activeSelf);
+			Assert.Contains("chaptersPopup", Objects.OpenPopups());
 			host.Execute("call ChapterCard(Clone)#1 GoToChapter");
 			host.Wait(1f);
 			host.Execute("call ChapterCard(Clone)#1 GoToChapter");
@@ -101,7 +101,7 @@ namespace Game.Tests
 		{
 			GameHost host = ToMap();
 			host.Execute("click LvlButton1");
-			Assert.True(SingletonePopupMain.Instance.levelPlayPopup.gameObject.activeSelf);
+			Assert.Contains("levelPlayPopup", Objects.OpenPopups());
 			Assert.Equal(0, MetaData.currentLevel);
 			Assert.Contains("1", Shown("levelPlayPopup/levelNum"));
 			Assert.Null(GameObject.Find("superBallButton1"));
@@ -116,7 +116,7 @@ namespace Game.Tests
 			Assert.True(MetaData.activatedSuperBalls[0]);
 			host.Execute("click superBallButton2");
 			Assert.False(MetaData.activatedSuperBalls[1]);
-			Assert.True(SingletonePopupMain.Instance.buyBoosterPopup.gameObject.activeSelf);
+			Assert.Contains("buyBoosterPopup", Objects.OpenPopups());
 			SingletonePopupMain.Instance.HideBuyBoosterPopup();
 
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
@@ -162,11 +162,11 @@ namespace Game.Tests
 			GameHost host = ToMap();
 			myUser.RemoveUserLives(5, "Test");
 			host.Execute("click LvlButton1");
-			Assert.True(SingletonePopupMain.Instance.moreLivesPopup.gameObject.activeSelf);
-			Assert.False(SingletonePopupMain.Instance.levelPlayPopup.gameObject.activeSelf);
+			Assert.Contains("moreLivesPopup", Objects.OpenPopups());
+			Assert.DoesNotContain("levelPlayPopup", Objects.OpenPopups());
 			host.Execute("call moreLivesPopup BtnRefillWithGold");
 			Assert.Equal(0, myUser.GetUserLives());
-			Assert.True(SingletonePopupMain.Instance.buyGoldPopup.gameObject.activeSelf);
+			Assert.Contains("buyGoldPopup", Objects.OpenPopups());
 		}
 
 		[Fact]
