@@ -2253,7 +2253,7 @@ public class SingletoneDBWebService : MonoBehaviour
                 : startDate.AddMinutes(minutesLeft);
 
             myUser.TreasureChests = new TreasureChests(version, startDate, endDate, minutesLeft, myChests,
-                DateTime.Now >= startDate ? TreasureChests.State.NEW : TreasureChests.State.TIME_LEFT);
+                DateTime.Now >= startDate ? TreasureChests.State.NEW : TreasureChests.State.COUNTDOWN);
         }
     }
 
@@ -2631,7 +2631,7 @@ public class SingletoneDBWebService : MonoBehaviour
                     : startDate.AddMinutes(minutesLeft);
 
                 myUser.TreasureChests = new TreasureChests(version, startDate, endDate, minutesLeft, myChests,
-                    DateTime.Now >= startDate ? TreasureChests.State.NEW : TreasureChests.State.TIME_LEFT);
+                    DateTime.Now >= startDate ? TreasureChests.State.NEW : TreasureChests.State.COUNTDOWN);
             }
         }
     }

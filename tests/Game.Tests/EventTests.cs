@@ -236,6 +236,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MapChestsWithALaterStartWaitAndActivateAtTheirStart()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			string sample = Path.Combine(Path.GetDirectoryName(TestServer.Sample), "sample-arena");
+			foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(folder, Path.GetRelativePath(sample, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.WriteAllText(copy, File.ReadAllText(file).Replace("\\\"StartDate\\\":\\\"$NOW-10$", "\\\"StartDate\\\":\\\"$NOW+60$"));
+			}
+			GameHost host = ToMap(folder);
+			Assert.Equal(TreasureChests.State.COUNTDOWN, myUser.TreasureChests.state);
+			Assert.False(Open("treasureChestsPopup"));
+
+			// its start passed, the avatar arrives at the next level: the chests start from there
+			myUser.TreasureChests.startDate = DateTime.Now.AddMinutes(-1);
+			myUser.LevelsScores.Add(61, 5000);
+			Map.playMovingPlayerAnimation = true;
+			LoadingScene.LoadScene("SceneMap");
+			for (int i = 0; i < 20 && !Open("treasureChestsPopup"); i++) host.Wait(1f);
+			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
+			Assert.Equal(new[] { 63, 64, 65 }, myUser.TreasureChests.chests.Select(c => c.level));
+			NoEventExceptions();
+		}
+
+		[Fact]
 		public void HalloweenGateWaitsForPumpkinsAndOpensWithGoldOrAnAd()
 		{
 			UnityEngine.Random.InitState(1);

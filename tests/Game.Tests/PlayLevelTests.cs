@@ -197,7 +197,9 @@ namespace Game.Tests
 			host.Wait(8f);
 			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
 			Assert.False(Map.playMovingPlayerAnimation);
-			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
+			// a new player has no chests event: the first win explains the question mark
+			Assert.Equal(TreasureChests.State.INACTIVE, myUser.TreasureChests.state);
+			Assert.Equal(new[] { "questionPopup" }, Objects.OpenPopups());
 		}
 
 		[Fact]
