@@ -3794,6 +3794,7 @@ public class SingletoneDBWebService : MonoBehaviour
                     userTemp.InstalledVersion = myUser.InstalledVersion;
                     userTemp.InitialFirstTimeUnder6 = myUser.InitialFirstTimeUnder6;
                     userTemp.questsOnHold = myUser.questsOnHold;
+                    userTemp.arena = myUser.arena;
                     userTemp.privacyPolicyAccepted = myUser.privacyPolicyAccepted;
                     userTemp.wheelOfFortune = myUser.wheelOfFortune;
                     userTemp.starsCollected = myUser.starsCollected;

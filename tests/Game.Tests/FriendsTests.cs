@@ -251,7 +251,8 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(folder, "GameService.svc", "UpdateFacebookAccount"), "\"{\\\"Request\\\":[{\\\"Status\\\":\\\"success\\\"}],\\\"Table\\\":[{\\\"resultNumber\\\":2,\\\"activeUserLvlCount\\\":2}]}\"");
 			File.WriteAllText(Path.Combine(folder, "GameService.svc", "GetAllUserDataByFBID"), "\"{\\\"Request\\\":[{\\\"Status\\\":\\\"success\\\"}],\\\"Table\\\":[{\\\"ID\\\":7,\\\"FBUserID\\\":\\\"100001\\\",\\\"Lives\\\":5,\\\"Gold\\\":140,\\\"PurpleStars\\\":0,\\\"Booster1\\\":1,\\\"Booster2\\\":0,\\\"Booster3\\\":0,\\\"Booster4\\\":0,\\\"Booster5\\\":0,\\\"SuperBall1\\\":-1,\\\"SuperBall2\\\":-1,\\\"LastSaveTime\\\":\\\"01/02/2020 10:00:00\\\",\\\"DateCreated\\\":\\\"01/01/2020\\\",\\\"DateFromServer\\\":\\\"01/02/2020\\\"}],\\\"Table1\\\":[{\\\"LVL\\\":1,\\\"LVLScore\\\":4000,\\\"ChallengeStar\\\":false},{\\\"LVL\\\":2,\\\"LVLScore\\\":5000,\\\"ChallengeStar\\\":false}]}\"");
 
-			GameHost host = TestGame.Start(server: TestServer.For(folder));
+			string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			GameHost host = TestGame.Start(server: TestServer.For(folder), dataDir: data);
 			host.Execute("call privacyPolicyPopup BtnAccept");
 			host.Wait(5f);
 			host.Click("FBConnectButton");
@@ -266,6 +267,13 @@ namespace Game.Tests
 			Assert.Equal(new Dictionary<int, int> { { 1, 4000 }, { 2, 5000 } }, myUser.LevelsScores);
 			Assert.Equal("100001", myUser.FBID);
 			Assert.Empty(Engine.Exceptions);
+
+			// the device kept the account's progress: the next start has it
+			host.Quit();
+			TestGame.Start(server: TestServer.For(folder), dataDir: data);
+			Assert.Equal(140, myUser.Gold);
+			Assert.Equal(new Dictionary<int, int> { { 1, 4000 }, { 2, 5000 } }, myUser.LevelsScores);
+			Assert.Equal("100001", myUser.FBID);
 		}
 
 		[Fact]
