@@ -164,6 +164,7 @@ public class InviteFriendPopup : Popup
 
     private void HideInviteFriendPopup()
     {
+        SingletonePopupMain.Instance.HideInviteFriendPopup();
     }
 
     /// <summary>
@@ -320,6 +321,7 @@ public class InviteFriendPopup : Popup
 
     public void btnHidePopup()
     {
+        GetComponent<Animator>().Play("Popup_template_out");
     }
 
     public void btnInviteFriends()
@@ -356,6 +358,7 @@ public class InviteFriendPopup : Popup
     }
     public void btnSelectAll()
     {
+        selectAllButton.isOn = true;
     }
 
     /// <summary>
@@ -416,6 +419,6 @@ public class InviteFriendPopup : Popup
 
     public override void OnClosePopup()
     {
-
+        HideInviteFriendPopup();
     }
 }

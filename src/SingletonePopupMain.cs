@@ -947,6 +947,11 @@ public class SingletonePopupMain : MonoBehaviour
         Show(inviteFriendPopup).OnShow();
     }
 
+    public void HideInviteFriendPopup()
+    {
+        Hide(inviteFriendPopup);
+    }
+
     public void ShowVideoAdsPopup(string placement)
     {
         Show(videoAdsPopup).OnShow(placement);

@@ -196,6 +196,9 @@ namespace Game.Tests
 
 			host.Click("ToggleCheckAllInvitable");
 			Assert.False(popup.inviteButton.GetComponent<Button>().interactable);
+			host.Execute("call inviteFriendPopup btnSelectAll");
+			Assert.All(shown(), name => Assert.True(popup.allFriensRootList.transform.Find(name).GetChild(3).GetComponent<Toggle>().isOn));
+			host.Click("ToggleCheckAllInvitable");
 			popup.searchInput.text = "TOM";
 			host.Click("btnOnKeySearch");
 			Assert.Equal(new[] { "Tom Hart" }, shown());
@@ -205,6 +208,9 @@ namespace Game.Tests
 			Assert.EndsWith("to%5B0%5D=AVkInvite0003", FB.result);
 			Assert.True(myUser.IsFriendBannedInvite("AVkInvite0003"));
 			Assert.DoesNotContain("loadingPopup", Objects.OpenPopups());
+			host.Execute("call inviteFriendPopup btnHidePopup");
+			host.Wait(1f);
+			Assert.DoesNotContain("inviteFriendPopup", Objects.OpenPopups());
 			Assert.Empty(Engine.Exceptions);
 		}
 
