@@ -25,11 +25,11 @@ public class SingletoneAchievements : MonoBehaviour
     public static readonly AchievementData achievementCentralDominator = new AchievementData(GPGSIds.achievement_central_domination, 1, false);
     public static readonly AchievementData achievementDominator = new AchievementData(GPGSIds.achievement_dominator, 1, false); 
 
-    public static readonly AchievementData achievementHealer = new AchievementData(GPGSIds.achievement_healer, 10, false);
+    public static readonly AchievementData achievementHealer = new AchievementData(GPGSIds.achievement_healer, 10, true);
     public static readonly AchievementData achievementWokaHunter = new AchievementData(GPGSIds.achievement_woka_hunter, 1, false);
     public static readonly AchievementData achievementCelebrity = new AchievementData(GPGSIds.achievement_celebrity, 1, false);
 
-    public static readonly AchievementData achievementBabyGardener = new AchievementData(GPGSIds.achievement_baby_gardener, 10, false);
+    public static readonly AchievementData achievementBabyGardener = new AchievementData(GPGSIds.achievement_baby_gardener, 10, true);
     public static readonly AchievementData achievementAverageGardener = new AchievementData(GPGSIds.achievement_average_gardener, 50, true);
     public static readonly AchievementData achievementTheGardener = new AchievementData(GPGSIds.achievement_the_gardener, 100, true);
 
@@ -215,6 +215,27 @@ public class SingletoneAchievements : MonoBehaviour
         queueIncrementalAch.Add(ach);
     }
 
+    /// <summary>
+    /// A single-step achievement goes to the regular queue while it is locked; an incremental one
+    /// gets one entry per step made.
+    /// </summary>
+    void AddToQueue(AchievementData ach, int steps)
+    {
+        if (!ach.incremental)
+        {
+            if (!CheckIsAchievementUnlocked(ach.id))
+            {
+                AddRegularToQueue(ach.id);
+            }
+            return;
+        }
+
+        for (int i = 0; i < steps; i++)
+        {
+            AddIncrementalToQueue(ach.id);
+        }
+    }
+
 	public void StartInitSocialService() {
 		//Game Service SDK;
 		
@@ -372,6 +393,15 @@ public class SingletoneAchievements : MonoBehaviour
     }
 
     public void TriggerCompleteLevelAchievement() {
+        // Runs after each won level and at sign-in, so it adds the levels won that the platform
+        // has not counted yet.
+        int levels = myUser.LevelsScores.Count;
+        if (levels > 0)
+        {
+            AddToQueue(achievementMarbleBeginner, 1);
+        }
+        AddToQueue(achievementMarbleMedium, Mathf.Min(levels, achievementMarbleMedium.steps) - GetAchievementCurrentSteps(achievementMarbleMedium.id));
+        AddToQueue(achievementMarbleKing, Mathf.Min(levels, achievementMarbleKing.steps) - GetAchievementCurrentSteps(achievementMarbleKing.id));
     }
 
     void CheckRevealingLevelAch(string ach)
@@ -398,6 +428,9 @@ public class SingletoneAchievements : MonoBehaviour
 
     public void TriggerUseBoosterAch()
     {
+        AddToQueue(achievementBabyBlaster, 1);
+        AddToQueue(achievementCommonBlaster, 1);
+        AddToQueue(achievementMasterBlaster, 1);
     }
 
     void CheckRevealingBoosterAch(string ach)
@@ -419,6 +452,9 @@ public class SingletoneAchievements : MonoBehaviour
     }
 
     public void TriggerCreateMegaWokaPowerUpAch() {  
+        AddToQueue(achievementBattler, 1);
+        AddToQueue(achievementModerateBattler, 1);
+        AddToQueue(achievementSkilledBattler, 1);
     }
 
     void CheckRevealingMegaWokaAch(string ach)
@@ -440,22 +476,31 @@ public class SingletoneAchievements : MonoBehaviour
     }
 
     public void TriggerXPAch() {
+        if (myUser.GetXPForUser() > 0)
+        {
+            AddToQueue(achievementWokaHunter, 1);
+        }
     }
 
     public void TriggerSendLivesAch(int value) {
-		 
+		AddToQueue(achievementHealer, value);
 	}
 
 	public void TriggerInviteFriendsAch() {
-		
+		AddToQueue(achievementCelebrity, 1);
 	}
 
 	public void TriggerFirstPlaceFriendsAch() {
-		
+		AddToQueue(achievementDominatorWannabe, 1);
+		AddToQueue(achievementCentralDominator, 1);
+		AddToQueue(achievementDominator, 1);
 	}
 
     public void TriggerFlowerAch()
     {
+        AddToQueue(achievementBabyGardener, 1);
+        AddToQueue(achievementAverageGardener, 1);
+        AddToQueue(achievementTheGardener, 1);
     }
 
     void CheckRevealingFlowerAch(string ach)
@@ -482,7 +527,17 @@ public class SingletoneAchievements : MonoBehaviour
     }
 
     public void  TriggerStarsAch (int  value ) {
-		
+		// value is the count of stars shown on the map: one, two and three stars each unlock
+		// their lofty achievement.
+		if (value >= 1) {
+			AddToQueue(achievementLoftyOneStar, 1);
+		}
+		if (value >= 2) {
+			AddToQueue(achievementLoftyTwoStar, 1);
+		}
+		if (value >= 3) {
+			AddToQueue(achievementLoftyThreeStar, 1);
+		}
 	}
 
 	bool IsSocialLocalPlayerAuth () {

@@ -200,6 +200,9 @@ namespace Game.Tests
 			// a new player has no chests event: the first win explains the question mark
 			Assert.Equal(TreasureChests.State.INACTIVE, myUser.TreasureChests.state);
 			Assert.Equal(new[] { "questionPopup" }, Objects.OpenPopups());
+			// the won level reached Play Games: the first of the level achievements, a step of the next
+			Assert.True(GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_beginner).IsUnlocked);
+			Assert.Equal(1, GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_intermediate).CurrentSteps);
 		}
 
 		[Fact]
