@@ -91,10 +91,7 @@ namespace Game.Tests
 			Assert.True(Map.showQuestsPopup);
 			host.Execute("call levelCompletePopup GoToBackToMainMenu");
 			host.Wait(8f);
-			host.Execute("click CloseButton"); // the map's chests, which the second level starts, come first; the quests wait for the map's next load
-			LoadingScene.LoadScene("SceneMap");
-			host.Wait(3f);
-			Assert.Contains("questsPopup", Objects.OpenPopups());
+			Assert.Equal(new[] { "questsPopup" }, Objects.OpenPopups());
 
 			host.Execute("click CompleteQuest");
 			Assert.Equal(levels.rewardCount, myUser.Gold);
