@@ -55,6 +55,7 @@ public class ABTesting : MonoBehaviour {
         }catch{
 			CylevexDebug.LogError("InitABTestDefaults: Ads wait time fail to load");
 		}		
+		FetchAsync();
 	}
 
     //TESTING SERVER CHECK

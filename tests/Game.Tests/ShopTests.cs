@@ -192,8 +192,8 @@ namespace Game.Tests
 		[Fact]
 		public void InitialOfferOnlyForNonPayersWithLittleGold()
 		{
-			GameHost host = StartOnMap(new Dictionary<string, object> { { "Gold", 3 }, { "InitialFirstTimeUnder6", true }, { "InstalledVersion", 1240 } });
-			GameSettings.initialOfferFailNum = 2;
+			GameHost host = StartOnMap(new Dictionary<string, object> { { "Gold", 3 }, { "InitialFirstTimeUnder6", true }, { "InstalledVersion", 1240 }, { "LevelsScores", Levels(1) } });
+			Assert.Equal(2, GameSettings.initialOfferFailNum); // the server's A/B answer
 			myUser.LastLevelFailCounter = 4;
 			Assert.True(myUser.InitialOfferPopupCondition());
 			myUser.LastLevelFailCounter = 3;
@@ -213,7 +213,20 @@ namespace Game.Tests
 			Assert.True(Open("purchaseCancelPopup"));
 			Assert.Equal(3, myUser.Gold);
 			Assert.Empty(Engine.Exceptions);
-			GameSettings.initialOfferFailNum = 0;
+
+			// the second failure of the furthest level brings it
+			myUser.LastLevelFailCounter = 1;
+			host.Execute("call purchaseCancelPopup ClosePopup");
+			host.Execute("call initialSpecialOfferPopup ClosePopup");
+			host.Wait(1f);
+			host.Execute("click LvlButton2");
+			host.Execute("call levelPlayPopup BtnGoToGameScene");
+			for (int i = 0; i < 120 && !Open("levelContinuePopup"); i++) host.Wait(1f);
+			host.Execute("call levelContinuePopup QuitButton");
+			for (int i = 0; i < 30 && !Open("levelFailPopup"); i++) host.Wait(1f);
+			Assert.Equal(2, myUser.LastLevelFailCounter);
+			host.Execute("call levelFailPopup RestartLevel");
+			Assert.True(Open("initialSpecialOfferPopup"));
 		}
 
 		[Fact]
