@@ -84,7 +84,7 @@ namespace Host
 		static void BuildLoading()
 		{
 			GameObject canvas = Obj("LoadingCanvas");
-			Add<Loading>("Loading", canvas.transform);
+			Add<Loading>("Loading", canvas.transform).awsNotificator = Add<AWSNotificator>("AWSNotificator");
 			Add<SingletoneStore>("SingletoneStore");
 			Add<SingletoneFXManager>("SingletoneFXManager");
 			Quests quests = Add<Quests>("Quests");

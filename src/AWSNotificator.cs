@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Registers the device for push notifications through the game's Android plugin. The plugin
-/// answers with a message OnPushTokenReceived(token) to this object; the token goes to the game
-/// server.
+/// answers with a message OnPushTokenReceived(token) to this object, which outlives the loading
+/// scene to take it; the token goes to the game server.
 /// </summary>
 public class AWSNotificator : MonoBehaviour
 {
@@ -11,6 +11,7 @@ public class AWSNotificator : MonoBehaviour
 
     public void StartInit()
     {
+        DontDestroyOnLoad(gameObject);
         using (AndroidJavaClass plugin = new AndroidJavaClass(pluginClass))
         {
             plugin.CallStatic("Register", gameObject.name, "OnPushTokenReceived");

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's platform layer: Debug, Application, Screen, Camera, Input, SystemInfo,
-// PlayerPrefs (a file in persistentDataPath) and the Android bridge (AndroidJavaClass/Object print each call).
+// PlayerPrefs (a file in persistentDataPath) and the Android bridge (AndroidJavaClass/Object print each call; the push
+// plugin's Register answers a second later with a token of its own, sent to the named object as UnitySendMessage does).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -210,7 +211,26 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { Console.WriteLine("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }
 		public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Default<T>(); }
-		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Call(methodName, args);
+			if (methodName == "Register" && args.Length == 2) SendLater((string)args[0], (string)args[1], "token-" + Guid.NewGuid().ToString("N"), Time.time + 1f);
+		}
+
+		/// <summary>UnitySendMessage from the Java side: at that time the message goes to the active object of that name, if one is left.</summary>
+		static void SendLater(string objectName, string methodName, string value, float at)
+		{
+			Action send = null;
+			send = () =>
+			{
+				if (Time.time < at) return;
+				Engine.EndOfFrame -= send;
+				GameObject target = GameObject.Find(objectName);
+				if (target == null) Console.WriteLine("[Android] UnitySendMessage: no object " + objectName);
+				else target.SendMessage(methodName, value);
+			};
+			Engine.EndOfFrame += send;
+		}
 		public T GetStatic<T>(string fieldName) { Console.WriteLine("[Android] " + className + "." + fieldName); return Default<T>(); }
 		public void Dispose() { }
 	}

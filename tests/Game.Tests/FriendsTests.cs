@@ -305,9 +305,15 @@ namespace Game.Tests
 		[Fact]
 		public void NotificationsScheduledInTheBackgroundAndCancelledOnReturn()
 		{
-			GameHost host = TestGame.Start();
-			host.Execute("call privacyPolicyPopup BtnAccept");
-			host.Wait(5f);
+			GameHost host = null;
+			string started = Printed(() =>
+			{
+				host = TestGame.Start(server: TestServer.Url);
+				host.Execute("call privacyPolicyPopup BtnAccept");
+				host.Wait(5f);
+			});
+			// the push plugin's token, sent to the notificator after the loading scene has gone, reached the server
+			Assert.Matches("POST /GameService.svc/SavePushwooshToken .*\"pwToken\":\"token-", started);
 			Assert.DoesNotContain("LocalNotification", Printed(() => host.Focus(false)));
 			host.Focus(true);
 			host.Click("PlayButton");
