@@ -28,7 +28,7 @@ namespace Host
 			map.mapScrollContainer.AddComponent<RectTransform>();
 			map.scrolViewPosition = Obj("ScrollView", mapObj.transform).AddComponent<RectTransform>();
 			map.scrolViewPosition.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
-			map.prefabPurpleStar = Engine.BuildAsset(() => Obj("PurpleStar"));
+			map.prefabPurpleStar = Engine.BuildAsset(PurpleStar);
 			map.prefabFriendAvatar = Engine.BuildAsset(() => Avatar("FriendAvatar"));
 			map.flyCoin = Engine.BuildAsset(() => { GameObject coin = Obj("FlyCoin"); coin.AddComponent<GoldFly>(); Placeholders.Fill(coin); return coin; });
 			map.mapIconsButtons = Sprites("map_icon_", 6);
@@ -60,6 +60,16 @@ namespace Host
 			}
 			SettingsButton settings = canvas.AddComponent<SettingsButton>();
 			Btn("SettingsButton", canvas.transform, settings.OpenSettingsButtons);
+		}
+
+		/// <summary>A challenge level's purple-star marker: child 1 the star a won order lights; its Animator (off until then) plays the unlock.</summary>
+		static GameObject PurpleStar()
+		{
+			GameObject marker = Obj("PurpleStar");
+			marker.AddComponent<Animator>().enabled = false;
+			Obj("Empty", marker.transform).AddComponent<Image>();
+			Obj("Star", marker.transform).AddComponent<Image>().gameObject.SetActive(false);
+			return marker;
 		}
 
 		/// <summary>An avatar: the picture is the Image at child 0 of child 0.</summary>

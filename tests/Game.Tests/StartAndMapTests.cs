@@ -79,12 +79,18 @@ namespace Game.Tests
 		public void J04_TheMapShowsThePartOfTheProgressAndSwitchesParts()
 		{
 			GameHost host = ToTitle();
-			for (int level = 1; level <= 12; level++) myUser.LevelsScores[level] = 1000;
+			// challenge level 14 won with its order met: its purple star shows and level 15 opens
+			for (int level = 1; level <= 14; level++) myUser.LevelsScores[level] = 1000;
+			myUser.LevelPurpleStar.Add(14);
 			host.Execute("click PlayButton");
 			host.Wait(2f);
 			Assert.NotNull(GameObject.Find("MapSegment2(Clone)"));
-			Assert.True(GameObject.Find("LvlButton13").GetComponent<Button>().interactable);
-			Assert.False(GameObject.Find("LvlButton14").GetComponent<Button>().interactable);
+			Assert.True(GameObject.Find("LvlButton14/PurpleStar(Clone)/Star").activeSelf);
+			Assert.False(GameObject.Find("LvlButton16").GetComponent<Button>().interactable);
+			host.Execute("click LvlButton15");
+			Assert.Contains("levelPlayPopup", Objects.OpenPopups());
+			Assert.Equal(14, MetaData.currentLevel);
+			SingletonePopupMain.Instance.HideLevelPlayPopup();
 
 			host.Execute("click BtnOpenChaptersPopup");
 			Assert.Contains("chaptersPopup", Objects.OpenPopups());
