@@ -18,6 +18,7 @@ namespace Host
 			GameObject hud = Obj("CanvasHUD", canvas.transform);
 			hud.AddComponent<RectTransform>();
 			hud.AddComponent<CanvasScaler>();
+			hud.AddComponent<Animator>();
 			SceneArena arena = Add<SceneArena>("SceneArena", canvas.transform);
 			arena.canvasHUD = hud;
 			arena.backgroundRoot = Obj("ArenaBackground", arena.transform);

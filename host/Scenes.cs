@@ -88,7 +88,7 @@ namespace Host
 			Add<SingletoneStore>("SingletoneStore");
 			Add<SingletoneFXManager>("SingletoneFXManager");
 			Quests quests = Add<Quests>("Quests");
-			quests.spriteBalls = Sprites("quest_ball_", 8);
+			quests.spriteBalls = Sprites("quest_ball_", quests.Balls.Count);
 			quests.spriteBoosters = Sprites("quest_booster_", 7);
 			quests.otherSprites = Sprites("quest_other_", 14);
 			Add<SingletoneAchievements>("SingletoneAchievements");
