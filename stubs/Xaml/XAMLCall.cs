@@ -1,6 +1,7 @@
 // Stand-in for the Windows app page (XAML) that hosts the game and shows Facebook's login and web dialogs for FBWin:
-// a login answers at once with a token and its expiry, a request dialog with the request and its recipients, a
-// share (feed) dialog with the new post. It prints what it is asked. The answer is the address the dialog ends on.
+// a login answers at once with a token and its expiry (with no network, as a failed login does: an error), a request
+// dialog with the request and its recipients, a share (feed) dialog with the new post. It prints what it is asked. The
+// answer is the address the dialog ends on.
 using System;
 using UnityEngine;
 
@@ -47,7 +48,10 @@ public class XAMLCall : MonoBehaviour
 	void Connect()
 	{
 		Console.WriteLine("[XAMLCall] Facebook login");
-		result = dialogDone + "#access_token=" + accessToken + "&expires_in=" + expiresIn;
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+			result = dialogDone + "?error_message=" + Uri.EscapeDataString("No network");
+		else
+			result = dialogDone + "#access_token=" + accessToken + "&expires_in=" + expiresIn;
 	}
 
 	public void XAMLCallFBLogout(string token)
