@@ -98,13 +98,26 @@ namespace Game.Tests
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+			// it takes connections once it prints that it listens: its output is watched until then
+			TextWriter output = Console.Out;
+			Listening listening = new Listening();
+			Console.SetOut(listening);
 			new Thread(() => Program.Main(new[] { port.ToString(), data })) { IsBackground = true }.Start();
-			for (int i = 0; i < 100; i++)
-			{
-				try { using (new TcpClient("127.0.0.1", port)) break; }
-				catch (SocketException) { Thread.Sleep(50); }
-			}
+			listening.printed.Wait(5000);
+			Console.SetOut(output);
+			Console.Write(listening);
 			return servers[folder] = "http://127.0.0.1:" + port;
+		}
+
+		class Listening : StringWriter
+		{
+			public readonly ManualResetEventSlim printed = new ManualResetEventSlim();
+
+			public override void WriteLine(string value)
+			{
+				base.WriteLine(value);
+				if (value.StartsWith("GameServer listening")) printed.Set();
+			}
 		}
 	}
 }
