@@ -68,7 +68,7 @@ namespace Host
 			});
 		}
 
-		/// <summary>A QuestHandler whose rootQuestsFields holds the three QuestField children it fills by index.</summary>
+		/// <summary>A QuestHandler whose rootQuestsFields holds the three QuestField children it fills by index, each with its progress bar.</summary>
 		public static QuestHandler QuestFields(Transform parent)
 		{
 			QuestHandler handler = Scenes.Add<QuestHandler>("QuestHandler", parent);
@@ -80,6 +80,7 @@ namespace Host
 				field.doQuest = Scenes.Btn("DoQuest", field.transform, null);
 				field.completeQuest = Scenes.Btn("CompleteQuest", field.transform, null);
 				field.skipQuest = Scenes.Btn("SkipQuest", field.transform, null);
+				field.progressBar = Scenes.Add<QuestsPopupProgressAnim>("progressBar", field.transform);
 			}
 			return handler;
 		}

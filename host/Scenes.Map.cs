@@ -37,6 +37,12 @@ namespace Host
 			map.chestSplash = Prefabs.ChestSplash();
 			map.piggyBankButton = Add<PiggyBankButton>("PiggyBankButton", canvas.transform);
 			map.piggyBankButton.gameObject.AddComponent<Button>().onClick.AddListener(map.piggyBankButton.OnButtonClicked);
+			map.piggyBankButton.piggy_bank_root = Obj("piggy_bank_root", map.piggyBankButton.transform);
+			map.piggyBankButton.piggyBankCounter = Label("piggyBankCounter", map.piggyBankButton.piggy_bank_root.transform);
+			// the super sale's label, time left and button show only while its root does
+			map.superSaleRoot = Obj("superSaleRoot", canvas.transform);
+			map.superSaleText = Label("superSaleText", map.superSaleRoot.transform);
+			map.superSaleTime = Label("superSaleTime", map.superSaleRoot.transform);
 			map.goldsTxt = Label("Gold", canvas.transform);
 			map.lifesTxt = Label("Lives", canvas.transform);
 			map.timeLifeTxt = Label("LifeTime", canvas.transform);
@@ -50,8 +56,20 @@ namespace Host
 			sidebar.buttonArenaRoot = Add<CanvasGroup>("ButtonArena", sidebar.transform).gameObject;
 			sidebar.buttonTreasureChestsRoot = Add<CanvasGroup>("ButtonTreasureChests", sidebar.transform).gameObject;
 			sidebar.buttonNoEventRoot = Add<CanvasGroup>("ButtonNoEvent", sidebar.transform).gameObject;
+			sidebar.questHandler = Popups.QuestFields(sidebar.transform);
+			// the event roots, hidden until the sidebar shows the running event's: the chests' timer counts to their start or end, its Go button opens them
+			sidebar.rootEventsCanvasGroup = Add<CanvasGroup>("Events", sidebar.transform).gameObject;
+			TreasureChestTimer chestsTimer = Add<TreasureChestTimer>("EventTreasureChests", sidebar.rootEventsCanvasGroup.transform);
+			chestsTimer.chestsTitle = Label("ChestsTitle", chestsTimer.transform);
+			chestsTimer.chestsTime = new[] { Label("ChestsTime", chestsTimer.transform) };
+			chestsTimer.goButton = Btn("ChestsGoButton", chestsTimer.transform, sidebar.btnOpenChestPopup);
+			SetPrivate(sidebar, "eventArenaRoot", Obj("EventArena", sidebar.rootEventsCanvasGroup.transform));
+			SetPrivate(sidebar, "eventTreasureChestsRoot", chestsTimer.gameObject);
+			SetPrivate(sidebar, "eventNoEventRoot", Obj("EventNoEvent", sidebar.rootEventsCanvasGroup.transform));
+			foreach (Transform root in sidebar.rootEventsCanvasGroup.transform) root.gameObject.SetActive(false);
 			typeof(Map).GetField("sideBar", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(map, sidebar);
 			Buttons(map, canvas.transform);
+			canvas.transform.Find("btnShowSuperSalePopup").SetParent(map.superSaleRoot.transform, false);
 			foreach (SpecialSkinEdition.SkinType skin in new[] { SpecialSkinEdition.SkinType.NORMAL, SpecialSkinEdition.SkinType.WINTER, SpecialSkinEdition.SkinType.SUMMER, SpecialSkinEdition.SkinType.HALLOWEEN, SpecialSkinEdition.SkinType.VALENTINES, SpecialSkinEdition.SkinType.EASTER })
 			{
 				SpecialSkinEdition edition = Add<SpecialSkinEdition>("Skin" + skin, map.backgroundRoot.transform);
@@ -60,6 +78,11 @@ namespace Host
 			}
 			SettingsButton settings = canvas.AddComponent<SettingsButton>();
 			Btn("SettingsButton", canvas.transform, settings.OpenSettingsButtons);
+		}
+
+		static void SetPrivate(object owner, string field, object value)
+		{
+			owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
 		}
 
 		/// <summary>A challenge level's purple-star marker: child 1 the star a won order lights; its Animator (off until then) plays the unlock.</summary>

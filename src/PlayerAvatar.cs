@@ -141,7 +141,7 @@ public class PlayerAvatar : MonoBehaviour
                     Map._instance.ActivateArena();
                     return;
                 }
-                else if (myUser.TreasureChests.state == TreasureChests.State.INACTIVE || (myUser.TreasureChests.state == TreasureChests.State.COUNTDOWN && myUser.TreasureChests.startDate <= System.DateTime.Now) )
+                else if (myUser.TreasureChests.state == TreasureChests.State.NEW || (myUser.TreasureChests.state == TreasureChests.State.COUNTDOWN && myUser.TreasureChests.startDate <= System.DateTime.Now) )
                 {
                     Map._instance.ActivateTreasureChests();
                     return;

@@ -205,6 +205,8 @@ namespace Game.Tests
 			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
 			Assert.Equal(new[] { 62, 63, 64 }, myUser.TreasureChests.chests.Select(c => c.level));
 			Assert.True(Open("treasureChestsPopup")); // after the splash
+			// the sidebar shows the running event: the chests' title and time left
+			Assert.Equal(Language.Get("treasures_title"), GameObject.Find("EventTreasureChests/ChestsTitle").GetComponent<UnityEngine.UI.Text>().text);
 			host.Click("CloseButton");
 			host.Wait(1f);
 			host.Call("arenaIntroducePopup", "ClosePopup", null);
@@ -232,6 +234,7 @@ namespace Game.Tests
 			host.Wait(3f);
 			Assert.Equal(TreasureChests.State.INACTIVE, myUser.TreasureChests.state);
 			Assert.Equal(Language.Get("treasures_failed"), GameObject.Find("treasureChestsPopup/message").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Null(GameObject.Find("EventTreasureChests"));
 			NoEventExceptions();
 		}
 

@@ -197,7 +197,9 @@ namespace Game.Tests
 			host.Wait(8f);
 			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
 			Assert.False(Map.playMovingPlayerAnimation);
-			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
+			// the arrival shows what level 1 unlocks (a new player's chests have no event to start)
+			Assert.Contains("questionPopup", Objects.OpenPopups());
+			Assert.Equal(TreasureChests.State.INACTIVE, myUser.TreasureChests.state);
 		}
 
 		[Fact]

@@ -91,9 +91,6 @@ namespace Game.Tests
 			Assert.True(Map.showQuestsPopup);
 			host.Execute("call levelCompletePopup GoToBackToMainMenu");
 			host.Wait(8f);
-			host.Execute("click CloseButton"); // the map's chests, which the second level starts, come first; the quests wait for the map's next load
-			LoadingScene.LoadScene("SceneMap");
-			host.Wait(3f);
 			Assert.Contains("questsPopup", Objects.OpenPopups());
 
 			host.Execute("click CompleteQuest");
@@ -105,9 +102,9 @@ namespace Game.Tests
 			host.Wait(1f);
 			Assert.DoesNotContain("questsPopup", Objects.OpenPopups());
 
+			// the map's sidebar lists the quests too and skips one
 			Map._instance.SidebarOpen();
-			Popups.ShowQuestsPopup();
-			host.Execute("click SkipQuest");
+			host.Execute("click Sidebar/QuestHandler/QuestsFields/Quest0/SkipQuest");
 			Assert.Equal(2, myUser.questsOnHold.Count);
 			Assert.Equal(3, myUser.MyQuests.Count(q => q.isActive));
 			Assert.Empty(Engine.Exceptions);
