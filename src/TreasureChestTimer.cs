@@ -86,14 +86,14 @@ public class TreasureChestTimer : MonoBehaviour
 			// player is not moving.
 			if (Map.firstEnteringCheckPopups == null)
 			{
-				myUser.TreasureChests.state = TreasureChests.State.READY;
+				myUser.TreasureChests.state = TreasureChests.State.NEW;
 				Map._instance.FirstEntering();
 				Map._instance.SidebarDisableTreasureChests();
 				StopCoroutine(checkingTime);
 			}
 			else if (Map.firstEnteringCheckPopups.Count != 0)
 			{
-				myUser.TreasureChests.state = TreasureChests.State.READY;
+				myUser.TreasureChests.state = TreasureChests.State.NEW;
 				Map.firstEnteringCheckPopups.Enqueue(Map._instance.CheckTreasureChests);
 				StopCoroutine(checkingTime);
 			}

@@ -102,9 +102,9 @@ namespace Game.Tests
 			host.Wait(1f);
 			Assert.DoesNotContain("questsPopup", Objects.OpenPopups());
 
+			// the map's sidebar lists the quests too and skips one
 			Map._instance.SidebarOpen();
-			Popups.ShowQuestsPopup();
-			host.Execute("click SkipQuest");
+			host.Execute("click Sidebar/QuestHandler/QuestsFields/Quest0/SkipQuest");
 			Assert.Equal(2, myUser.questsOnHold.Count);
 			Assert.Equal(3, myUser.MyQuests.Count(q => q.isActive));
 			Assert.Empty(Engine.Exceptions);
