@@ -23,6 +23,10 @@ namespace Host
 			{ "ArenaIntroducePopup_out", new[] { "OnClosePopup" } },
 			{ "ValentineArenaIntroduce_Out", new[] { "OnClosePopup" } },
 			{ "HardArenaIntroduce_Out", new[] { "OnClosePopup" } },
+			// the level play popup's entry clip opens its super-ball tutorial pointer; the treasure popup's open clip
+			// (its trigger) opens the booster unlock popup and hides the treasure popup
+			{ "LevelPlay_in", new[] { "AnimCheckTutorial" } },
+			{ "Open", new[] { "OpenBoosterPopup", "HideTreasurePopup" } },
 			// the level: the challenge intro shows its items, its close clip flies them to the HUD and starts the level;
 			// each hammer blow of the smasher; the hole's end clip
 			{ "ChallangeAnim", new[] { "animPlayParticle", "ShowWokaItems" } },

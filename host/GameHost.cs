@@ -190,7 +190,8 @@ namespace Host
 			Engine.Frame();
 		}
 
-		/// <summary>The loaded scenes, open popups and the texts shown on active objects.</summary>
+		/// <summary>The loaded scenes, open popups and the texts shown on active objects; in a level each path's balls
+		/// (kind and screen point, as tap takes it) and the shooter's two balls; the stars shown.</summary>
 		public string Show()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -198,7 +199,36 @@ namespace Host
 			sb.AppendLine("popups: " + string.Join(", ", Objects.OpenPopups()));
 			foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 				if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + Objects.PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+			if (Main.instance != null && Main.instance.pathsInLevel != null)
+				for (int i = 0; i < Main.instance.pathsInLevel.Length; i++)
+				{
+					Ball[] balls = Main.instance.pathsInLevel[i].listOfAllBallsInPath.Where(b => b != null && b.isInPath).ToArray();
+					sb.AppendLine("path " + (i + 1) + " (" + balls.Length + " balls, nearest the hole first): " + string.Join(" ", balls.Select(b => Kind(b.ballType)
+						+ (string.IsNullOrEmpty(b.specialBallType) ? "" : "/" + b.specialBallType) + (string.IsNullOrEmpty(b.powerUpType) ? "" : "/" + b.powerUpType) + "@" + Point(b.transform.position))));
+				}
+			if (Shooter.instance != null)
+				sb.AppendLine("shooter@" + Point(Shooter.instance.transform.position) + ": " + Kind(Shooter.instance.typeBallToShoot) + ", next " + Kind(Shooter.instance.typeBallNextToShoot));
+			List<string> stars = new List<string>();
+			if (HUD.instance != null)
+				stars.Add("HUD " + new[] { HUD.instance.star1, HUD.instance.star2, HUD.instance.star3 }.Count(s => s.GetComponent<Animator>().currentState != null || s.GetComponent<Animator>().GetBool("PlayStar")));
+			LevelCompletePopup complete = UnityEngine.Object.FindObjectOfType<LevelCompletePopup>();
+			if (complete != null) stars.Add("levelCompletePopup " + new[] { 1, 2, 3 }.Count(n => complete.GetComponent<Animator>().GetBool("glow" + n)));
+			foreach (GameObject b in GameObject.FindGameObjectsWithTag("LevelButton").Where(b => b.GetComponent<Button>().interactable))
+				stars.Add(b.name + " " + Enumerable.Range(0, 3).Count(n => b.transform.GetChild(n).GetComponent<Image>().enabled));
+			if (stars.Count > 0) sb.AppendLine("stars: " + string.Join(", ", stars));
 			return sb.ToString();
+		}
+
+		static string Kind(string ballType)
+		{
+			return ballType != null && ballType.StartsWith("ball_") ? ballType.Substring(5) : ballType;
+		}
+
+		/// <summary>A world point as the screen point tap takes.</summary>
+		static string Point(Vector3 world)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(world);
+			return Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y);
 		}
 
 		public void Quit()

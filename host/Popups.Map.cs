@@ -61,6 +61,25 @@ namespace Host
 			main.levelCompletePopup.animator = main.levelCompletePopup.GetComponent<Animator>();
 			main.levelCompletePopup.gameObject.AddComponent<EntryClip>().state = "LevelComplete_in";
 			main.levelFailPopup.highscoreList = HighscoreList(main.levelFailPopup.transform, row);
+			// the tutorial's booster panel (hidden until a booster step): its booster image at child 1
+			LevelTutorialPointerPopup pointer = main.levelTutorialPointerPopup;
+			pointer.boosterUnlimitedRoot = Scenes.Obj("boosterUnlimitedRoot", pointer.transform);
+			Scenes.Obj("Background", pointer.boosterUnlimitedRoot.transform).AddComponent<Image>();
+			Scenes.Obj("Booster", pointer.boosterUnlimitedRoot.transform).AddComponent<Image>();
+			pointer.boosterUnlimitedRoot.SetActive(false);
+			// the continue popup's rewind reward: its flying icon (image, count, lerper) at child 1
+			main.levelContinuePopup.rewardPrefab = Prefab("RewindReward");
+			Engine.BuildAsset(() =>
+			{
+				Scenes.Obj("Glow", main.levelContinuePopup.rewardPrefab.transform).AddComponent<Image>();
+				GameObject icon = Scenes.Obj("Reward", main.levelContinuePopup.rewardPrefab.transform);
+				icon.AddComponent<RectTransform>();
+				LevelContinuePopupReward reward = icon.AddComponent<LevelContinuePopupReward>();
+				reward.lerper = icon.AddComponent<WItemLerper>();
+				reward.rewardImage = icon.AddComponent<Image>();
+				reward.rewardCount = Scenes.Label("Count", icon.transform);
+				return icon;
+			});
 		}
 
 		/// <summary>A level popup's score list: a row prefab (child 0 with the avatar at 1, score at 2, name at 3, rank at 5) and the scroll view at child 3.</summary>

@@ -52,7 +52,7 @@ namespace Host
 		static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
 		{
 			{ "LevelPlayPopup.starsCollected", 3 }, { "LevelPlayPopup.levelTypesImages", 6 },
-			{ "BoosterUnlockedPopup.boosterImages", 7 }, { "BoosterUnlockedPopup.fireworksParticles", 2 }, { "BuyBoosterPopup.boostersImages", 7 },
+			{ "BoosterUnlockedPopup.boosterImages", 8 }, { "BoosterUnlockedPopup.fireworksParticles", 2 }, { "BuyBoosterPopup.boostersImages", 7 },
 			{ "BuyGoldPopup.goldValues", 8 }, { "BuyGoldPopup.pricePackages", 8 }, { "ChaptersPopup.chaptersSprtes", 36 },
 			{ "DailyPrizePopup.prizesRoot", 7 }, { "DailyPrizePopup.coinsAdditionalOnDays", 7 }, { "FBConnectPopup.fbImageType", 2 },
 			{ "InitialSpecialOfferPopup.plusSign", 3 }, { "LeaderboardPopup.rankSprites", 3 }, { "LevelTutorialPointerPopup.boosters", 7 },

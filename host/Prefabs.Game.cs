@@ -137,6 +137,8 @@ namespace Host
 				for (int i = 0; i < 3; i++)
 				{
 					GameObject cannon = Child(go, "Cannon" + i, typeof(SpriteRenderer), typeof(Rigidbody2D));
+					// the least mass the engine allows: the shot's push (0.01 x the level's shot speed) sends it off at about the speed of a shot ball
+					cannon.GetComponent<Rigidbody2D>().mass = 0.0001f;
 					Child(cannon, "Particle", typeof(ParticleSystem));
 					cannon.AddComponent<CannonFlyingItem>();
 				}

@@ -126,6 +126,8 @@ namespace Host
 			}
 			Btn("PauseButton", t, hud.BtnPausePopup);
 			Btn("QuitButton", t, hud.BtnLevelQuitPopup);
+			SettingsButton settings = canvas.AddComponent<SettingsButton>();
+			Btn("SettingsButton", t, settings.OpenSettingsButtons);
 			hud.labelPrefab = Prefabs.Label();
 			hud.wokaOrderItemPrefab = Prefabs.OrderItem();
 			hud.challangeAnim = Prefabs.ChallangeAnim();

@@ -414,6 +414,7 @@ namespace UnityEngine
 			{
 				Time.BeginFixed();
 				Each("FixedUpdate");
+				Rigidbody2D.Simulate(Time.fixedDeltaTime);
 				Resume(1);
 				Time.EndFixed();
 			}

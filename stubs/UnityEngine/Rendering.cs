@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering, 2D physics, legacy animation and layout types (Renderer and its
 // kinds, Material, Shader, Canvas, CanvasGroup, CanvasScaler, GridLayoutGroup, LayoutElement, Rigidbody2D,
-// Collider2D, BoxCollider2D, Bounds, Animation, Caching). Nothing is drawn or simulated; they hold their values.
+// Collider2D, BoxCollider2D, Bounds, Animation, Caching). Nothing is drawn; they hold their values, except that a
+// Rigidbody2D given a force moves by it at each physics step (no gravity, drag or collisions).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -101,7 +102,31 @@ namespace UnityEngine
 
 	public sealed class Rigidbody2D : Component
 	{
-		public void AddRelativeForce(Vector2 force) { }
+		static readonly List<Rigidbody2D> moving = new List<Rigidbody2D>();
+		Vector2 force, velocity;
+
+		public float mass { get; set; } = 1f;
+
+		// The force, along the body's own axes, acts once at the next physics step (ForceMode2D.Force).
+		public void AddRelativeForce(Vector2 relative)
+		{
+			Vector3 f = transform.rotation * new Vector3(relative.x, relative.y, 0f);
+			force += new Vector2(f.x, f.y);
+			if (!moving.Contains(this)) moving.Add(this);
+		}
+
+		/// <summary>One physics step of dt seconds: velocity += force / mass * dt, position += velocity * dt.</summary>
+		internal static void Simulate(float dt)
+		{
+			moving.RemoveAll(b => b.destroyed);
+			foreach (Rigidbody2D b in moving.ToArray())
+			{
+				if (!b.gameObject.activeInHierarchy) continue;
+				b.velocity += b.force * (dt / b.mass);
+				b.force = Vector2.zero;
+				b.transform.position += new Vector3(b.velocity.x, b.velocity.y, 0f) * dt;
+			}
+		}
 	}
 
 	public class Collider2D : Behaviour
