@@ -158,7 +158,8 @@ namespace UnityEngine
 
 		// ---- space ----
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		// a rotation set is normalised, as the engine does (a zero quaternion, new Quaternion(), becomes the identity)
+		public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
@@ -175,7 +176,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentValue == null ? localRot : parentValue.rotation * localRot; }
-			set { localRot = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+			set { localRot = Quaternion.Normalize(parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value); }
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }

@@ -170,6 +170,18 @@ namespace Game.Tests
 			Assert.Equal(100 - GameSettings.boostersPrices[0], myUser.Gold);
 			Assert.Equal(2, myUser.Boosters[0]);
 			Assert.Equal("ball_light", Shooter.instance.currentBallToShoot.GetComponent<Ball>().ballType);
+
+			// the torpedo (level 13's tutorial: its panel, the booster, the shot): its three cannonballs fly off through the chain
+			host = ToLevel(13, () => { for (int i = 1; i < 13; i++) myUser.LevelsScores[i] = 3000; myUser.Boosters = new[] { 0, 1, 0, 0, 0 }; });
+			gone = Gone();
+			for (int i = 0; i < 3; i++)
+			{
+				WaitFor(host, () => Open("levelTutorialPointerPopup"));
+				host.Wait(1f);
+				host.Execute("call levelTutorialPointerPopup btnTriggerTutorial");
+			}
+			WaitFor(host, () => Open("wellDonePopup"), 10f);
+			Assert.True(Gone() >= gone + 3);
 		}
 
 		[Fact]
@@ -256,11 +268,13 @@ namespace Game.Tests
 			WaitFor(host, () => Open("wellDonePopup"));
 			Assert.False(Main.instance.tutorialManager.IsTutorialActiveInLevel);
 
-			// back on the map after winning level 5 (the smasher's level)
-			host = ToMap(() => { for (int i = 1; i <= 5; i++) myUser.LevelsScores[i] = 3000; Map.playMovingPlayerAnimation = true; });
+			// back on the map after winning level 4: its treasure opens (collected) into the flower's unlock popup
+			host = ToMap(() => { for (int i = 1; i <= 4; i++) myUser.LevelsScores[i] = 3000; Map.playMovingPlayerAnimation = true; });
 			WaitFor(host, () => Open("treasurePopup"), 10f);
-			host.Execute("call treasurePopup OpenBoosterPopup");
-			Assert.True(Open("boosterUnlockedPopup"));
+			host.Execute("call treasurePopup ClosePopup");
+			host.Wait(1f);
+			Assert.Equal(new[] { "boosterUnlockedPopup" }, Objects.OpenPopups());
+			Assert.Equal("BoosterUnlocked_in", TestGame.Popup<BoosterUnlockedPopup>().GetComponent<Animator>().currentState);
 		}
 
 		/// <summary>Distance of point p from the segment a-b (x and y).</summary>
