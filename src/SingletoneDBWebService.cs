@@ -2322,7 +2322,7 @@ public class SingletoneDBWebService : MonoBehaviour
 
             TreasureChests myArenaChests = new TreasureChests(version, startDate, endDate, minutesLeft,
                 myChests, TreasureChests.State.READY);
-            myUser.arena = Arena.NewArena(version, DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.NOT_AVAILABLE_YET,
+            myUser.arena = Arena.NewArena(version, DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.COUNTDOWN,
                 startDate, endDate, minutesLeft, arenaMode, levelsList, myArenaChests, null);
         }
     }
@@ -2392,7 +2392,7 @@ public class SingletoneDBWebService : MonoBehaviour
 
             TreasureChests myArenaChests = new TreasureChests(version, startDate, endDate, minutesLeft,
                 myChests, TreasureChests.State.READY);
-            myUser.arena = Arena.NewArena(version, DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.NOT_AVAILABLE_YET,
+            myUser.arena = Arena.NewArena(version, DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.COUNTDOWN,
                 startDate, endDate, minutesLeft, arenaMode, levelsList, myArenaChests, null);
         }
     }
@@ -2462,7 +2462,7 @@ public class SingletoneDBWebService : MonoBehaviour
 
             TreasureChests myArenaChests = new TreasureChests(version, startDate, endDate, minutesLeft,
                 myChests, TreasureChests.State.READY);
-            myUser.arena = Arena.NewArena(version, DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.NOT_AVAILABLE_YET,
+            myUser.arena = Arena.NewArena(version, DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.COUNTDOWN,
                 startDate, endDate, minutesLeft, arenaMode, levelsList, myArenaChests, null);
         }
     }
@@ -2557,7 +2557,7 @@ public class SingletoneDBWebService : MonoBehaviour
                 TreasureChests myArenaChests = new TreasureChests(version, startDate, endDate, minutesLeft,
                     myChests, TreasureChests.State.INACTIVE);
                 myUser.arena = Arena.NewArena(version,
-                    DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.NOT_AVAILABLE_YET, startDate,
+                    DateTime.Now >= startDate ? Arena.ArenaState.READY : Arena.ArenaState.COUNTDOWN, startDate,
                     endDate, minutesLeft, arenaMode, levelsList, myArenaChests, null);
             }
         }

@@ -239,7 +239,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MapChestsWithALaterStartWaitAndActivateAtTheirStart()
+		public void EventsWithALaterStartWait_MapChestsActivateAtTheirStart()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			string sample = Path.Combine(Path.GetDirectoryName(TestServer.Sample), "sample-arena");
@@ -247,11 +247,16 @@ namespace Game.Tests
 			{
 				string copy = Path.Combine(folder, Path.GetRelativePath(sample, file));
 				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.WriteAllText(copy, File.ReadAllText(file).Replace("\\\"StartDate\\\":\\\"$NOW-10$", "\\\"StartDate\\\":\\\"$NOW+60$"));
+				File.WriteAllText(copy, File.ReadAllText(file).Replace("\\\"StartDate\\\":\\\"$NOW-10$", "\\\"StartDate\\\":\\\"$NOW+60$").Replace("\\\"DateStart\\\":\\\"$NOW-10$", "\\\"DateStart\\\":\\\"$NOW+60$"));
 			}
 			GameHost host = ToMap(folder);
 			Assert.Equal(TreasureChests.State.COUNTDOWN, myUser.TreasureChests.state);
 			Assert.False(Open("treasureChestsPopup"));
+			// the arena, which starts later too, cannot be entered before its start
+			Assert.Equal(Arena.ArenaState.COUNTDOWN, myUser.arena.State);
+			host.Execute("call Sidebar btnGoToArena");
+			host.Wait(2f);
+			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
 
 			// its start passed, the avatar arrives at the next level: the chests start from there
 			myUser.TreasureChests.startDate = DateTime.Now.AddMinutes(-1);
