@@ -61,6 +61,8 @@ namespace Host
 			main.levelCompletePopup.animator = main.levelCompletePopup.GetComponent<Animator>();
 			main.levelCompletePopup.gameObject.AddComponent<EntryClip>().state = "LevelComplete_in";
 			main.levelFailPopup.highscoreList = HighscoreList(main.levelFailPopup.transform, row);
+			// the treasure's collect button opens the chest (its close)
+			main.treasurePopup.collectButton = Scenes.Btn("collectButton", main.treasurePopup.transform, main.treasurePopup.ClosePopup);
 			// the tutorial's booster panel (hidden until a booster step): its booster image at child 1
 			LevelTutorialPointerPopup pointer = main.levelTutorialPointerPopup;
 			pointer.boosterUnlimitedRoot = Scenes.Obj("boosterUnlimitedRoot", pointer.transform);

@@ -276,7 +276,7 @@ namespace Game.Tests
 			// back on the map after winning level 4: its treasure opens (collected) into the flower's unlock popup
 			host = ToMap(() => { for (int i = 1; i <= 4; i++) myUser.LevelsScores[i] = 3000; Map.playMovingPlayerAnimation = true; });
 			WaitFor(host, () => Open("treasurePopup"), 10f);
-			host.Execute("call treasurePopup ClosePopup");
+			host.Execute("click collectButton");
 			host.Wait(1f);
 			Assert.Equal(new[] { "boosterUnlockedPopup" }, Objects.OpenPopups());
 			Assert.Equal("BoosterUnlocked_in", TestGame.Popup<BoosterUnlockedPopup>().GetComponent<Animator>().currentState);
