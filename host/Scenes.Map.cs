@@ -67,7 +67,7 @@ namespace Host
 			SetPrivate(sidebar, "eventTreasureChestsRoot", chestsTimer.gameObject);
 			SetPrivate(sidebar, "eventNoEventRoot", Obj("EventNoEvent", sidebar.rootEventsCanvasGroup.transform));
 			foreach (Transform root in sidebar.rootEventsCanvasGroup.transform) root.gameObject.SetActive(false);
-			typeof(Map).GetField("sideBar", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(map, sidebar);
+			SetPrivate(map, "sideBar", sidebar);
 			Buttons(map, canvas.transform);
 			canvas.transform.Find("btnShowSuperSalePopup").SetParent(map.superSaleRoot.transform, false);
 			foreach (SpecialSkinEdition.SkinType skin in new[] { SpecialSkinEdition.SkinType.NORMAL, SpecialSkinEdition.SkinType.WINTER, SpecialSkinEdition.SkinType.SUMMER, SpecialSkinEdition.SkinType.HALLOWEEN, SpecialSkinEdition.SkinType.VALENTINES, SpecialSkinEdition.SkinType.EASTER })

@@ -167,7 +167,10 @@ namespace UnityEngine
 			if (depth > 2 || !target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) return target;
 			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
 			foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				if (f.GetValue(target) != null) f.SetValue(copy, Retarget(f.GetValue(target), map, depth + 1));
+			{
+				object value = f.GetValue(target);
+				if (value != null) f.SetValue(copy, Retarget(value, map, depth + 1));
+			}
 			return copy;
 		}
 
