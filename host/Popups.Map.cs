@@ -69,6 +69,10 @@ namespace Host
 			Scenes.Obj("Background", pointer.boosterUnlimitedRoot.transform).AddComponent<Image>();
 			Scenes.Obj("Booster", pointer.boosterUnlimitedRoot.transform).AddComponent<Image>();
 			pointer.boosterUnlimitedRoot.SetActive(false);
+			// the continue popup's stock of what a rewind is paid with: the player's gold and purple stars
+			GoldStockPopupAddon stock = main.levelContinuePopup.gameObject.AddComponent<GoldStockPopupAddon>();
+			stock.goldAmount = Scenes.Label("goldAmount", main.levelContinuePopup.transform);
+			stock.purpleStarAmount = Scenes.Label("purpleStarAmount", main.levelContinuePopup.transform);
 			// the continue popup's rewind reward: its flying icon (image, count, lerper) at child 1
 			main.levelContinuePopup.rewardPrefab = Prefab("RewindReward");
 			Engine.BuildAsset(() =>

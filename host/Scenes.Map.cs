@@ -63,7 +63,14 @@ namespace Host
 			chestsTimer.chestsTitle = Label("ChestsTitle", chestsTimer.transform);
 			chestsTimer.chestsTime = new[] { Label("ChestsTime", chestsTimer.transform) };
 			chestsTimer.goButton = Btn("ChestsGoButton", chestsTimer.transform, sidebar.btnOpenChestPopup);
-			SetPrivate(sidebar, "eventArenaRoot", Obj("EventArena", sidebar.rootEventsCanvasGroup.transform));
+			// the arena's timer counts to its start or end, its Go button goes to the arena; two icons for each of STANDARD, HARD and HALLOWEEN
+			ArenaTimer arenaTimer = Add<ArenaTimer>("EventArena", sidebar.rootEventsCanvasGroup.transform);
+			arenaTimer.arenaTitle = Label("ArenaTitle", arenaTimer.transform);
+			arenaTimer.arenaTime = new[] { Label("ArenaTime", arenaTimer.transform) };
+			arenaTimer.goButton = Btn("ArenaGoButton", arenaTimer.transform, sidebar.btnGoToArena);
+			arenaTimer.arenaIcons = new GameObject[6];
+			for (int i = 0; i < arenaTimer.arenaIcons.Length; i++) arenaTimer.arenaIcons[i] = Obj("ArenaIcon" + i, arenaTimer.transform);
+			SetPrivate(sidebar, "eventArenaRoot", arenaTimer.gameObject);
 			SetPrivate(sidebar, "eventTreasureChestsRoot", chestsTimer.gameObject);
 			SetPrivate(sidebar, "eventNoEventRoot", Obj("EventNoEvent", sidebar.rootEventsCanvasGroup.transform));
 			foreach (Transform root in sidebar.rootEventsCanvasGroup.transform) root.gameObject.SetActive(false);

@@ -238,8 +238,8 @@ namespace Game.Tests
 			NoEventExceptions();
 		}
 
-		[Fact]
-		public void EventsWithALaterStartWait_MapChestsActivateAtTheirStart()
+		/// <summary>A server folder of the test's own: sample-arena with the chests' and the arena's starts (server time tokens or dates) moved.</summary>
+		static string LaterStart(string chestsStart, string arenaStart)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			string sample = Path.Combine(Path.GetDirectoryName(TestServer.Sample), "sample-arena");
@@ -247,9 +247,15 @@ namespace Game.Tests
 			{
 				string copy = Path.Combine(folder, Path.GetRelativePath(sample, file));
 				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.WriteAllText(copy, File.ReadAllText(file).Replace("\\\"StartDate\\\":\\\"$NOW-10$", "\\\"StartDate\\\":\\\"$NOW+60$").Replace("\\\"DateStart\\\":\\\"$NOW-10$", "\\\"DateStart\\\":\\\"$NOW+60$"));
+				File.WriteAllText(copy, File.ReadAllText(file).Replace("\\\"StartDate\\\":\\\"$NOW-10$", "\\\"StartDate\\\":\\\"" + chestsStart).Replace("\\\"DateStart\\\":\\\"$NOW-10$", "\\\"DateStart\\\":\\\"" + arenaStart));
 			}
-			GameHost host = ToMap(folder);
+			return folder;
+		}
+
+		[Fact]
+		public void EventsWithALaterStartWait_MapChestsActivateAtTheirStart()
+		{
+			GameHost host = ToMap(LaterStart("$NOW+60$", "$NOW+60$"));
 			Assert.Equal(TreasureChests.State.COUNTDOWN, myUser.TreasureChests.state);
 			Assert.False(Open("treasureChestsPopup"));
 			// the arena, which starts later too, cannot be entered before its start
@@ -266,6 +272,35 @@ namespace Game.Tests
 			for (int i = 0; i < 20 && !Open("treasureChestsPopup"); i++) host.Wait(1f);
 			Assert.Equal(TreasureChests.State.ACTIVE, myUser.TreasureChests.state);
 			Assert.Equal(new[] { 63, 64, 65 }, myUser.TreasureChests.chests.Select(c => c.level));
+			NoEventExceptions();
+		}
+
+		[Fact]
+		public void SidebarsArenaTimerCountsToTheStartActivatesTheArenaOnTheMapAndGoesThere()
+		{
+			GameHost host = ToMap(LaterStart("$NOW+60$", DateTime.Now.AddSeconds(25).ToString("yyyy-MM-ddTHH:mm:ss")));
+			UnityEngine.UI.Text title = GameObject.Find("EventArena/ArenaTitle").GetComponent<UnityEngine.UI.Text>();
+			UnityEngine.UI.Text time = GameObject.Find("EventArena/ArenaTime").GetComponent<UnityEngine.UI.Text>();
+			Assert.Equal(Language.Get("event_countdown"), title.text);
+			Assert.False(host.Click("ArenaGoButton"));
+			string counted = time.text;
+			host.Wait(3f);
+			Assert.NotEqual(counted, time.text);
+			Assert.EndsWith(Language.Get("date_format_secunde"), time.text);
+
+			// at the start, on the map, the timer activates the arena
+			for (int i = 0; i < 30 && !Open("arenaIntroducePopup"); i++) host.Wait(1f);
+			Assert.True(Open("arenaIntroducePopup"));
+			Assert.Equal(Arena.ArenaState.ACTIVE, myUser.arena.State);
+			Assert.Equal("SceneMap", SceneManager.GetActiveScene().name);
+			Assert.Equal(Language.Get("arena_title"), title.text);
+			host.Click("OkButton");
+			host.Wait(2f);
+			host.Call("arenaTreasuresPopup", "ClosePopup", null);
+			host.Wait(2f);
+			Assert.True(host.Click("ArenaGoButton"));
+			host.Wait(4f);
+			Assert.Equal("SceneArena", SceneManager.GetActiveScene().name);
 			NoEventExceptions();
 		}
 

@@ -223,6 +223,9 @@ namespace Game.Tests
 			GameHost host = PlayFirstLevel(() => { myUser.Gold = 20; myUser.PurpleStars = 1; });
 			Assert.Equal(4, myUser.GetLives());
 			WaitFor(host, () => Open("levelContinuePopup"));
+			// it shows what the player can pay with
+			GoldStockPopupAddon stock = TestGame.Popup<LevelContinuePopup>().GetComponent<GoldStockPopupAddon>();
+			Assert.Equal(new[] { "20", "1" }, new[] { stock.goldAmount.text, stock.purpleStarAmount.text });
 			host.Execute("call levelContinuePopup DoRewindBtn true");
 			host.Wait(2f);
 			Assert.False(Open("levelContinuePopup"));
