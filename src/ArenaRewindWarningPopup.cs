@@ -18,6 +18,7 @@ public class ArenaRewindWarningPopup : Popup
 	{
 		this.animator.Play("Popup_template_in");
 		this.quitPopupButton = quitPopup;
+		this.closeAction = null;
 	}
 
 	public void HideArenaRewindWarningPopup()
