@@ -47,6 +47,7 @@ public class ArenaTreasures : MonoBehaviour
 
     private static void CalculateChestCoordinates()
     {
+        numberOfChests = Arena.GetNumberOfChests((int)myUser.arena.arenaMode);
         for (int i = 0; i < numberOfChests; i++)
         {
             int level = myUser.arena.arenaChests.chests[i].level;
