@@ -54,6 +54,7 @@ public class ArenaTreasuresPopup : Popup
 			break;
 		}
 		this.state = openState;
+		this.closeAction = null;
 		this.GetArenaMode();
 		this.SetButtons();
 	}
@@ -101,10 +102,11 @@ public class ArenaTreasuresPopup : Popup
 	{
 		// "OK" only closes; "Go" is shown only for an ACTIVE arena opened outside the arena scene
 		// and loads the arena after the out animation.
+		this.arena.okButton.onClick.RemoveAllListeners();
 		if (SceneManager.GetActiveScene().name == "SceneArena" || this.state == ArenaTreasuresPopup.ArenaState.FAILED || (LoadingScene.IsSceneLoaded("SceneMap") && this.state == ArenaTreasuresPopup.ArenaState.COMPLETED))
 		{
 			this.arena.buttonText.text = Language.Get("ok");
-			// Listeners pile up on the shared button each time the popup is shown.
+			// The shared button is cleared of earlier listeners each time the popup is shown.
 			this.arena.okButton.onClick.AddListener(delegate()
 			{
 				this.ClosePopup();
