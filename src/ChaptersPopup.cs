@@ -345,6 +345,12 @@ public class ChaptersPopup : Popup
     public override void ClosePopup()
     {
         chapters = null;
+        cardInitiationComplete = false;
+        for (int i = 0; i < chapterCards.Count; i++)
+        {
+            Destroy(chapterCards[i]);
+        }
+        chapterCards.Clear();
         SingletonePopupMain.Instance.HideChaptersPopup();
         popupOpened = false;
     }
