@@ -91,7 +91,7 @@ public class DeepLinksController
                 else if (deepLinkJSON.ContainsKey("data"))
                 {
                     var value = deepLinkJSON["data"].ToString();
-                    DeserializeDeepLinkParametersFromJSON((Dictionary<string, object>)deepLinkJSON["data"]);
+                    DeserializeDeepLinkParametersFromJSON((deepLinkJSON["data"] as Dictionary<string, object>) ?? (Dictionary<string, object>)Cylevex.MiniJSON.Json.Deserialize(value));
                 }
                 else if (deepLinkJSON.ContainsKey("l"))
                 {

@@ -404,6 +404,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData("https://app.example/?deeplinkid=d1&deeplinktype=linkpartappk&linkparttype=shop", "LinkPartShopShow")]
 		[InlineData("{\"data\":{\"deeplinkid\":\"d2\",\"deeplinktype\":\"linkpartappk\",\"linkparttype\":\"leaderboard\"}}", "LinkPartLeaderboardShow")]
+		[InlineData("{\"data\":\"{\\\"deeplinkid\\\":\\\"d7\\\",\\\"deeplinktype\\\":\\\"linkpartappk\\\",\\\"linkparttype\\\":\\\"shop\\\"}\"}", "LinkPartShopShow")]
 		[InlineData("{\"url\":\"https://app.example/?deeplinkid=d3&deeplinktype=linkpartappk&linkparttype=supersale\"}", "LinkPartSuperSaleShow")]
 		[InlineData("{\"deeplinkid\":\"d4\",\"deeplinktype\":\"specialoffer\"}", "LinkPartSpecialOfferShow")]
 		[InlineData("{\"l\":\"https://app.example/?deeplinkid=d5&deeplinktype=fbconnect\"}", "FacebookConnectFlag")]
