@@ -206,10 +206,9 @@ namespace FBWin
             FBController.callbackType = CallbackType.AppRequest;
             fbController.StartWaitingCall();
 
-            // Values are concatenated without URL encoding, so spaces or "&" in the message or
-            // title change the query.
+            // The message and title are URL-encoded before being added to the query.
             string webpage = "https://www.facebook.com/v2.6/dialog/apprequests?";
-            string staticMessage = "message=" + message;
+            string staticMessage = "message=" + Uri.EscapeDataString(message ?? string.Empty);
             string toUser = string.Empty;
             string toFriends = string.Empty;
 
@@ -219,16 +218,17 @@ namespace FBWin
                 {
                     toUser = toUser + toUserId + ",";
                 }
-                // Trims the trailing comma; an empty "to" sequence leaves an empty string, and
-                // Remove(-1) then throws.
-                toUser = toUser.Remove(toUser.Length - 1);
+                // Trims the trailing comma; an empty "to" sequence leaves an empty string.
+                if (toUser.Length > 0)
+                    toUser = toUser.Remove(toUser.Length - 1);
 
                 toFriends = "&to=" + toUser;
             }
 
             string staticActionType = "&action_type=" + actionType.ToString();
             string staticObjectId = "&object_id=" + objectId;
-            string staticTitle = "&title=" + title;
+            string staticData = !string.IsNullOrEmpty(data) ? "&data=" + Uri.EscapeDataString(data) : string.Empty;
+            string staticTitle = "&title=" + Uri.EscapeDataString(title ?? string.Empty);
             string staticAppId = "&app_id=" + AppId;
             string staticRedirrectUri = "&redirect_uri=" + redirectUri;
             string staticSdk = "&sdk=ios";
@@ -236,7 +236,7 @@ namespace FBWin
             string staticDisplay = "&display=popup";
             string staticToken = "&access_token=" + AccessToken;
 
-            string url = webpage + staticMessage + toFriends + staticActionType + staticObjectId + staticTitle + 
+            string url = webpage + staticMessage + toFriends + staticActionType + staticObjectId + staticData + staticTitle + 
                          staticAppId + staticRedirrectUri + staticSdk + staticUserAgent + staticDisplay + staticToken;
 
             // The callback is assigned after the request is handed to the host; a result arriving
@@ -247,8 +247,9 @@ namespace FBWin
 
         public static void FromControllerAppRequest(IAppRequestResult result)
         {
-            // With no callback passed, the stored value is null and invoking it throws.
-            callbackAppRequest(result);
+            // With no callback passed, the stored value is null and nothing is invoked.
+            if (callbackAppRequest != null)
+                callbackAppRequest(result);
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", Action<IAppRequestResult> callback = null)
@@ -259,7 +260,7 @@ namespace FBWin
             fbController.StartWaitingCall();
 
             string webpage = "https://www.facebook.com/v2.6/dialog/apprequests?";
-            string staticMessage = "message=" + message;
+            string staticMessage = "message=" + Uri.EscapeDataString(message ?? string.Empty);
 
             string toUser = string.Empty;
             string toFriends = string.Empty;
@@ -273,7 +274,8 @@ namespace FBWin
                 {
                     toUser = toUser + toUserId + ",";
                 }
-                toUser = toUser.Remove(toUser.Length - 1);
+                if (toUser.Length > 0)
+                    toUser = toUser.Remove(toUser.Length - 1);
 
                 toFriends = "&to=" + toUser;
             }
@@ -292,7 +294,7 @@ namespace FBWin
                 friendsFilters = "&filters=[" + filtersList + "]";
             }
 
-            string staticTitle = "&title=" + title;
+            string staticTitle = "&title=" + Uri.EscapeDataString(title ?? string.Empty);
             string staticAppId = "&app_id=" + AppId;
             string staticRedirrectUri = "&redirect_uri=" + redirectUri;
             string staticSdk = "&sdk=ios";
@@ -300,9 +302,12 @@ namespace FBWin
             string staticDisplay = "&display=popup";
             string staticToken = "&access_token=" + AccessToken;
 
-            // friendsFilters is built but not included in the URL, and excludeIds, maxRecipients
-            // and data are ignored.
-            string url = webpage + staticMessage + toFriends + staticTitle + staticAppId + staticRedirrectUri + staticSdk + staticUserAgent + staticDisplay + staticToken;
+            string staticExcludeIds = excludeIds != null ? "&exclude_ids=" + string.Join(",", new List<string>(excludeIds).ToArray()) : string.Empty;
+            string staticMaxRecipients = maxRecipients.HasValue ? "&max_recipients=" + maxRecipients.Value : string.Empty;
+            string staticData = !string.IsNullOrEmpty(data) ? "&data=" + Uri.EscapeDataString(data) : string.Empty;
+
+            // The URL carries the filters, excluded ids, recipient limit and data when given.
+            string url = webpage + staticMessage + toFriends + friendsFilters + staticExcludeIds + staticMaxRecipients + staticData + staticTitle + staticAppId + staticRedirrectUri + staticSdk + staticUserAgent + staticDisplay + staticToken;
 
             XAMLCall.instance.XAMLCallFBRequest(url);
             callbackAppRequest = callback;
@@ -335,12 +340,11 @@ namespace FBWin
             string dialogStatic = "&type=user_agent";
             string displayStatic = "&display=popup";
 
-            string titleStatic = "&name=" + contentTitle;
-            // contentURL and photoURL default to null yet are dereferenced, so both must be
-            // supplied.
-            string linkStatic = "&link=" + contentURL.AbsoluteUri;
-            string descriptionStatic = "&description=" + contentDescription;
-            string pictureUriStatic = "&picture=" + photoURL.AbsoluteUri;
+            string titleStatic = "&name=" + Uri.EscapeDataString(contentTitle ?? string.Empty);
+            // contentURL and photoURL are optional and left out of the query when null.
+            string linkStatic = contentURL != null ? "&link=" + contentURL.AbsoluteUri : string.Empty;
+            string descriptionStatic = "&description=" + Uri.EscapeDataString(contentDescription ?? string.Empty);
+            string pictureUriStatic = photoURL != null ? "&picture=" + photoURL.AbsoluteUri : string.Empty;
 
             string accessTokenStatic = "&access_token=" + AccessToken;
 
@@ -353,8 +357,9 @@ namespace FBWin
 
         public static void FromControllerShareLink(IShareResult result)
         {
-            // Throws if ShareLink was called without a callback.
-            callbackShareLink(result);
+            // Does nothing if ShareLink was called without a callback.
+            if (callbackShareLink != null)
+                callbackShareLink(result);
         }
 
         #endregion share
