@@ -996,7 +996,7 @@ public class HUD : MonoBehaviour
                     GameLogic.CreateBooster4Smasher();
                     break;
                 case 4:
-                    isAnyBoosterSpawned = true; //Laser
+                    isAnyBoosterSpawned = AreThereBallsOnScreen(); //Laser
                     // The laser is only created while some path has more than one ball.
                     if (AreThereBallsOnScreen() == true && isAnyBoosterSpawned == true)
                     {
