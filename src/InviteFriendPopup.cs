@@ -67,10 +67,12 @@ public class InviteFriendPopup : Popup
 
         noFriends.SetActive(false);
         loadingAnim.SetActive(false);
+        loadingFailed.SetActive(false);
         searchInput.text = string.Empty;
         selectAllButton.isOn = true;
-        // Each call adds another listener, so after several shows the handler runs once per
-        // listener for a single change.
+        // Runtime listeners are cleared first so the handler runs once per change however often
+        // the popup is shown.
+        selectAllButton.onValueChanged.RemoveAllListeners();
         selectAllButton.onValueChanged.AddListener((value) => btnCheckAllFriends(value));
         allFriensRootList.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
         CheckingFillingList();
@@ -78,12 +80,17 @@ public class InviteFriendPopup : Popup
 
     /// <summary>
     /// Waits 5 seconds before switching from the spinner to the failure panel, giving the friends
-    /// load time to finish.
+    /// load time to finish; friends loaded by then fill the list instead.
     /// </summary>
     private IEnumerator LoadingFailed()
     {
         CylevexDebug.Log("LoadingFailed");
         yield return new WaitForSeconds(5f);
+        if (SingletoneFacebook.fbInstance.invitableFriendsLoaded)
+        {
+            CheckingFillingList();
+            yield break;
+        }
         loading.transform.GetChild(0).GetComponent<LocalizationElement>().localizedKey = "slow_internet";
         loadingFailed.SetActive(true);
         loading.SetActive(false);
