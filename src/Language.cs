@@ -167,9 +167,9 @@ public class Language : MonoBehaviour
         if (languageKeys.TryGetValue(key, out text))
         {
             text = text.ToUpper();
-            // The pattern is two backslashes followed by N, which differs from the one used in
+            // The pattern is one backslash followed by N, the same as the one used in
             // GetWithoutCaps.
-            text = text.Replace("\\\\N", "\n");
+            text = text.Replace("\\N", "\n");
             text = text.Replace("\\'", "'");
             return text;
         }
