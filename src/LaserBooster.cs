@@ -90,7 +90,7 @@ public class LaserBooster : MonoBehaviour
         for (int i = 0; i < lasers.Length; ++i)
         {
             lasers[i].enabled = false;
-            Shooter.instance.lasersRoot[i].GetComponent<LineRenderer>().enabled = true;
+            Shooter.instance.lasersRoot[i].GetComponent<LineRenderer>().enabled = shootingCounter != 1;
         }
     }
 
