@@ -128,12 +128,13 @@ public class LevelPath : MonoBehaviour
         if (s1.EndsWith("_snow"))
         {
             // Six characters are removed: "_snow" plus its digit.
+            string snowDigit = s[s.Length - 1].ToString();
             s = s.Remove(s.Length - 6, 6);
             component.specialBallType = "snow";
             // Snow always starts with a counter of 2, whatever digit the type carries. That digit
             // only picks the sprite.
             component.frozenCounter = 2;
-            component.ballSpecialSprite.GetComponent<SpriteRenderer>().sprite = TextureResources.instance.GetSpriteByBallType("snow" + BallType[BallType.Length - 1].ToString());
+            component.ballSpecialSprite.GetComponent<SpriteRenderer>().sprite = TextureResources.instance.GetSpriteByBallType("snow" + snowDigit);
             component.ballSpecialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
         }
         string s3 = s.Remove(s.Length - 1, 1);
@@ -141,10 +142,11 @@ public class LevelPath : MonoBehaviour
         {
             // Eight characters are removed: "_frozen" plus its digit. The digit becomes the
             // counter, so it must be 0-9.
+            string frozenDigit = s[s.Length - 1].ToString();
             s = s.Remove(s.Length - 8, 8);
             component.specialBallType = "frozen";
-            component.frozenCounter = Convert.ToInt32(BallType[BallType.Length - 1].ToString());
-            component.ballSpecialSprite.GetComponent<SpriteRenderer>().sprite = TextureResources.instance.GetSpriteByBallType("frozen" + BallType[BallType.Length - 1].ToString());
+            component.frozenCounter = Convert.ToInt32(frozenDigit);
+            component.ballSpecialSprite.GetComponent<SpriteRenderer>().sprite = TextureResources.instance.GetSpriteByBallType("frozen" + frozenDigit);
             component.ballSpecialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
         }
         if (s.EndsWith("_glass"))
@@ -233,7 +235,7 @@ public class LevelPath : MonoBehaviour
             string str2 = this.listOfAllBallsInPath[indexOfBallToRemove].ballType;
             if (this.listOfAllBallsInPath[indexOfBallToRemove].specialBallType != string.Empty)
             {
-                if (this.listOfAllBallsInPath[indexOfBallToRemove].specialBallType == "frozen")
+                if (this.listOfAllBallsInPath[indexOfBallToRemove].specialBallType == "frozen" || this.listOfAllBallsInPath[indexOfBallToRemove].specialBallType == "snow")
                 {
                     str1 = string.Concat(new object[]
                     {
