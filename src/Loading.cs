@@ -28,10 +28,10 @@ public class Loading : MonoBehaviour
     {
         ShowTips();
 
-        StartCoroutine(StartLoadingAnroid());
-
         #if UNITY_WEBGL && !UNITY_EDITOR
             StartCoroutine(StartLoadingWeb());
+        #else
+            StartCoroutine(StartLoadingAnroid());
         #endif
     }
 
