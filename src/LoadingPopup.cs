@@ -11,12 +11,13 @@ public class LoadingPopup : Popup
     private float endTimer = 10f;
 
     /// <summary>
-    /// The timer is not reset here, so elapsed time carries over from an earlier show of this same
+    /// The timer is reset here, so elapsed time does not carry over from an earlier show of this same
     /// instance.
     /// </summary>
     public void OnShow(bool closeTimer)
     {
         canBeClosed = false;
+        timer = 0f;
         timerIsStarted = closeTimer;
     }
 
