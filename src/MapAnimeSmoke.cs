@@ -43,10 +43,14 @@ public class MapAnimeSmoke : MonoBehaviour
         image.color = c;
 
         Debug.Log("c.a = " + c.a);
-        // While alpha stays at or below upcolor, the target's sign flips every frame.
+        // While alpha stays at or below upcolor, the target is kept positive.
         if(c.a <= upcolor)
         {
-            alpha = -alpha;
+            alpha = Mathf.Abs(alpha);
+        }
+        else if(c.a >= downcolor)
+        {
+            alpha = -Mathf.Abs(alpha);
         }
     }
 }
