@@ -80,6 +80,7 @@ public class MessagePopup : Popup
     public void CheckMessagesFromFriends()
     {
         SetMessagesList();
+        AfterCreateField();
     }
 
     /// <summary>
@@ -225,9 +226,9 @@ public class MessagePopup : Popup
             }
         }
 
-        // This check sits outside the null test above, so it expects ListOfReceivedMessages to be
-        // non-null.
-        if (myUser.ListOfReceivedMessages.Count == 0)
+        // This check sits outside the null test above, so a null ListOfReceivedMessages is treated
+        // as empty.
+        if (myUser.ListOfReceivedMessages == null || myUser.ListOfReceivedMessages.Count == 0)
         {
             emptyMsg.gameObject.SetActive(true);
         }
@@ -527,13 +528,11 @@ public class MessagePopup : Popup
     /// </summary>
     private void AfterCreateField()
     {
-        if (myUser.GetUserLives() == 5)
+        bool full = myUser.GetUserLives() == 5;
+        GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("msgLife");
+        for (int i = 0; i < gameObjects.Length; i++)
         {
-            GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("msgLife");
-            for (int i = 0; i < gameObjects.Length; i++)
-            {
-                gameObjects[i].GetComponent<MessageEntryPrefab>().button.interactable = false;
-            }
+            gameObjects[i].GetComponent<MessageEntryPrefab>().button.interactable = !full;
         }
     }
 
@@ -701,7 +700,7 @@ public class MessagePopup : Popup
         // then shows x2. Otherwise the row is fully used and is destroyed.
         if (notFull && numOfLives != livesCount)
         {
-            messageField.GetComponent<MessageEntryPrefab>().numOfLives.text = "x" + (livesCount - numOfLives);
+            SetMessageFieldLivesFromCylevex(messageField, livesCount - numOfLives);
         }
         else
         {
@@ -797,6 +796,7 @@ public class MessagePopup : Popup
     {
         if (closeAction != null)
             closeAction();
+        closeAction = null;
 
         HideMessageLivesPopup();
     }
