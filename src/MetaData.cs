@@ -757,6 +757,17 @@ public class MetaData : MonoBehaviour {
 				arrayOfBalls [i] = GetRandomBallForPath (randomesFactorForBallsInPath);
 			}
 			break;
+		case 352:
+			arrayOfBalls [0] = new Balls ("pearl", "ball_pearl");
+			arrayOfBalls [1] = new Balls ("pearl", "ball_pearl");
+			arrayOfBalls [2] = new Balls ("blue", "ball_blue");
+			arrayOfBalls [3] = new Balls ("blue", "ball_blue");
+			arrayOfBalls [4] = new Balls ("purple", "ball_purple");
+			arrayOfBalls [5] = new Balls ("purple", "ball_purple");
+			for (int i = 6; i < MetaData.numberOfBallsInCurrentLevel; i++) {
+				arrayOfBalls [i] = GetRandomBallForPath (randomesFactorForBallsInPath);
+			}
+			break;
 		case 8:
 			arrayOfBalls [0] = new Balls ("orange", "ball_orange");
 			arrayOfBalls [1] = new Balls ("blue", "ball_blue");
@@ -935,17 +946,6 @@ public class MetaData : MonoBehaviour {
 		// These fixed openings for single levels run after every overlay, so they override special
 		// balls at those indices.
 		switch (currentLevel) {
-		case 352:
-			arrayOfBalls [0] = new Balls ("pearl", "ball_pearl");
-			arrayOfBalls [1] = new Balls ("pearl", "ball_pearl");
-			arrayOfBalls [2] = new Balls ("blue", "ball_blue");
-			arrayOfBalls [3] = new Balls ("blue", "ball_blue");
-			arrayOfBalls [4] = new Balls ("purple", "ball_purple");
-			arrayOfBalls [5] = new Balls ("purple", "ball_purple");
-			for (int i = 4; i < MetaData.numberOfBallsInCurrentLevel; i++) {
-				arrayOfBalls [i] = GetRandomBallForPath (randomesFactorForBallsInPath);
-			}
-			break;
         case 410:
             arrayOfBalls[26] = new Balls("skull", "ball_skull");
             arrayOfBalls[27] = new Balls("skull", "ball_skull");
