@@ -33,7 +33,7 @@ public class PositionWawer : MonoBehaviour
 		nextXPosition = transform.localPosition.x;
 		nextYPosition = transform.localPosition.y;
 
-		startRotationAngle = transform.rotation.z;
+		startRotationAngle = transform.rotation.eulerAngles.z;
 		nextRotationAngle = startRotationAngle;
 	}
 
