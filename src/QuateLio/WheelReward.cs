@@ -41,7 +41,7 @@ namespace QuateLio{
 
         /// <summary>
         /// A missing Rewards entry gives one SuperBall2, and a missing Percentage gives 14.
-        /// Percentage goes through Convert.ToInt32, so any fraction is dropped by rounding. Unknown
+        /// Percentage goes through Convert.ToSingle, so any fraction is kept. Unknown
         /// reward keys make Enum.Parse throw, and duplicate keys make Add throw.
         /// </summary>
         public WheelReward ToReward(Dictionary<string, object> dic)
@@ -79,7 +79,7 @@ namespace QuateLio{
                 }
             }
 
-            WheelReward wr = new WheelReward(rDic, Convert.ToInt32(p));
+            WheelReward wr = new WheelReward(rDic, Convert.ToSingle(p));
             return wr;
         }
     }
