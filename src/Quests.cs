@@ -315,7 +315,7 @@ public class Quests : MonoBehaviour {
 				{
 					// With every level scored, picks the first area not fully three-starred and
 					// seeds the progress with the count already done.
-					while(tempBool2 && areaCount <= GameSettings.mapLevelParts.Count)
+					while(tempBool2 && areaCount < GameSettings.mapLevelParts.Count)
 					{
 						areaCount++;
 						countItems = 0;
@@ -660,8 +660,9 @@ public class Quests : MonoBehaviour {
 					}
 				} else if (myUser.MyQuests [i].isActive && myUser.MyQuests [i].questText.Equals ("pop_balls") && !myUser.MyQuests [i].completed) {
 					// Without a ball type, pops of every type this level add to the total.
-					if (!myUser.MyQuests [i].ballType.Equals (string.Empty) && Main.instance.destroyedBallByType.ContainsKey (myUser.MyQuests [i].ballType)) {
-						myUser.MyQuests [i].completedCount += Main.instance.destroyedBallByType [myUser.MyQuests [i].ballType];
+					if (!myUser.MyQuests [i].ballType.Equals (string.Empty)) {
+						if (Main.instance.destroyedBallByType.ContainsKey (myUser.MyQuests [i].ballType))
+							myUser.MyQuests [i].completedCount += Main.instance.destroyedBallByType [myUser.MyQuests [i].ballType];
 					} else {
 						for (int k = 0; k < Main.instance.destroyedBallByType.Count; k++) {
 							myUser.MyQuests [i].completedCount += Main.instance.destroyedBallByType.ElementAt (k).Value;

@@ -84,10 +84,16 @@ namespace Game.Tests
 			host.Execute("click LvlButton2");
 			host.Execute("call levelPlayPopup BtnGoToGameScene");
 			host.Wait(2f);
+			// a pop quest for a colour the level lacks
+			string absent = Quests.Instance.Balls.First(b => !MetaData.typeOfballsInCurentLevel.Any(t => t.image == b));
+			Quest colour = new Quest("pop_balls", 100, 0, absent, false, "gold", 1, 0, true, false);
+			myUser.MyQuests.Add(colour);
 			for (int i = 0; i < 100 && !Main.endGame; i++) PlayLevelTests.Shoot(host);
 			for (int i = 0; i < 20 && TestGame.Popup<LevelCompletePopup>() == null; i++) host.Wait(1f);
 			Assert.True(levels.completed);
 			Assert.Equal(Main.instance.destroyedBallByType.Values.Sum(), balls.completedCount);
+			Assert.Equal(0, colour.completedCount);
+			myUser.MyQuests.Remove(colour);
 			Assert.True(Map.showQuestsPopup);
 			host.Execute("call levelCompletePopup GoToBackToMainMenu");
 			host.Wait(8f);
