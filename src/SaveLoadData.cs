@@ -1350,13 +1350,13 @@ public class SaveLoadData : MonoBehaviour {
         ModelUserData userModel = GetModelDataFromJSON((Dictionary<string, object>)GetDefaultValueForUser("ModelData", userDict));
 
         int BeginnerInfinityLifesState = (int)GetDefaultValueForUser("BeginnerInfinityLifesState", userDict);
-        TreasureChests TreasureChests = (TreasureChests)GetWebDefaultValueForUser("TreasureChests", userDict);
+        TreasureChests TreasureChests = (TreasureChests)GetDefaultValueForUser("TreasureChests", userDict);
 
         int InitialOfferShowCounter = (int)GetDefaultValueForUser("InitialOfferShowCounter", userDict);
         int InstalledVersion = (int)GetDefaultValueForUser("InstalledVersion", userDict);
         bool InitialFirstTimeUnder6 = (bool)GetDefaultValueForUser("InitialFirstTimeUnder6", userDict);
 
-        Dictionary<int, string> QuestsOnHold = (Dictionary<int, string>)GetWebDefaultValueForUser("QuestsOnHold", userDict);
+        Dictionary<int, string> QuestsOnHold = userDict.ContainsKey("QuestsOnHold") ? (Dictionary<int, string>)userDict["QuestsOnHold"] : new Dictionary<int, string>();
         Arena arena = GetArenaFromJSON((Dictionary<string, object>)GetWebDefaultValueForUser("Arena", userDict));
 
 		bool privacyPolicyAccepted = (bool) GetDefaultValueForUser("privacyPolicyAccepted", userDict);
@@ -1498,6 +1498,13 @@ public class SaveLoadData : MonoBehaviour {
                 break;
 
 			case "LastLevelFailCounter":
+                value = 0;
+                break;
+
+			case "LastArenaLevelFailCounter":
+                value = 0;
+                break;
+			case "LevelFailCounter":
                 value = 0;
                 break;
 
