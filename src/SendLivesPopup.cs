@@ -46,12 +46,17 @@ public class SendLivesPopup : Popup {
         noFriendsToSendLife.SetActive(false);
         noFriendsAtAll.SetActive(false);
         sendLivesButton.interactable = true;
+        foreach (Transform child in cylevexFriendsRootList.transform)
+        {
+            Destroy(child.gameObject);
+        }
         filledCylevexFriends = new List<string>();
         filledAllFriends = new List<string>();
 
         if (showCylevexFriends)
         {
-            selectAll.onValueChanged.AddListener(delegate (bool value) { CheckAllCylevexFrinds(value); });
+            selectAll.onValueChanged.RemoveListener(CheckAllCylevexFrinds);
+            selectAll.onValueChanged.AddListener(CheckAllCylevexFrinds);
             // Counts the whole friend list, including entries later skipped as fake or banned.
             // ToggleStateChange compares against this count to turn select-all on.
             allFriends = myUser.ListFBUFrindsUsingApp.Count;

@@ -39,6 +39,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke(T0 arg0)
