@@ -226,10 +226,13 @@ public class ShopPopupNew : Popup
 
 						myUser.AddMessageToList(message);
 					}
-					// Map._instance is used directly, so buying refill packs outside the map scene
-					// depends on that instance existing.
-					Map._instance.messageIndicator.SetActive(true);
-					Map._instance.messageCounterTxt.text = item.amountOfRefillPacks.ToString();
+					// The message indicator exists only in the map scene; elsewhere the messages
+					// are added without updating it.
+					if (SceneManager.GetActiveScene().name == "SceneMap")
+					{
+						Map._instance.messageIndicator.SetActive(true);
+						Map._instance.messageCounterTxt.text = item.amountOfRefillPacks.ToString();
+					}
 				}
 				if (item.unlimitedLivesMinutes != 0)
 				{
