@@ -15,8 +15,8 @@ public class StickySuperBall : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // Takes the first StickySuperBall in the scene, which need not be this one.
-        tempSticky = FindObjectOfType<StickySuperBall>().transform.parent.gameObject.GetComponent<Ball>();
+        // Takes the Ball that this StickySuperBall belongs to.
+        tempSticky = transform.parent.gameObject.GetComponent<Ball>();
 	}
 	
 	// Update is called once per frame
