@@ -33,7 +33,7 @@ public class Treasures : MonoBehaviour {
 
     public static bool CheckAvailableLevels(int firstLevel, int lastLevel)
     {
-        int levelsInMapPart = GameSettings.mapLevelParts[GetMapPart(myUser.LevelsScores.Count + firstLevel + 1) - 1];
+        int levelsInMapPart = GameSettings.mapLevelParts[Math.Min(GetMapPart(myUser.LevelsScores.Count + firstLevel + 1) - 1, GameSettings.mapLevelParts.Count - 1)];
         // The last chest level (played + lastLevel + 1) must exist, and the first chest level must
         // be in the same map part as the next level to play. E.g. 10 played, firstLevel 2: level
         // 11 and level 13 must share a part.
