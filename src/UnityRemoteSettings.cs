@@ -90,7 +90,7 @@ public static class UnityRemoteSettings
 			}
 			for (int i = 0; i < parts.Length; i++)
 			{
-				values[i] = (float)Convert.ToDouble(parts[i]);
+				values[i] = (float)Convert.ToDouble(parts[i], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			// Assumes rewardList has no more than 8 entries. Any extra entry throws, and the catch
 			// stops the update partway through.
