@@ -52,11 +52,11 @@ public class WokaMessagePopup : Popup
 
     public override void ClosePopup()
     {
-        HideWokaMessagePopup();
+        StartCoroutine(HideWokaMessagePopup());
     }
 
     public override void OnClosePopup()
     {
-        HideWokaMessagePopup();
+        StartCoroutine(HideWokaMessagePopup());
     }
 }
