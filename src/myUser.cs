@@ -168,9 +168,13 @@ public static class myUser
             return null;
 
         var dictDaysPlayedData = (Dictionary<string, object>)Json.Deserialize(daysPlayedData);
+        // A date saved in another culture's format counts as long ago, so it is stored again.
+        DateTime lastData;
+        if (!DateTime.TryParse(dictDaysPlayedData["lastData"].ToString(), out lastData))
+            lastData = DateTime.MinValue;
         return new DaysPlayedData
         {
-            lastData = Convert.ToDateTime(dictDaysPlayedData["lastData"].ToString()),
+            lastData = lastData,
             daysPlayed = Convert.ToInt32(dictDaysPlayedData["daysPlayed"].ToString())
         };
     }
