@@ -41,8 +41,8 @@ public class ArenaIntroducePopup : Popup
 		// instance.
 		this.checkingArenaTime = this.CheckArenaTimeLeft();
 		base.StartCoroutine(this.checkingArenaTime);
-		// Each OnShow adds another listener, so showing the popup twice plays the out animation
-		// from both.
+		// Earlier listeners are cleared, so showing the popup twice plays the out animation once.
+		this.closeButton.onClick.RemoveAllListeners();
 		this.closeButton.onClick.AddListener(delegate
 		{
 			switch (myUser.arena.arenaMode)
