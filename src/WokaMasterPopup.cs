@@ -40,6 +40,7 @@ public class WokaMasterPopup : Popup
 
         // One button serves both cases: when logged in it shares, otherwise it only plays the
         // close animation.
+        okShareButton.onClick.RemoveAllListeners();
         if (SingletoneFacebook.fbInstance.IsFbLoggedIn())
         {
             txtShare.text = Language.Get("share");
