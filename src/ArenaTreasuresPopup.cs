@@ -55,11 +55,11 @@ public class ArenaTreasuresPopup : Popup
 		}
 		this.state = openState;
 		this.closeAction = null;
-		this.GetArenaMode();
+		this.ShowChosenVariation();
 		this.SetButtons();
 	}
 
-	private void GetArenaMode()
+	private void ShowChosenVariation()
 	{
 		this.arena.gameObject.SetActive(true);
 		this.arena.OnShow(this.state);

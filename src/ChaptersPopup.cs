@@ -290,48 +290,48 @@ public class ChaptersPopup : Popup
 
     public void AddChaptersToList()
     {
-        GameObject currentLevel = null;
+        GameObject currentChapterCard = null;
         for (int i = 0; i < chapters.Count; i++)
         {
-            GameObject _chapterPrefab = Instantiate(ChapterImagePrefab, scrollPanel);
-            _chapterPrefab.GetComponent<RectTransform>().localScale = new Vector3(cardInitialScale, cardInitialScale, 1);
+            GameObject chapterCard = Instantiate(ChapterImagePrefab, scrollPanel);
+            chapterCard.GetComponent<RectTransform>().localScale = new Vector3(cardInitialScale, cardInitialScale, 1);
 
             if (chapters[i].locked)
             {             
-                _chapterPrefab.GetComponent<ChapterPrefab>().lockedPrefab.SetActive(true);
+                chapterCard.GetComponent<ChapterPrefab>().lockedPrefab.SetActive(true);
             }
             else
             {
-                _chapterPrefab.GetComponent<ChapterPrefab>().unlockedPrefab.SetActive(true);
+                chapterCard.GetComponent<ChapterPrefab>().unlockedPrefab.SetActive(true);
             }
             if (i == currentChapterIndex)
             {
-                currentLevel = _chapterPrefab;
+                currentChapterCard = chapterCard;
             }
 
-            _chapterPrefab.GetComponent<ChapterPrefab>().chapterImage.sprite = chaptersSprtes[i];
+            chapterCard.GetComponent<ChapterPrefab>().chapterImage.sprite = chaptersSprtes[i];
             // Each level is worth three stars, so a chapter of levels 11-20 has 30 stars; 12
             // earned fills the bar to 0.4.
-            _chapterPrefab.GetComponent<ChapterPrefab>().starProgressFill.fillAmount = (float)(chapters[i].starsCount) / (float)((chapters[i].lvlCapTop - chapters[i].lvlCapBottom + 1) * 3);
-            _chapterPrefab.GetComponent<ChapterPrefab>().chapter = chapters[i];
-            _chapterPrefab.GetComponent<ChapterPrefab>().levelsText.text = chapters[i].chapterDescription;
+            chapterCard.GetComponent<ChapterPrefab>().starProgressFill.fillAmount = (float)(chapters[i].starsCount) / (float)((chapters[i].lvlCapTop - chapters[i].lvlCapBottom + 1) * 3);
+            chapterCard.GetComponent<ChapterPrefab>().chapter = chapters[i];
+            chapterCard.GetComponent<ChapterPrefab>().levelsText.text = chapters[i].chapterDescription;
             string all = "/" +((chapters[i].lvlCapTop - chapters[i].lvlCapBottom + 1) * 3);
       
             if (!chapters[i].locked)
             {
-                _chapterPrefab.GetComponent<ChapterPrefab>().starsCount.text = chapters[i].starsCount + all;
+                chapterCard.GetComponent<ChapterPrefab>().starsCount.text = chapters[i].starsCount + all;
             }
-            _chapterPrefab.GetComponent<ChapterPrefab>().chapterNumber.text = "Chapter " + chapters[i].chapterNumber;
+            chapterCard.GetComponent<ChapterPrefab>().chapterNumber.text = "Chapter " + chapters[i].chapterNumber;
             // Cards are laid out cardInitialdistance apart in local space; the world-space spacing
             // used for snapping is measured later.
-            _chapterPrefab.transform.localPosition = new Vector3(i * cardInitialdistance, 0, 0);
-            _chapterPrefab.SetActive(true);          
-            chapterCards.Add(_chapterPrefab);
+            chapterCard.transform.localPosition = new Vector3(i * cardInitialdistance, 0, 0);
+            chapterCard.SetActive(true);          
+            chapterCards.Add(chapterCard);
         }
 
         // Alignment waits for end of frame so the new cards have world positions before they are
         // read.
-        StartCoroutine(AlignChapter(currentLevel));
+        StartCoroutine(AlignChapter(currentChapterCard));
     }
     IEnumerator AlignChapter(GameObject temp) {
         yield return new WaitForEndOfFrame();

@@ -84,7 +84,7 @@ public class ChestsPopupSplash : MonoBehaviour {
     /// Index 0, 1 and 2 are bronze, silver and gold. The chest flies to its level button, or off to
     /// x 900 when that level is not on the current map part.
     /// </summary>
-    IEnumerator SlideChestOnToMap(GameObject chest, int telnonexChest)
+    IEnumerator SlideChestOnToMap(GameObject chest, int chestIndex)
     {
         Transform currentChestTransform = chest.transform;
 
@@ -95,11 +95,11 @@ public class ChestsPopupSplash : MonoBehaviour {
         if (SceneArena.inArenaFlag)
         {
 
-            chestCoorinate = SetTreasureChestsAnimation(myUser.arena.arenaChests.chests[telnonexChest].level);
+            chestCoorinate = SetTreasureChestsAnimation(myUser.arena.arenaChests.chests[chestIndex].level);
         }
         else
         {
-            chestCoorinate = SetTreasureChestsAnimation(myUser.TreasureChests.chests[telnonexChest].level);
+            chestCoorinate = SetTreasureChestsAnimation(myUser.TreasureChests.chests[chestIndex].level);
         }
 
         // The lerp factor is rounded to two decimals, and since each frame lerps from the chest's
@@ -136,20 +136,20 @@ public class ChestsPopupSplash : MonoBehaviour {
 
         chest.SetActive(false);
 
-        GameObject telnonexChestDelujeKaoIzOpere = null;
+        GameObject mapChest = null;
         if (SceneArena.inArenaFlag)
         {
-            telnonexChestDelujeKaoIzOpere = SceneArena._instance.chestsList[telnonexChest].gameObject;
+            mapChest = SceneArena._instance.chestsList[chestIndex].gameObject;
         }
         else
         {
-            telnonexChestDelujeKaoIzOpere = Map._instance.chests[telnonexChest].gameObject;
+            mapChest = Map._instance.chests[chestIndex].gameObject;
         }
-        telnonexChestDelujeKaoIzOpere.SetActive(true);
-        telnonexChestDelujeKaoIzOpere.transform.GetChild(0).gameObject.GetComponent<Animator>().Play("TreasureChestMapAnimation");
+        mapChest.SetActive(true);
+        mapChest.transform.GetChild(0).gameObject.GetComponent<Animator>().Play("TreasureChestMapAnimation");
         // Only the bronze chest, the first slid, waits a second, moves on to the next screen and
         // destroys this splash.
-        if(telnonexChest == 0)
+        if(chestIndex == 0)
         {
             yield return new WaitForSeconds(1f);
             if (SceneArena.inArenaFlag)

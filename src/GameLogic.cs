@@ -719,11 +719,11 @@ public class GameLogic : MonoBehaviour {
 			{																				//
 				if (Main.instance.globalMovingForward) 										//pokreni naprapromeni imager
 				{
-					int indeximager = levelPath.listOfAllBallsInPath.Count - 1;
-					if (!levelPath.tempListBounceBalls.Contains(levelPath.listOfAllBallsInPath[indeximager]))
+					int lastBallIndex = levelPath.listOfAllBallsInPath.Count - 1;
+					if (!levelPath.tempListBounceBalls.Contains(levelPath.listOfAllBallsInPath[lastBallIndex]))
 					{
-						levelPath.listOfAllBallsInPath[indeximager].isBallMoving = true;
-						levelPath.listOfAllBallsInPath[indeximager].isMovingForward = true;
+						levelPath.listOfAllBallsInPath[lastBallIndex].isBallMoving = true;
+						levelPath.listOfAllBallsInPath[lastBallIndex].isMovingForward = true;
 					}
 				} 
 				else 
@@ -747,20 +747,20 @@ public class GameLogic : MonoBehaviour {
 			//ukpliko se pomera nastre
 			if (Main.instance.globalMovingForward && Main.instance.globalMoving) 
 			{
-				int indeximager = levelPath.listOfAllBallsInPath.Count - 1;
-				if (!levelPath.tempListBounceBalls.Contains (levelPath.listOfAllBallsInPath [indeximager])) 
+				int lastBallIndex = levelPath.listOfAllBallsInPath.Count - 1;
+				if (!levelPath.tempListBounceBalls.Contains (levelPath.listOfAllBallsInPath [lastBallIndex])) 
 				{
 					//ukoliko je kreiiranje zzavrsenon (verson1.546 amd 2.364)
 					if (levelPath.NumberOfCreatedBalls == MetaData.numberOfBallsInCurrentLevel) 
 					{
-						levelPath.listOfAllBallsInPath [indeximager].isMovingForward = true;		//pokreni nastre
-						levelPath.listOfAllBallsInPath [indeximager].isBallMoving = true;
+						levelPath.listOfAllBallsInPath [lastBallIndex].isMovingForward = true;		//pokreni nastre
+						levelPath.listOfAllBallsInPath [lastBallIndex].isBallMoving = true;
 					} 
-					else if (levelPath.listOfAllBallsInPath [indeximager].positionInPath <= 
+					else if (levelPath.listOfAllBallsInPath [lastBallIndex].positionInPath <= 
 						(int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f)) 															//ukpliko je iza prve lopticee pomry
 					{
-						levelPath.listOfAllBallsInPath [indeximager].isMovingForward = true;			//pokreni nastre jos
-						levelPath.listOfAllBallsInPath [indeximager].isBallMoving = true;
+						levelPath.listOfAllBallsInPath [lastBallIndex].isMovingForward = true;			//pokreni nastre jos
+						levelPath.listOfAllBallsInPath [lastBallIndex].isBallMoving = true;
 					}
 				}
 			}
@@ -1542,10 +1542,10 @@ public class GameLogic : MonoBehaviour {
 		}
 
 		//Instantinate frozen effect
-		GameObject gummyDestory = Instantiate (TextureResources.instance.frozenBallParticle);
-		gummyDestory.transform.SetParent (ball.transform);
-		gummyDestory.transform.localPosition = new Vector3 (0, 0, -2);
-		Destroy (gummyDestory, 2);
+		GameObject frozenEffect = Instantiate (TextureResources.instance.frozenBallParticle);
+		frozenEffect.transform.SetParent (ball.transform);
+		frozenEffect.transform.localPosition = new Vector3 (0, 0, -2);
+		Destroy (frozenEffect, 2);
 
 		SingletoneFXManager.instance.PlaySoundFX ("frozenBall");
 		Main.instance.tutorialManager.ActivateConditionFrozenBallShot ();
@@ -1633,10 +1633,10 @@ public class GameLogic : MonoBehaviour {
 		}
 			
 		//Instantinate frozen effect
-		GameObject gummyDestory = Instantiate (TextureResources.instance.frozenBallParticle);
-		gummyDestory.transform.SetParent (ball.transform);
-		gummyDestory.transform.localPosition = new Vector3 (0, 0, -2);
-		Destroy (gummyDestory, 2);
+		GameObject frozenEffect = Instantiate (TextureResources.instance.frozenBallParticle);
+		frozenEffect.transform.SetParent (ball.transform);
+		frozenEffect.transform.localPosition = new Vector3 (0, 0, -2);
+		Destroy (frozenEffect, 2);
 
 		SingletoneFXManager.instance.PlaySoundFX (GameSettings.soundSnowFreze);
 	}
@@ -1738,10 +1738,10 @@ public class GameLogic : MonoBehaviour {
 		}
 
 		//Instantinate frozen effect
-		GameObject gummyDestory = Instantiate (TextureResources.instance.frozenBallParticle);
-		gummyDestory.transform.SetParent (ball.transform);
-		gummyDestory.transform.localPosition = new Vector3 (0, 0, -2);
-		Destroy (gummyDestory, 2);
+		GameObject frozenEffect = Instantiate (TextureResources.instance.frozenBallParticle);
+		frozenEffect.transform.SetParent (ball.transform);
+		frozenEffect.transform.localPosition = new Vector3 (0, 0, -2);
+		Destroy (frozenEffect, 2);
 
 		SingletoneFXManager.instance.PlaySoundFX ("frozenBall");
 	}

@@ -147,39 +147,39 @@ public class HighscoreInPopup : MonoBehaviour
 		if (GameObject.Find(myUser.FBID) == null && dictionary.ContainsKey(level))
 		{
 			highScoreCounter++;
-			GameObject gameObject = UnityEngine.Object.Instantiate(prefabHighscoreFriendField);
-			gameObject.name = myUser.FBID;
-			gameObject.transform.SetParent(rootFriendsFields.transform);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject.transform.GetChild(0).GetChild(2).GetComponent<Text>().text = dictionary[level].ToString();
-			gameObject.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = Language.Get("player_me");
-			gameObject.transform.GetChild(0).GetChild(1).transform.GetChild(0)
+			GameObject playerRow = UnityEngine.Object.Instantiate(prefabHighscoreFriendField);
+			playerRow.name = myUser.FBID;
+			playerRow.transform.SetParent(rootFriendsFields.transform);
+			playerRow.transform.localScale = new Vector3(1f, 1f, 1f);
+			playerRow.transform.localPosition = new Vector3(0f, 0f, 0f);
+			playerRow.transform.GetChild(0).GetChild(2).GetComponent<Text>().text = dictionary[level].ToString();
+			playerRow.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = Language.Get("player_me");
+			playerRow.transform.GetChild(0).GetChild(1).transform.GetChild(0)
 				.GetComponent<Image>().sprite = myUser.FBProfileImage;
-			highscoreFriendList.Add(gameObject);
+			highscoreFriendList.Add(playerRow);
 			changeInHighScoreList = true;
 		}
 		if (myUser.ListFBUFrindsUsingApp != null)
 		{
-			foreach (FBUser listFBUFrindsUsingApp in myUser.ListFBUFrindsUsingApp)
+			foreach (FBUser friend in myUser.ListFBUFrindsUsingApp)
 			{
-				dictionary = ((!SceneArena.inArenaFlag) ? listFBUFrindsUsingApp.LevelsScores : listFBUFrindsUsingApp.ArenaScores);
+				dictionary = ((!SceneArena.inArenaFlag) ? friend.LevelsScores : friend.ArenaScores);
 				bool flag = dictionary.ContainsKey(level);
-				if (GameObject.Find(listFBUFrindsUsingApp.FBID) != null || !flag)
+				if (GameObject.Find(friend.FBID) != null || !flag)
 				{
 					continue;
 				}
 				highScoreCounter++;
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(prefabHighscoreFriendField);
-				gameObject2.name = listFBUFrindsUsingApp.FBID;
-				gameObject2.transform.SetParent(rootFriendsFields.transform);
-				gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
-				gameObject2.transform.GetChild(0).GetChild(2).GetComponent<Text>().text = dictionary[level].ToString();
-				gameObject2.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = listFBUFrindsUsingApp.FBName;
-				gameObject2.transform.GetChild(0).GetChild(1).transform.GetChild(0)
-					.GetComponent<Image>().sprite = listFBUFrindsUsingApp.ProfilePictureSprite;
-				highscoreFriendList.Add(gameObject2);
+				GameObject friendRow = UnityEngine.Object.Instantiate(prefabHighscoreFriendField);
+				friendRow.name = friend.FBID;
+				friendRow.transform.SetParent(rootFriendsFields.transform);
+				friendRow.transform.localScale = new Vector3(1f, 1f, 1f);
+				friendRow.transform.localPosition = new Vector3(0f, 0f, 0f);
+				friendRow.transform.GetChild(0).GetChild(2).GetComponent<Text>().text = dictionary[level].ToString();
+				friendRow.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = friend.FBName;
+				friendRow.transform.GetChild(0).GetChild(1).transform.GetChild(0)
+					.GetComponent<Image>().sprite = friend.ProfilePictureSprite;
+				highscoreFriendList.Add(friendRow);
 				changeInHighScoreList = true;
 			}
 		}

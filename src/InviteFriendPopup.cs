@@ -111,8 +111,8 @@ public class InviteFriendPopup : Popup
 
     void HideAllFields()
     {
-        int someRange = allFriensRootList.transform.childCount;
-        for (int i = 0; i < someRange; i++)
+        int childCount = allFriensRootList.transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             allFriensRootList.transform.GetChild(i).gameObject.SetActive(false);
         }
@@ -202,9 +202,9 @@ public class InviteFriendPopup : Popup
         }
 
         // The guard skips index 0, so the loop never unticks the first row.
-        for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+        for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
         {
-            if (!(i > 0 && i < someRange))
+            if (!(i > 0 && i < childCount))
             {
                 continue;
             }
@@ -252,13 +252,13 @@ public class InviteFriendPopup : Popup
         // 2, 7, 40.
         ints.Sort();
 
-        List<FBUser> wantedUserCount = new List<FBUser>();
+        List<FBUser> pickedUsers = new List<FBUser>();
         for (int i = 0; i < ints.Count; i++)
         {
-            wantedUserCount.Add(usersList[ints[i]]);
+            pickedUsers.Add(usersList[ints[i]]);
         }
 
-        return wantedUserCount;
+        return pickedUsers;
     }
 
     /// <summary>
@@ -298,9 +298,9 @@ public class InviteFriendPopup : Popup
         {
             if (selectAllButton.isOn)
             {
-                for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+                for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
                 {
-                    if (!(i > -1 && i < someRange))
+                    if (!(i > -1 && i < childCount))
                     {
                         continue;
                     }
@@ -311,9 +311,9 @@ public class InviteFriendPopup : Popup
             }
             else
             {
-                for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+                for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
                 {
-                    if (!(i > -1 && i < someRange))
+                    if (!(i > -1 && i < childCount))
                     {
                         continue;
                     }
@@ -334,9 +334,9 @@ public class InviteFriendPopup : Popup
     public void btnInviteFriends()
     {
         List<string> list = new List<string>();
-        for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+        for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
         {
-            if (!(i > -1 && i < someRange))
+            if (!(i > -1 && i < childCount))
             {
                 continue;
             }

@@ -37,7 +37,7 @@ public class LevelPlayPopup : Popup
 
     private bool isTutorialShowing = false;
 
-    private int arenaLevelIndex;
+    private int levelIndex;
 
     private System.Action closeAction;
 
@@ -48,7 +48,7 @@ public class LevelPlayPopup : Popup
     /// </summary>
     public void OnShow(int level, string openedFrom)
     {
-        arenaLevelIndex = level;
+        levelIndex = level;
         evOpenedFrom = openedFrom;
         isTutorialShowing = false;
         SetLevelNum(level);
@@ -78,11 +78,11 @@ public class LevelPlayPopup : Popup
     {
         if (SceneArena.inArenaFlag)
         {
-            MetaData.currentArenaLevel = arenaLevelIndex;
+            MetaData.currentArenaLevel = levelIndex;
         }
         else
         {
-            MetaData.currentLevel = arenaLevelIndex;
+            MetaData.currentLevel = levelIndex;
             if (MetaData.allLevels[MetaData.currentLevel].bossLevel)
             {
                 string bossText = Language.Get("boss_level");
@@ -100,7 +100,7 @@ public class LevelPlayPopup : Popup
     {
         if (SceneArena.inArenaFlag)
         {
-            numberOfLevel = myUser.arena.levels[arenaLevelIndex] - 1;
+            numberOfLevel = myUser.arena.levels[levelIndex] - 1;
         }
         else
         {
@@ -190,7 +190,7 @@ public class LevelPlayPopup : Popup
         if (SceneArena.inArenaFlag)
         {
             // The arena title shows the 1-based arena position, not the underlying level number.
-            levelNum.text = Language.Get("level_name") + " " + (arenaLevelIndex + 1);
+            levelNum.text = Language.Get("level_name") + " " + (levelIndex + 1);
         }
         else
         {

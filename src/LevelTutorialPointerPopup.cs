@@ -53,12 +53,12 @@ public class LevelTutorialPointerPopup : Popup
     {
         float rate = 1.0f / value;
         float t = 0.0f;
-        Vector3 thisTransform = new Vector2(0f, 0f);
+        Vector3 spotPosition = new Vector2(0f, 0f);
         while (t <= 1)
         {
-            thisTransform = Vector3.Lerp(startPos, endPos, t);
+            spotPosition = Vector3.Lerp(startPos, endPos, t);
             var scaleRate = 4 * (1 - t) + 1;
-            SetFlashlightPosition(thisTransform);
+            SetFlashlightPosition(spotPosition);
             SetFlashlightScale(scaleRate);
             t += Time.deltaTime * rate;
             yield return null;

@@ -991,8 +991,8 @@ public class MetaData : MonoBehaviour {
 			TutorialPointer tutorialPointer = GameSettings.tutorialPointerPlayWindow [currentLevel + 1];
 			// The tutorial target string from index 9 onward is read as a 1-based super ball
 			// number.
-			int superBallMessage = Convert.ToInt32 (tutorialPointer.target.Substring (9));
-			MetaData.activatedSuperBalls [superBallMessage - 1] = true;
+			int superBallNumber = Convert.ToInt32 (tutorialPointer.target.Substring (9));
+			MetaData.activatedSuperBalls [superBallNumber - 1] = true;
 		}
 		// On level 171, until its tutorial is watched, selected super balls are not spent.
 		if (!SceneArena.inArenaFlag && currentLevel + 1 == 171 && !TutorialManager.CheckIsTutorialWatched (currentLevel + 1)) {

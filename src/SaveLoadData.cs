@@ -578,7 +578,7 @@ public class SaveLoadData : MonoBehaviour {
 		dictionary.Add("DurationInMinutes", treasureChests.durationInMinutes);
 		dictionary.Add("State", Convert.ToInt32(treasureChests.state));
 
-		List<object> variableJson = new List<object>();
+		List<object> chestObjects = new List<object>();
 		List<Dictionary<string, object>> chests = new List<Dictionary<string, object>>();
 		foreach (Chest chest in treasureChests.chests)
 		{
@@ -586,9 +586,9 @@ public class SaveLoadData : MonoBehaviour {
 		}
 		foreach (Dictionary<string, object> chestDict in chests)
 		{
-			variableJson.Add(chestDict as object);
+			chestObjects.Add(chestDict as object);
 		}
-        dictionary.Add("Chests", variableJson);
+        dictionary.Add("Chests", chestObjects);
 
         return dictionary;
     }
@@ -763,9 +763,9 @@ public class SaveLoadData : MonoBehaviour {
         DateTime endDate = Convert.ToDateTime(treasureChests["EndDate"]);
 		int state = Convert.ToInt32(treasureChests["State"]);
 		string response = (treasureChests["Chests"]).ToString();
-		List<object> variableJson = (List<object>)treasureChests["Chests"];
+		List<object> chestsJson = (List<object>)treasureChests["Chests"];
         List<Chest> chests = new List<Chest>();
-		foreach (object v in variableJson)
+		foreach (object v in chestsJson)
         {
 			Chest chest = new Chest();
 			Dictionary<string, object> chestsDict = (Dictionary<string, object>)v;
@@ -784,16 +784,16 @@ public class SaveLoadData : MonoBehaviour {
         DateTime startDate = arena.ContainsKey("StartDate") ? Convert.ToDateTime(arena["StartDate"]) : DateTime.Now;
 		int durationInMinutes = arena.ContainsKey("DurationInMinutes") ? Convert.ToInt32(arena["DurationInMinutes"]) : 0;
 		Arena.ArenaMode mode = (Arena.ArenaMode)Convert.ToInt32(arena["Mode"]);
-        List<object> variableJson = (List<object>)arena["Levels"];
+        List<object> levelsJson = (List<object>)arena["Levels"];
         List<int> levels = new List<int>();
-        foreach (var item in variableJson)
+        foreach (var item in levelsJson)
         {
             levels.Add(Convert.ToInt32(item));
         }
 
-        Dictionary<string, object> anotherVariable = (Dictionary<string, object>)arena["ArenaScores"];
+        Dictionary<string, object> arenaScoresJson = (Dictionary<string, object>)arena["ArenaScores"];
         Dictionary<int, int> arenaScores = new Dictionary<int, int>();
-		foreach(KeyValuePair<string, object> kv in anotherVariable)
+		foreach(KeyValuePair<string, object> kv in arenaScoresJson)
         {
 			CylevexDebug.Log("Key = " + kv.Key);
 			CylevexDebug.Log("Value = " + kv.Value);

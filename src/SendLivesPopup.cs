@@ -218,13 +218,13 @@ public class SendLivesPopup : Popup {
     void CreateCylevexFriendBox(string friendName, Sprite friendImage, string friendFbID)
     {
         filledCylevexFriends.Add(friendFbID);
-        GameObject friendBoxTemplate = Instantiate(cylevexFriendPrefab);
-        friendBoxTemplate.name = friendFbID;
-        friendBoxTemplate.transform.SetParent(cylevexFriendsRootList.transform);
-        friendBoxTemplate.transform.localScale = new Vector3(1, 1, 1);
-        friendBoxTemplate.transform.localPosition = new Vector3(0, 0, 0);
-        friendBoxTemplate.transform.GetChild(1).GetComponent<Text>().text = friendName;
-        friendBoxTemplate.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = friendImage;
+        GameObject friendBox = Instantiate(cylevexFriendPrefab);
+        friendBox.name = friendFbID;
+        friendBox.transform.SetParent(cylevexFriendsRootList.transform);
+        friendBox.transform.localScale = new Vector3(1, 1, 1);
+        friendBox.transform.localPosition = new Vector3(0, 0, 0);
+        friendBox.transform.GetChild(1).GetComponent<Text>().text = friendName;
+        friendBox.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = friendImage;
     }
 
     /// <summary>

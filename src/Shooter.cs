@@ -188,9 +188,9 @@ public class Shooter : MonoBehaviour
             Scale();
 
             // 13 world units per second. With a fixed step of 0.02 s that is 0.26 units per step.
-            var distanceBomb = 13 * Time.fixedDeltaTime;
+            var jumpStepDistance = 13 * Time.fixedDeltaTime;
 
-            transform.position = Vector3.MoveTowards(transform.position, translatePosition, distanceBomb);
+            transform.position = Vector3.MoveTowards(transform.position, translatePosition, jumpStepDistance);
 
             // MoveTowards lands exactly on the target, so this exact equality does become true.
             if (transform.position == translatePosition)
@@ -224,14 +224,14 @@ public class Shooter : MonoBehaviour
     /// </summary>
     public void Scale()
     {
-        var stepSize = Vector3.Distance(transform.position, translatePosition);
+        var remainingDistance = Vector3.Distance(transform.position, translatePosition);
 
         // When exactly at the midpoint, neither branch runs.
-        if (stepSize > distance / 2)
+        if (remainingDistance > distance / 2)
         {
             transform.localScale += new Vector3(1f, 1f, 1f) * Time.deltaTime * 2.4f;
         }
-        else if (stepSize < distance / 2)
+        else if (remainingDistance < distance / 2)
         {
             transform.localScale -= new Vector3(1f, 1f, 1f) * Time.deltaTime * 2.5f;
         }
@@ -370,17 +370,17 @@ public class Shooter : MonoBehaviour
 
         SetSpritesTexturesTypeForBall(ball.GetComponent<Ball>(), typeBallToShoot);
 
-        var staticData = ball.GetComponent<Ball>();
+        var shotBall = ball.GetComponent<Ball>();
 
-        staticData.isInPath = false;
+        shotBall.isInPath = false;
 
-        staticData.isBallMoving = false;
+        shotBall.isBallMoving = false;
 
-        staticData.isFlyingInPath = false;
+        shotBall.isFlyingInPath = false;
 
-        staticData.isMovingForward = false;
+        shotBall.isMovingForward = false;
 
-        staticData.frozenCounter = -1;
+        shotBall.frozenCounter = -1;
 
         // Normal balls start at scale 0 and the "inShooter" animation grows them in. The cannon
         // booster keeps its full scale.
@@ -480,9 +480,9 @@ public class Shooter : MonoBehaviour
     /// </summary>
     public void SetRotationOfShooter(Vector3 targetPosition)
     {
-        var stepSize = targetPosition - Camera.main.WorldToScreenPoint(transform.position);
+        var aimDirection = targetPosition - Camera.main.WorldToScreenPoint(transform.position);
 
-        var angle = Mathf.Atan2(stepSize.y, stepSize.x) * Mathf.Rad2Deg;
+        var angle = Mathf.Atan2(aimDirection.y, aimDirection.x) * Mathf.Rad2Deg;
 
         transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }

@@ -97,29 +97,29 @@ public class SmasherBooster : MonoBehaviour
         if (partNum == 1)
         {
             // The first group holds min(Count, 7) balls.
-            int startIndex = listBallsToSmash.Count - 7;
-            if (startIndex < 0)
+            int firstGroupSize = listBallsToSmash.Count - 7;
+            if (firstGroupSize < 0)
             {
-                startIndex = listBallsToSmash.Count;
+                firstGroupSize = listBallsToSmash.Count;
             }
             else
             {
-                startIndex = 7;
+                firstGroupSize = 7;
             }
 
             // Even group: uses the path point 320 steps behind the left middle ball. Odd group:
             // uses the middle ball's own position. Examples: 4 balls give index 1, and 7 balls
             // give index 3.
-            if (startIndex % 2 == 0)
+            if (firstGroupSize % 2 == 0)
             {
-                ballIndex = startIndex / 2 - 1;
+                ballIndex = firstGroupSize / 2 - 1;
                 ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
                 xPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][0];
                 yPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][1];
             }
             else
             {
-                ballIndex = (startIndex - 1) / 2;
+                ballIndex = (firstGroupSize - 1) / 2;
                 ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
                 xPosGO = listBallsToSmash[ballIndex].positionOfBall.x;
                 yPosGO = listBallsToSmash[ballIndex].positionOfBall.y;

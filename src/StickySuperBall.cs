@@ -23,17 +23,17 @@ public class StickySuperBall : MonoBehaviour
 	void Update ()
     {
         lastBall = true;
-        int luckyNumber = 0;
+        int ballsExpectedOnPath = 0;
         foreach (LevelPath lp in Main.instance.pathsInLevel)
         {
             if (lp == levelPath)
-                luckyNumber = 1;
+                ballsExpectedOnPath = 1;
             else
-                luckyNumber = 0;
+                ballsExpectedOnPath = 0;
 
             // Counts as the last ball only if every path has spawned all its balls and holds
             // exactly one ball on this path and none on the others.
-            if (lp.arrayOfBallsForPathCurrentLevel.Length != lp.NumberOfCreatedBalls || lp.listOfAllBallsInPath.Count != luckyNumber)
+            if (lp.arrayOfBallsForPathCurrentLevel.Length != lp.NumberOfCreatedBalls || lp.listOfAllBallsInPath.Count != ballsExpectedOnPath)
             {
                 lastBall = false;
                 break;
