@@ -108,8 +108,8 @@ public class CustomRewindRewards
                 {
                     String messageToken = System.DateTime.Now.ToString();
 
-                    Message messageAssetFemale = new Message("pack_life", "Refill pack" + messageToken + j, string.Empty, Language.Get("number_of_lives"));
-                    myUser.AddMessageToList(messageAssetFemale);
+                    Message message = new Message("pack_life", "Refill pack" + messageToken + j, string.Empty, Language.Get("number_of_lives"));
+                    myUser.AddMessageToList(message);
                 }
             }
             else if (type.Equals("Lives"))
@@ -119,8 +119,8 @@ public class CustomRewindRewards
                 for (int j = 0; j < amount; j++)
                 {
                     string messageToken = now.AddSeconds(i).ToString();
-                    Message messageAssetFemale = new Message("daily_life", "CylevexCylevex" + messageToken + j, string.Empty, Language.Get("free_life_received"));
-                    myUser.AddMessageToList(messageAssetFemale);
+                    Message message = new Message("daily_life", "CylevexCylevex" + messageToken + j, string.Empty, Language.Get("free_life_received"));
+                    myUser.AddMessageToList(message);
                 }
             }
             else if (type.Equals("InfinityLives"))

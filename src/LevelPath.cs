@@ -539,16 +539,16 @@ public class LevelPath : MonoBehaviour
             if ((double) this.tempListBallsToMoveBack[0].positionInPath - (double) this.listOfAllBallsInPath[this.listOfAllBallsInPath.IndexOf(this.tempListBallsToMoveBack[0]) + 1].positionInPath <= (double) Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
             {
                 this.StopBounceBallCoroutine();
-                Ball tempListBallsToMoveBack = this.tempListBallsToMoveBack[0];
+                Ball firstBallMovingBack = this.tempListBallsToMoveBack[0];
                 Ball ball = this.listOfAllBallsInPath[this.listOfAllBallsInPath.IndexOf(this.tempListBallsToMoveBack[0]) + 1];
                 int num1 = 0;
                 // The product of steps and speed decides which way the gap is measured. Both
                 // branches give the absolute difference between the spacing and the current
                 // distance, so the group moves by the overlap either way.
                 if (this.tempListBallsToMoveBack[0].stepsOfMoving * MetaData.speedOfBallInPath <= 640)
-                    num1 = Mathf.Abs(Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(tempListBallsToMoveBack.positionInPath - ball.positionInPath));
+                    num1 = Mathf.Abs(Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(firstBallMovingBack.positionInPath - ball.positionInPath));
                 else
-                    num1 = Mathf.Abs(Mathf.Abs(ball.positionInPath - tempListBallsToMoveBack.positionInPath) - Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f));
+                    num1 = Mathf.Abs(Mathf.Abs(ball.positionInPath - firstBallMovingBack.positionInPath) - Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f));
                 for (int index = 0; index < this.tempListBallsToMoveBack.Count; ++index)
                 {
                     if ((UnityEngine.Object) this.tempListBallsToMoveBack[index] != (UnityEngine.Object) null && !this.tempListBallsToMoveForward.Contains(this.tempListBallsToMoveBack[index]))

@@ -1606,20 +1606,19 @@ public class Map : MonoBehaviour
         // is centred, clamped at the right end of the container, and does not move when the target
         // is within half a screen of the start.
         float currentCoordinates = xCordinate - GetMapDifferenceByLevel(GetLastPlayedLevel());
-        // This local shadows the field and holds the full width, so each use below halves it.
-        float halfScreen = scrolViewPosition.GetComponent<RectTransform>().rect.width;
-        Vector3 zeroPos = new Vector3(-(halfScreen / 2), mapScrollContainer.transform.localPosition.y, 0);
+        float screenWidth = scrolViewPosition.GetComponent<RectTransform>().rect.width;
+        Vector3 zeroPos = new Vector3(-(screenWidth / 2), mapScrollContainer.transform.localPosition.y, 0);
 
-        if (currentCoordinates > halfScreen / 2)
+        if (currentCoordinates > screenWidth / 2)
         {
             float maxWidth;
-            if (currentCoordinates < mapScrollContainer.GetComponent<RectTransform>().rect.width - halfScreen / 2)
+            if (currentCoordinates < mapScrollContainer.GetComponent<RectTransform>().rect.width - screenWidth / 2)
             {
-                maxWidth = (currentCoordinates - 13) - halfScreen / 2;
+                maxWidth = (currentCoordinates - 13) - screenWidth / 2;
             }
             else
             {
-                maxWidth = mapScrollContainer.GetComponent<RectTransform>().rect.width - halfScreen;
+                maxWidth = mapScrollContainer.GetComponent<RectTransform>().rect.width - screenWidth;
             }
 
             Vector3 moveBy = new Vector3(maxWidth, 0, 0);

@@ -275,7 +275,7 @@ public class MessagePopup : Popup
 
         UnityEngine.Events.UnityAction action = null;
         string textMsg = string.Empty;
-        string censorText = string.Empty;
+        string buttonLabel = string.Empty;
 
         if (msg.messageType == "life")
         {
@@ -285,7 +285,7 @@ public class MessagePopup : Popup
                 AcceptLife(messageField, msg);
             };
             textMsg = Language.Get("friend_sent_life");
-            censorText = Language.Get("accept");
+            buttonLabel = Language.Get("accept");
             messageField.transform.tag = "msgLife";
         }
         else
@@ -295,13 +295,13 @@ public class MessagePopup : Popup
                 SendLife(messageField, msg);
             };
             textMsg = Language.Get("friend_asked_for_life");
-            censorText = Language.Get("send");
+            buttonLabel = Language.Get("send");
         }
 
         MessageEntryPrefab messageEntryPrefab = messageField.GetComponent<MessageEntryPrefab>();
         messageEntryPrefab.messageText.text = textMsg;
         messageEntryPrefab.button.onClick.AddListener(action);
-        messageEntryPrefab.buttonText.text = censorText;
+        messageEntryPrefab.buttonText.text = buttonLabel;
         messageEntryPrefab.friendImage.sprite = SingletoneFacebook.fbInstance.GetRandomAvatarImage();
         messageEntryPrefab.friendName.text = SingletoneFacebook.fbInstance.GetRandomFriendName(null);
 
@@ -469,7 +469,7 @@ public class MessagePopup : Popup
     {
         UnityEngine.Events.UnityAction action = null;
         string textMsg = string.Empty;
-        string censorText = string.Empty;
+        string buttonLabel = string.Empty;
 
         if (msg.messageType == "gateKey")
         {
@@ -478,7 +478,7 @@ public class MessagePopup : Popup
                 AcceptKey(messageField, msg);
             };
             textMsg = Language.Get("msg_gate_key_desc");
-            censorText = Language.Get("accept");
+            buttonLabel = Language.Get("accept");
         }
         else
         {
@@ -487,13 +487,13 @@ public class MessagePopup : Popup
                 SendKeyToFriend(messageField, msg);
             };
             textMsg = Language.Get("msg_gate_req_key_desc");
-            censorText = Language.Get("send");
+            buttonLabel = Language.Get("send");
         }
 
         MessageEntryPrefab messageEntryPrefab = messageField.GetComponent<MessageEntryPrefab>();
         messageEntryPrefab.messageText.text = textMsg;
         messageEntryPrefab.button.onClick.AddListener(action);
-        messageEntryPrefab.buttonText.text = censorText;
+        messageEntryPrefab.buttonText.text = buttonLabel;
 
         if (Loading.CheckInternetConnectivity())
         {
