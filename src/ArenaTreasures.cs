@@ -21,7 +21,7 @@ public class ArenaTreasures : MonoBehaviour
         {
             if (animation)
             {
-                GameObject chestSplash = (GameObject)GameObject.Instantiate(SceneArena._instance.chestSplash, SceneArena._instance.canvasHUD.transform);
+                GameObject chestSplash = GameObject.Instantiate(SceneArena._instance.chestSplash, SceneArena._instance.canvasHUD.transform);
                 chestSplash.transform.localScale = new Vector3(1f, 1f, 1f); ;
                 chestSplash.transform.localPosition = new Vector3(0f, 0f, 0f);
                 SceneArena._instance.CreateChests();

@@ -64,7 +64,7 @@ public class FlyingHoleAnimation : MonoBehaviour
     public void CheckAreHoleAnimationOnEnd()
     {
         bool result = true;
-        FlyingHoleAnimation[] allInstances = UnityEngine.Object.FindObjectsOfType<FlyingHoleAnimation>() as FlyingHoleAnimation[];
+        FlyingHoleAnimation[] allInstances = UnityEngine.Object.FindObjectsOfType<FlyingHoleAnimation>();
         for (int i=0; i< allInstances.Length; i++)
         {
             // This instance is also found and already has position 0, so it never blocks the

@@ -1401,7 +1401,7 @@ public class GameLogic : MonoBehaviour {
 	/// </summary>
 	public static void CreateGoldBallInPath(LevelPath levelPath, int positionInPath, int indexInList)
 	{
-		GameObject goldBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity) as GameObject;
+		GameObject goldBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity);
 
 		Ball goldBallScript = goldBall.GetComponent<Ball> ();
 
@@ -1434,7 +1434,7 @@ public class GameLogic : MonoBehaviour {
 
 	public static void CreateSilverBallInPath(LevelPath levelPath, int positionInPath, int indexInList)
 	{
-		GameObject silverBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity) as GameObject;
+		GameObject silverBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity);
 
 		Ball silverBallScript = silverBall.GetComponent<Ball> ();
 

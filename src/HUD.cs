@@ -246,7 +246,7 @@ public class HUD : MonoBehaviour
 		float lblDieTime = 1.5f
 		) {
 		
-		GameObject labelObj = Instantiate(labelPrefab, lblPosition, Quaternion.identity) as GameObject;
+		GameObject labelObj = Instantiate(labelPrefab, lblPosition, Quaternion.identity);
 		labelObj.SetActive(true);
 		labelObj.name = "label";
 		labelObj.transform.GetChild(0).GetComponent<Text>().text = lblText;
@@ -489,7 +489,7 @@ public class HUD : MonoBehaviour
                 // With no button to press, nothing plays, but the timer still resets.
                 if (idList.Count > 0)
                 {
-                    int boosterId = (int)idList[UnityEngine.Random.Range(0, idList.Count)];
+                    int boosterId = idList[UnityEngine.Random.Range(0, idList.Count)];
                     boostersButtons[boosterId].GetComponent<Animation>().Play();
                     boostersButtons[boosterId].transform.GetChild(3).GetComponent<ParticleSystem>().Play();
                 }
@@ -516,9 +516,9 @@ public class HUD : MonoBehaviour
         // scoreStars[3] is the slider maximum and must not be zero. Star marks sit at threshold /
         // max of the slider height. Example: 1000/4000 on a 400 high slider gives y = 100.
         scoreSlide.maxValue = MetaData.scoreStars[3];
-        star1.transform.localPosition = new Vector3(0, (float)(MetaData.scoreStars[0] / (float)MetaData.scoreStars[3]) * scoreSlide.GetComponent<RectTransform>().rect.height);
-        star2.transform.localPosition = new Vector3(0, (float)(MetaData.scoreStars[1] / (float)MetaData.scoreStars[3]) * scoreSlide.GetComponent<RectTransform>().rect.height);
-        star3.transform.localPosition = new Vector3(0, (float)(MetaData.scoreStars[2] / (float)MetaData.scoreStars[3]) * scoreSlide.GetComponent<RectTransform>().rect.height);
+        star1.transform.localPosition = new Vector3(0, MetaData.scoreStars[0] / (float)MetaData.scoreStars[3] * scoreSlide.GetComponent<RectTransform>().rect.height);
+        star2.transform.localPosition = new Vector3(0, MetaData.scoreStars[1] / (float)MetaData.scoreStars[3] * scoreSlide.GetComponent<RectTransform>().rect.height);
+        star3.transform.localPosition = new Vector3(0, MetaData.scoreStars[2] / (float)MetaData.scoreStars[3] * scoreSlide.GetComponent<RectTransform>().rect.height);
         // Resets the shown score so that star checks start from zero.
         tempScoreInLevel = 0;
     }
@@ -706,7 +706,7 @@ public class HUD : MonoBehaviour
                 starPurple.SetActive(true);
                 foreach (KeyValuePair<string, int> requiredBall in MetaData.cylevexOrderRequiredBalls)
                 {
-                    GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity) as GameObject;
+                    GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity);
                     obj.transform.SetParent(wokaOrderRoot.transform);
                     obj.transform.localScale = new Vector3(1, 1, 1);
                     obj.transform.GetChild(0).GetComponent<Image>().sprite = TextureResources.instance.GetSpriteByBallType("ball_" + requiredBall.Key);
@@ -745,7 +745,7 @@ public class HUD : MonoBehaviour
 
     void CreateIngedientsBalls(string ballType)
     {
-        GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity) as GameObject;
+        GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity);
         obj.transform.SetParent(wokaOrderRoot.transform);
         obj.transform.localScale = new Vector3(1, 1, 1);
         obj.transform.GetChild(0).GetComponent<Image>().sprite = TextureResources.instance.GetSpriteByBallType(ballType);
@@ -899,7 +899,7 @@ public class HUD : MonoBehaviour
 
     void CreateAvatarOnHud(FBUser friend, Vector3 position)
     {
-        GameObject avatar = Instantiate(prefabAvatar) as GameObject;
+        GameObject avatar = Instantiate(prefabAvatar);
         avatar.transform.SetParent(avatarRoot);
         avatar.transform.localScale = new Vector3(1, 1, 1);
         avatar.transform.localPosition = position;

@@ -80,7 +80,7 @@ public class LevelContinuePopup : Popup
         adType = UnityAds.Instance.GetNextService();
         // Coin price rises by 3 for each paid rewind in this level: 9, 12, 15 and so on;
         // rewindCounter only grows for gold rewinds without a watched ad.
-        rewindCost = (int)(9 + Main.instance.rewindCounter * 3);
+        rewindCost = 9 + Main.instance.rewindCounter * 3;
         rewindPurpleStar = 1;
         rewindCostTxt.text = "x" + rewindCost.ToString();
         rewindPurpleStarCostTxt.text = "x" + rewindPurpleStar.ToString();

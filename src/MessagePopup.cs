@@ -240,7 +240,7 @@ public class MessagePopup : Popup
 
     public GameObject InitMessageGameObj(Message message)
     {
-        GameObject messageField = Instantiate(friendBox) as GameObject;
+        GameObject messageField = Instantiate(friendBox);
         messageField.name = message.messageType + message.messageSender;
         messageField.transform.SetParent(ListRoot.transform);
         messageField.transform.localScale = new Vector3(1, 1, 1);
@@ -375,7 +375,7 @@ public class MessagePopup : Popup
         if (GameObject.Find(msg.messageType + listOfLivesFromCylevex.Count.ToString()) == null)
         {
             listOfLivesFromCylevex.Add(msg);
-            GameObject messageField = Instantiate(friendBox) as GameObject;
+            GameObject messageField = Instantiate(friendBox);
             messageField.name = msg.messageType + listOfLivesFromCylevex.Count.ToString();
             messageField.transform.SetParent(ListRoot.transform);
             messageField.transform.localScale = new Vector3(1, 1, 1);
@@ -392,7 +392,7 @@ public class MessagePopup : Popup
             {
                 messageField.name = msg.messageType + "Full";
                 listOfLivesFromCylevex.Add(msg);
-                GameObject newMessageField = Instantiate(friendBox) as GameObject;
+                GameObject newMessageField = Instantiate(friendBox);
                 newMessageField.name = msg.messageType + listOfLivesFromCylevex.Count.ToString();
                 newMessageField.transform.SetParent(ListRoot.transform);
                 newMessageField.transform.localScale = new Vector3(1, 1, 1);

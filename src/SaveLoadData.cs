@@ -586,7 +586,7 @@ public class SaveLoadData : MonoBehaviour {
 		}
 		foreach (Dictionary<string, object> chestDict in chests)
 		{
-			chestObjects.Add(chestDict as object);
+			chestObjects.Add(chestDict);
 		}
         dictionary.Add("Chests", chestObjects);
 

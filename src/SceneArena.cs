@@ -292,7 +292,7 @@ public class SceneArena : MonoBehaviour
         // The prefab path is built from the arena mode's integer value, so each mode needs a
         // matching ArenaSegment prefab under Resources/ArenaParts/Segments with that number as its
         // suffix.
-        GameObject arenaSegmentPrefab = (GameObject) Instantiate(Resources.Load<GameObject>("ArenaParts/Segments/ArenaSegment" + (int) myUser.arena.arenaMode));        
+        GameObject arenaSegmentPrefab = Instantiate(Resources.Load<GameObject>("ArenaParts/Segments/ArenaSegment" + (int) myUser.arena.arenaMode));        
         SetMapSegment(arenaSegmentPrefab);
     }
 

@@ -86,7 +86,7 @@ public class TreasureChestRewardPopup : Popup
     /// </summary>
     private void InstantantiateChest( int chest)
     {
-        chestPrefab =  Instantiate(SceneArena._instance.animationChest) as  GameObject;
+        chestPrefab =  Instantiate(SceneArena._instance.animationChest);
         chestPrefab.transform.SetParent (chestRoot.transform);
         chestPrefab.transform.localScale = new Vector3(2, 2 , 2);
         chestPrefab.transform.localPosition = new Vector3 (0, 0 , 0);
@@ -164,7 +164,7 @@ public class TreasureChestRewardPopup : Popup
         {
             Sprite rewardSprite = GetRewardSprite(rewards[i]);
 
-            GameObject Reward = Instantiate(rewardPrefab) as GameObject;
+            GameObject Reward = Instantiate(rewardPrefab);
             Reward.transform.SetParent(rootRewards.transform);
             Reward.transform.localScale = new Vector3(1, 1, 1);
             Reward.transform.localPosition = new Vector3(0, 0, 0);
