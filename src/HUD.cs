@@ -184,33 +184,25 @@ public class HUD : MonoBehaviour
             animationTrigger = "playUpFast";
         }
 
-		var lblText = labelText;
-		var lblColor = additionalTextColor;
-		var lblPlayType = animationTrigger;
-		var lblPosition = labelPos;
-
 		CreateLabelInHud (
-			lblText,
-			lblColor,
+			labelText,
+			additionalTextColor,
 			30,
 			true,
-			lblPlayType,
-			lblPosition
+			animationTrigger,
+			labelPos
 			);
     }
 
     public void CreatePowerUpLabel (string powerUpType, Vector3 labelPosition)
 	{
-		var lblText = powerUpType;
-		var lblPosition = new Vector3 (labelPosition.x * 100, labelPosition.y * 100, -2);
-
 		CreateLabelInHud (
-			lblText,
+			powerUpType,
 			new Color32(),
 			30,
 			true,
 			"playUp",
-			lblPosition
+			new Vector3 (labelPosition.x * 100, labelPosition.y * 100, -2)
 		);
     }
 

@@ -225,7 +225,6 @@ public class Language : MonoBehaviour
     public static string[] GetFontLow()
     {
         List<string> list = new List<string>();
-        string[] array;
         switch (activeLanguage)
         {
             case "KO":
@@ -250,8 +249,7 @@ public class Language : MonoBehaviour
                 list.Add("mainlatinic");
                 break;
         }
-        array = list.ToArray();
-        return array;
+        return list.ToArray();
     }
 
     public static Font[] mainFonts = null;

@@ -213,10 +213,8 @@ public class MetaData : MonoBehaviour {
 	public static Level DeserializeLevelsFromJSON(int currentLevel, TextAsset ta = null)
 	{
 		if (ta == null) {
-			string ssss = string.Empty;
 			// Level files are 1-based on disk, so index 0 loads "level1".
-			ssss = "LevelsJSON/Android/level" + (currentLevel + 1);
-			ta = Resources.Load<TextAsset> (ssss);
+			ta = Resources.Load<TextAsset> ("LevelsJSON/Android/level" + (currentLevel + 1));
 		}
 		// Required keys throw if absent. The keys read with ContainsKey or TryGetValue are
 		// optional and default to null or 0.

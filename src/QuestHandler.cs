@@ -207,8 +207,7 @@ public class QuestHandler : MonoBehaviour {
                 }
                 else
                 {
-                    int indexCute = Quests.Instance.MinQuestHoldTime();
-                    quest.questIndex = indexCute;
+                    quest.questIndex = Quests.Instance.MinQuestHoldTime();
                     quest.timerRoot.SetActive(true);
                     quest.StartTimer();
                     countH++;

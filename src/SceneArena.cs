@@ -1317,8 +1317,7 @@ public class SceneArena : MonoBehaviour
     /// <returns></returns>
     private float GetMapDifferenceByLevel(int levelNum)
     {
-        float result = 0f;
-        return result;
+        return 0f;
     }
         
     /// <summary>

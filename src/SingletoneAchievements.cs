@@ -698,9 +698,6 @@ public class SingletoneAchievements : MonoBehaviour
     /// </summary>
     public int GetAchievementCurrentSteps(string achID)
     {
-        int currentSteps = 0;
-        currentSteps = PlayGamesPlatform.Instance.GetAchievement(achID).CurrentSteps;
-
-        return currentSteps;
+        return PlayGamesPlatform.Instance.GetAchievement(achID).CurrentSteps;
     }
 }

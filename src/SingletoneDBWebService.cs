@@ -394,15 +394,11 @@ public class SingletoneDBWebService : MonoBehaviour
 
         using (MemoryStream memStm = new MemoryStream())
         {
-            string str = string.Empty;
-
             BinaryFormatter binForm = new BinaryFormatter();
             binForm.Serialize(memStm, userDict);
             byte[] bytes = memStm.ToArray();
             CylevexDebug.Log("Byte length from INGAME " + bytes.Length);
-            str = System.Text.Encoding.Default.GetString(bytes);
-
-            return str;
+            return System.Text.Encoding.Default.GetString(bytes);
         }
     }
 

@@ -115,10 +115,9 @@ public class TreasureChestTimer : MonoBehaviour
 		{
 			Treasures.CheckTreasuresEnd();
 		}
-		Text[] array = timerText;
-		foreach (Text val2 in array)
+		foreach (Text label in timerText)
 		{
-			val2.text = val;
+			label.text = val;
 		}
 	}
 

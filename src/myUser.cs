@@ -1439,7 +1439,6 @@ public static class myUser
     /// </summary>
     public static float GetModelResult()
     {
-        float tempResult = 0;
         float tempSum = 0;
         // Linear score built from the model counters. Failures, passes, sessions, boosters and
         // super balls lower it; rewinds and refills raise it.
@@ -1456,8 +1455,7 @@ public static class myUser
                     0.129742f * myUser.userModel.BR_SUPER_BALL;
         // Logistic function of the weighted sum: a sum of 0 gives 0.5, and larger sums move the
         // result toward 1.
-        tempResult = 1 / (1 + (float)Math.Pow(Math.E, -tempSum));
-        return tempResult;
+        return 1 / (1 + (float)Math.Pow(Math.E, -tempSum));
     }
     #endregion
 

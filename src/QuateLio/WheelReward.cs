@@ -79,8 +79,7 @@ namespace QuateLio{
                 }
             }
 
-            WheelReward wr = new WheelReward(rDic, Convert.ToSingle(p));
-            return wr;
+            return new WheelReward(rDic, Convert.ToSingle(p));
         }
     }
 }
