@@ -290,7 +290,7 @@ public class Ball : MonoBehaviour
 		base.name = ballTypeIn + "_end";
 		isBallMoving = true;
 		isMovingForward = true;
-		stepsOfMoving = 100;
+		stepsOfMoving = GameSettings.minSpeedOfStoneOnEnd;
 		StartCoroutine(IncreaseSpeedOfStoneBall());
 		GameObject gameObject = UnityEngine.Object.Instantiate(TextureResources.instance.stoneSparcleParticle);
 		gameObject.transform.SetParent(base.transform);
@@ -421,17 +421,17 @@ public class Ball : MonoBehaviour
 		{
 			if (indexOfBall != 0 && indexOfBall != levelPath.listOfAllBallsInPath.Count - 1)
 			{
-				// Round(GetDubleRadiusOfBall() / 0.001f) is the gap between neighbouring balls in
+				// Round(GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) is the gap between neighbouring balls in
 				// path steps. For example, a double radius of 0.5 gives 500 steps. If the ball
 				// ahead is exactly one gap away, the new ball reuses that ball's position.
-				if (levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath - positionOfBall == (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+				if (levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath - positionOfBall == (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
 				{
 					position = levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath;
 					vector5 = levelPath.listOfAllBallsInPath[indexOfBall - 1].positionOfBall;
 				}
 				else
 				{
-					position = positionOfBall + (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f);
+					position = positionOfBall + (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
 					if (position > levelPath.pathCordinatesArray.Length - 1)
 					{
 						position = levelPath.pathCordinatesArray.Length - 1;
@@ -441,7 +441,7 @@ public class Ball : MonoBehaviour
 			}
 			else
 			{
-				position = positionOfBall + (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f);
+				position = positionOfBall + (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
 				if (position > levelPath.pathCordinatesArray.Length - 1)
 				{
 					position = levelPath.pathCordinatesArray.Length - 1;
@@ -464,7 +464,7 @@ public class Ball : MonoBehaviour
 		levelPath.listOfAllBallsInPath.Insert(num3, this);
 		// No push is needed if the ball is now at the head of the list or the ball ahead is at
 		// least one gap away.
-		if (num3 == 0 || levelPath.listOfAllBallsInPath[num3 - 1].positionInPath - position >= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+		if (num3 == 0 || levelPath.listOfAllBallsInPath[num3 - 1].positionInPath - position >= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
 		{
 			return;
 		}
@@ -493,7 +493,7 @@ public class Ball : MonoBehaviour
 			if (num4 > levelPath.tempListBallsToMoveBack.Count - 1)
 			{
 				stepsOfMoving = levelPath.tempListBallsToMoveBack[num4 - 1].stepsOfMoving;
-				positionInPath = levelPath.tempListBallsToMoveBack[num4 - 1].positionInPath + (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f);
+				positionInPath = levelPath.tempListBallsToMoveBack[num4 - 1].positionInPath + (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
 				SetTransformPositionOfBall();
 			}
 			else
@@ -519,7 +519,7 @@ public class Ball : MonoBehaviour
 			}
 			else
 			{
-				levelPath.tempListBallsToMoveBack[j].positionInPath += (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f);
+				levelPath.tempListBallsToMoveBack[j].positionInPath += (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
 				levelPath.tempListBallsToMoveBack[j].SetTransformPositionOfBall();
 			}
 		}
@@ -579,9 +579,9 @@ public class Ball : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(0.2f);
-			if (stepsOfMoving > 300)
+			if (stepsOfMoving > GameSettings.maxSpeedOfStoneOnEnd)
 			{
-				stepsOfMoving = 300;
+				stepsOfMoving = GameSettings.maxSpeedOfStoneOnEnd;
 				break;
 			}
 			stepsOfMoving += i * i;

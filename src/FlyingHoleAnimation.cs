@@ -15,7 +15,7 @@ public class FlyingHoleAnimation : MonoBehaviour
     void Start()
     {
         positionInPath = levelPath.pathCordinatesArray.Length - 1;
-        stepsOfMoving = 550;
+        stepsOfMoving = GameSettings.speedOfHoleAnim;
     }
 
     void FixedUpdate()

@@ -58,7 +58,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			// The bounce only starts when the ball after the first destroyed index is still
 			// touching it; if there is already a gap, nothing is restarted.
-			if (levelPath.listOfAllBallsInPath [ballsToDestry [0]].positionInPath - levelPath.listOfAllBallsInPath [ballsToDestry [0] + 1].positionInPath <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath) 
+			if (levelPath.listOfAllBallsInPath [ballsToDestry [0]].positionInPath - levelPath.listOfAllBallsInPath [ballsToDestry [0] + 1].positionInPath <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath) 
 			{
 				levelPath.StopBounceBallCoroutine ();
 				levelPath.tempListBounceBalls = Maths.GetListOfBallsToStart (levelPath, ballsToDestry [0] + 1);
@@ -757,7 +757,7 @@ public class GameLogic : MonoBehaviour {
 						levelPath.listOfAllBallsInPath [lastBallIndex].isBallMoving = true;
 					} 
 					else if (levelPath.listOfAllBallsInPath [lastBallIndex].positionInPath <= 
-						(int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f)) 															//ukpliko je iza prve lopticee pomry
+						(int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath)) 															//ukpliko je iza prve lopticee pomry
 					{
 						levelPath.listOfAllBallsInPath [lastBallIndex].isMovingForward = true;			//pokreni nastre jos
 						levelPath.listOfAllBallsInPath [lastBallIndex].isBallMoving = true;
@@ -995,7 +995,7 @@ public class GameLogic : MonoBehaviour {
 				{
 					// Re-packs the separated segment so every ball sits exactly one diameter
 					// behind the one before it before it starts moving.
-					listWithSeparatedBalls [i].positionInPath = (listWithSeparatedBalls [i - 1].positionInPath) + (int)Mathf.Round (Maths.GetDubleRadiusOfBall() / 0.001f);
+					listWithSeparatedBalls [i].positionInPath = (listWithSeparatedBalls [i - 1].positionInPath) + (int)Mathf.Round (Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
 				    listWithSeparatedBalls [i].SetFieldPositionOfBall();
 				    listWithSeparatedBalls [i].SetTransformPositionOfBall();
 				}
@@ -1091,7 +1091,7 @@ public class GameLogic : MonoBehaviour {
             }
 
             if(tempTypeCurrentBall == tempTypeSecondBall &&     //ukoliko su iste loptice i ukoliko su iste
-               Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i + 1].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f)+MetaData.speedOfBallInPath) { //i loptice nisu odvojene jedna od druge
+               Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i + 1].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath) { //i loptice nisu odvojene jedna od druge
 				listOfSameBalls.Add (i);			//dodaj u listu zimuje desnika
 			} 
 			else 
@@ -1138,7 +1138,7 @@ public class GameLogic : MonoBehaviour {
             }
 
 			if(tempTypeCurrentBall == tempTypeSecondBall &&     //ukoliko su iste loptice i ukoliko su iste
-                Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i -1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)+MetaData.speedOfBallInPath)
+                Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i -1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath)
             { //i loptice nisu odvojene jedna od druge
                 listOfSameBalls.Add (i);			//dodaj u listu zimuje desnika
 			} 
@@ -1237,7 +1237,7 @@ public class GameLogic : MonoBehaviour {
 			// A gap is any neighbour distance of at least one ball diameter in path units plus one
 			// step of path speed. Example: a diameter of 0.64 gives round(0.64/0.001) = 640, so
 			// with speed 5 any distance of 645 or more counts as a gap.
-			if (Mathf.Abs (levelPath.listOfAllBallsInPath [i].positionInPath - levelPath.listOfAllBallsInPath [i + 1].positionInPath) >= ((int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f))+MetaData.speedOfBallInPath) 
+			if (Mathf.Abs (levelPath.listOfAllBallsInPath [i].positionInPath - levelPath.listOfAllBallsInPath [i + 1].positionInPath) >= ((int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath))+MetaData.speedOfBallInPath) 
 			{
 				// Each gap is encoded as "upperIndex|lowerIndex" (i+1 then i); every caller splits
 				// on '|' and reads element 0 as the first ball and element 1 as the second, so the
@@ -1695,7 +1695,7 @@ public class GameLogic : MonoBehaviour {
 				if (tempBall.specialBallType != GameSettings.specialBallTypeSnow) 
 				{
 					//raizlika od pozicija mnora biti manja ili jednaka od regular raioijas
-					if (Mathf.Abs (tempBall.positionInPath - specialBalls [j].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath) 
+					if (Mathf.Abs (tempBall.positionInPath - specialBalls [j].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath) 
 					{
 						IncreaseFrozenCounter (tempBall);
 					}
@@ -1710,7 +1710,7 @@ public class GameLogic : MonoBehaviour {
 				if (tempBall.specialBallType != GameSettings.specialBallTypeSnow)
 				{
 					//raizlika od pozicija mnora biti manja ili jednaka od regular raioijas
-					if (Mathf.Abs (specialBalls[j].positionInPath - tempBall.positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath) 
+					if (Mathf.Abs (specialBalls[j].positionInPath - tempBall.positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath) 
 					{
 						IncreaseFrozenCounter(tempBall);
 					}
@@ -2484,7 +2484,7 @@ public class GameLogic : MonoBehaviour {
         {
             if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
             {
-                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)+MetaData.speedOfBallInPath)
+                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath)
                 { 
                     
                     //proveri da li je specijalana loptica
@@ -2510,7 +2510,7 @@ public class GameLogic : MonoBehaviour {
             // The ">0" check stops before index 0, so index-i-1 never goes negative.
             if (indexOfBall - i > 0)
             {
-                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)+MetaData.speedOfBallInPath)
+                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath)
                 {
                     //proveri da li je specijalana loptica
                     if (IsSpecialBall(levelPath.listOfAllBallsInPath[indexOfBall - i - 1]))
@@ -2549,11 +2549,11 @@ public class GameLogic : MonoBehaviour {
         //ukoliko je color ball izsmena 
         if (GameSettings.typesOfBallsIndestructible.Contains (ballTypeToDestry) || ballTypeToDestry == GameSettings.ballTypeSkull || ballTypeToDestry == GameSettings.ballTypeFirework)
         {
-            if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
+            if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
             {
 				ballTypeToDestry = levelPath.listOfAllBallsInPath [indexOfBall - 1].ballType;
             }
-            else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
+            else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
             {
 				ballTypeToDestry = levelPath.listOfAllBallsInPath [indexOfBall + 1].ballType;
             }
@@ -2654,11 +2654,11 @@ public class GameLogic : MonoBehaviour {
 			hittedBallType == GameSettings.ballTypeSkull || 
 			hittedBallType == GameSettings.ballTypeFirework) 
 		{
-			if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
+			if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
 			{
 				hittedBallType = levelPath.listOfAllBallsInPath [indexOfBall - 1].ballType;
 			}
-			else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
+			else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
 			{
 				hittedBallType = levelPath.listOfAllBallsInPath [indexOfBall + 1].ballType;
 			}
@@ -2897,7 +2897,7 @@ public class GameLogic : MonoBehaviour {
 			if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
 			{
 
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall + i + 1])) 
 					{
@@ -2919,7 +2919,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			if (indexOfBall - i > 0)
 			{
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall - i - 1])) 
 					{
@@ -2970,7 +2970,7 @@ public class GameLogic : MonoBehaviour {
 			if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
 			{
 
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall + i + 1])) 
 					{
@@ -2992,7 +2992,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			if (indexOfBall - i > 0)
 			{
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall - i - 1])) 
 					{
@@ -3162,7 +3162,7 @@ public class GameLogic : MonoBehaviour {
 			tempCounter++;
 			while(tempCounter != counter)
 			{
-				if((Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter -1 ].positionInPath - Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath)
+				if((Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter -1 ].positionInPath - Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					ballsToDestryIndexes.Add(tempCounter);
 					tempCounter++;
@@ -3290,7 +3290,7 @@ public class GameLogic : MonoBehaviour {
 			if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
 			{
 
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall + i + 1])) 
 					{
@@ -3313,7 +3313,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			if (indexOfBall - i > 0)
 			{
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall - i - 1])) 
 					{
@@ -3794,6 +3794,6 @@ public class GameLogic : MonoBehaviour {
         // Two positions count as touching when they are at most one diameter (radius doubled,
         // converted to path units at 0.001 per unit) plus one movement step apart; the extra step
         // allows for balls moving within the same frame.
-        return Mathf.Abs(positionInPath1 - positionInPath2) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath;
+        return Mathf.Abs(positionInPath1 - positionInPath2) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath;
     }
 }

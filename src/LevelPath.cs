@@ -29,7 +29,7 @@ public class LevelPath : MonoBehaviour
     {
         // tMaxDist is one ball-to-ball spacing in path steps: the double radius divided by the
         // 0.001 step size, e.g. a double radius of 0.5 gives 500 steps.
-        this.tMaxDist = Maths.GetDubleRadiusOfBall() / 0.001f;
+        this.tMaxDist = Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath;
     }
 
     public void MyFixedUpdate()
@@ -54,8 +54,8 @@ public class LevelPath : MonoBehaviour
                 this.CreateNewBallInPath(this.arrayOfBallsForPathCurrentLevel[this.NumberOfCreatedBalls].image, 0, this.arrayOfBallsForPathCurrentLevel[this.NumberOfCreatedBalls].pumpkinBall);
             // A new ball enters only once the last ball has moved a full spacing from the start,
             // so neighbours never overlap at the entrance.
-            if (this.listOfAllBallsInPath[this.listOfAllBallsInPath.Count - 1].positionInPath >= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
-                this.CreateNewBallInPath(this.arrayOfBallsForPathCurrentLevel[this.NumberOfCreatedBalls].image, Mathf.Abs(Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f) - this.listOfAllBallsInPath[this.listOfAllBallsInPath.Count - 1].positionInPath), this.arrayOfBallsForPathCurrentLevel[this.NumberOfCreatedBalls].pumpkinBall);
+            if (this.listOfAllBallsInPath[this.listOfAllBallsInPath.Count - 1].positionInPath >= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
+                this.CreateNewBallInPath(this.arrayOfBallsForPathCurrentLevel[this.NumberOfCreatedBalls].image, Mathf.Abs(Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) - this.listOfAllBallsInPath[this.listOfAllBallsInPath.Count - 1].positionInPath), this.arrayOfBallsForPathCurrentLevel[this.NumberOfCreatedBalls].pumpkinBall);
         }
         // A last ball that has been pushed back onto step 0 while not moving forward has fallen
         // off the start of the path. Returning it to the queue keeps the count of balls still to
@@ -75,7 +75,7 @@ public class LevelPath : MonoBehaviour
             // started.
             if (this.NumberOfCreatedBalls == MetaData.numberOfBallsInCurrentLevel)
                 return true;
-            if ((double) this.listOfAllBallsInPath[this.listOfAllBallsInPath.Count - 1].positionInPath < Convert.ToDouble(Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)))
+            if ((double) this.listOfAllBallsInPath[this.listOfAllBallsInPath.Count - 1].positionInPath < Convert.ToDouble(Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)))
                 return true;
         }
         return false;
@@ -199,7 +199,7 @@ public class LevelPath : MonoBehaviour
         }
         // A position beyond one spacing is reset to 0. Only overshoots within one spacing are
         // kept.
-        if (initialPosition > Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+        if (initialPosition > Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
             initialPosition = 0;
         component.positionInPath = initialPosition;
         component.positionOfBall = component.transform.position;
@@ -343,11 +343,11 @@ public class LevelPath : MonoBehaviour
         {
             if (index >= this.listOfAllBallsInPath.Count)
                 break;
-            if ((double) (this.listOfAllBallsInPath[index - 1].positionInPath - this.listOfAllBallsInPath[index].positionInPath) < Convert.ToDouble(Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)))
+            if ((double) (this.listOfAllBallsInPath[index - 1].positionInPath - this.listOfAllBallsInPath[index].positionInPath) < Convert.ToDouble(Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)))
             {
                 // Each follower is placed exactly one spacing behind the ball in front, e.g. a
                 // leader at 999 with spacing 500 puts the next ball at 499.
-                this.listOfAllBallsInPath[index].positionInPath = this.listOfAllBallsInPath[index - 1].positionInPath - Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f);
+                this.listOfAllBallsInPath[index].positionInPath = this.listOfAllBallsInPath[index - 1].positionInPath - Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
                 this.listOfAllBallsInPath[index].SetFieldPositionOfBall();
                 this.listOfAllBallsInPath[index].SetTransformPositionOfBall();
             }
@@ -527,7 +527,7 @@ public class LevelPath : MonoBehaviour
             {
                 if (index != 0)
                 {
-                    this.tempListBallsToMoveBack[index].positionInPath = this.tempListBallsToMoveBack[index - 1].positionInPath + Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f);
+                    this.tempListBallsToMoveBack[index].positionInPath = this.tempListBallsToMoveBack[index - 1].positionInPath + Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
                     this.tempListBallsToMoveBack[index].SetFieldPositionOfBall();
                     this.tempListBallsToMoveBack[index].SetTransformPositionOfBall();
                 }
@@ -536,7 +536,7 @@ public class LevelPath : MonoBehaviour
                 if (this.tempListBallsToMoveBack[index].stepsOfMoving < 26)
                     ++this.tempListBallsToMoveBack[index].stepsOfMoving;
             }
-            if ((double) this.tempListBallsToMoveBack[0].positionInPath - (double) this.listOfAllBallsInPath[this.listOfAllBallsInPath.IndexOf(this.tempListBallsToMoveBack[0]) + 1].positionInPath <= (double) Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+            if ((double) this.tempListBallsToMoveBack[0].positionInPath - (double) this.listOfAllBallsInPath[this.listOfAllBallsInPath.IndexOf(this.tempListBallsToMoveBack[0]) + 1].positionInPath <= (double) Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
             {
                 this.StopBounceBallCoroutine();
                 Ball firstBallMovingBack = this.tempListBallsToMoveBack[0];
@@ -546,9 +546,9 @@ public class LevelPath : MonoBehaviour
                 // branches give the absolute difference between the spacing and the current
                 // distance, so the group moves by the overlap either way.
                 if (this.tempListBallsToMoveBack[0].stepsOfMoving * MetaData.speedOfBallInPath <= 640)
-                    num1 = Mathf.Abs(Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(firstBallMovingBack.positionInPath - ball.positionInPath));
+                    num1 = Mathf.Abs(Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) - Mathf.Abs(firstBallMovingBack.positionInPath - ball.positionInPath));
                 else
-                    num1 = Mathf.Abs(Mathf.Abs(ball.positionInPath - firstBallMovingBack.positionInPath) - Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / 0.001f));
+                    num1 = Mathf.Abs(Mathf.Abs(ball.positionInPath - firstBallMovingBack.positionInPath) - Mathf.RoundToInt(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath));
                 for (int index = 0; index < this.tempListBallsToMoveBack.Count; ++index)
                 {
                     if ((UnityEngine.Object) this.tempListBallsToMoveBack[index] != (UnityEngine.Object) null && !this.tempListBallsToMoveForward.Contains(this.tempListBallsToMoveBack[index]))
@@ -708,11 +708,11 @@ public class LevelPath : MonoBehaviour
             ball.SetTransformPositionOfBall();
         // Index 2 of each path coordinate is the rotation angle in degrees at that point.
         ball.transform.rotation = Quaternion.AngleAxis(this.pathCordinatesArray[ball.positionInPath][2], Vector3.forward);
-        if (index != 0 && ball.isBallMoving && (Main.instance.globalMovingForward && (double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)) && !this.listOfAllBallsInPath[index - 1].isBallMoving)
+        if (index != 0 && ball.isBallMoving && (Main.instance.globalMovingForward && (double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)) && !this.listOfAllBallsInPath[index - 1].isBallMoving)
         {
             // b is the overlap, e.g. spacing 500 and distance 480 gives 20. The front section is
             // shifted by b so the two balls just touch.
-            int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath);
+            int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath);
             List<Ball> listOfBallsToHole = Maths.GetListOfBallsToHole(this, index - 1);
             if (b != 0)
             {
@@ -740,9 +740,9 @@ public class LevelPath : MonoBehaviour
         }
         // While the chain globally moves back, the last ball of a shot push still carries the
         // balls ahead of it forward on contact.
-        if (index != 0 && !Main.instance.globalMovingForward && (this.tempListBallsToMoveForward.Count != 0 && this.tempListBallsToMoveForward[this.tempListBallsToMoveForward.Count - 1] == ball) && ((double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) && !this.listOfAllBallsInPath[index - 1].isMovingForward))
+        if (index != 0 && !Main.instance.globalMovingForward && (this.tempListBallsToMoveForward.Count != 0 && this.tempListBallsToMoveForward[this.tempListBallsToMoveForward.Count - 1] == ball) && ((double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) && !this.listOfAllBallsInPath[index - 1].isMovingForward))
         {
-            int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath);
+            int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index - 1].positionInPath);
             List<Ball> listOfBallsToHole = Maths.GetListOfBallsToHole(this, index - 1);
             this.tempListBallsToMoveForward.AddRange((IEnumerable<Ball>) listOfBallsToHole);
             if (b != 0)
@@ -771,9 +771,9 @@ public class LevelPath : MonoBehaviour
         {
             if (!Main.instance.globalMovingForward)
             {
-                if ((double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) && !this.listOfAllBallsInPath[index + 1].isBallMoving)
+                if ((double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) && !this.listOfAllBallsInPath[index + 1].isBallMoving)
                 {
-                    int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath);
+                    int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath);
                     List<Ball> listOfBallsToStart = Maths.GetListOfBallsToStart(this, index + 1);
                     for (int index1 = 0; index1 < listOfBallsToStart.Count; ++index1)
                     {
@@ -794,9 +794,9 @@ public class LevelPath : MonoBehaviour
                         this.tempListBounceBalls.AddRange((IEnumerable<Ball>) listOfBallsToStart);
                 }
             }
-            else if ((double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) && this.tempListBounceBalls.Contains(ball) && this.tempListBounceBalls.IndexOf(ball) == this.tempListBounceBalls.Count - 1)
+            else if ((double) Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath) <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) && this.tempListBounceBalls.Contains(ball) && this.tempListBounceBalls.IndexOf(ball) == this.tempListBounceBalls.Count - 1)
             {
-                int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath);
+                int b = (int) Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) - Mathf.Abs(ball.positionInPath - this.listOfAllBallsInPath[index + 1].positionInPath);
                 List<Ball> listOfBallsToStart = Maths.GetListOfBallsToStart(this, index + 1);
                 for (int index1 = 0; index1 < listOfBallsToStart.Count; ++index1)
                 {

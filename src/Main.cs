@@ -320,7 +320,7 @@ public class Main : MonoBehaviour
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isMovingForward = true;
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isBallMoving = true;
                     }
-                    else if (pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].positionInPath <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+                    else if (pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].positionInPath <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
                     {
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isMovingForward = true;
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isBallMoving = true;
@@ -366,7 +366,7 @@ public class Main : MonoBehaviour
                         pathsInLevel[i].listOfAllBallsInPath[last].isMovingForward = true;
                         pathsInLevel[i].listOfAllBallsInPath[last].isBallMoving = true;
                     }
-                    else if (pathsInLevel[i].listOfAllBallsInPath[last].positionInPath <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+                    else if (pathsInLevel[i].listOfAllBallsInPath[last].positionInPath <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
                     {
                         pathsInLevel[i].listOfAllBallsInPath[last].isMovingForward = true;
                         pathsInLevel[i].listOfAllBallsInPath[last].isBallMoving = true;
@@ -406,7 +406,7 @@ public class Main : MonoBehaviour
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isMovingForward = true;
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isBallMoving = true;
                     }
-                    else if (pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].positionInPath <= Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f))
+                    else if (pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].positionInPath <= Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath))
                     {
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isMovingForward = true;
                         pathsInLevel[i].listOfAllBallsInPath[pathsInLevel[i].listOfAllBallsInPath.Count - 1].isBallMoving = true;

@@ -163,7 +163,7 @@ public class Maths :  MonoBehaviour {
         List<Ball> ballChainToHole = new List<Ball>();
         for(int i = index; i >=0 ; i--){
             if(i != 0){
-                if(levelPath.listOfAllBallsInPath[i-1].positionInPath - levelPath.listOfAllBallsInPath[i].positionInPath >  (int)Mathf.Round(GetDubleRadiusOfBall()/0.001f) + MetaData.speedOfBallInPath){
+                if(levelPath.listOfAllBallsInPath[i-1].positionInPath - levelPath.listOfAllBallsInPath[i].positionInPath >  (int)Mathf.Round(GetDubleRadiusOfBall()/GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath){
                     ballChainToHole.Add(levelPath.listOfAllBallsInPath[i]);
                     break;
                 }
@@ -180,7 +180,7 @@ public class Maths :  MonoBehaviour {
         List<Ball> ballChainToHole = new List<Ball>();
         for(int i = index; i < levelPath.listOfAllBallsInPath.Count; i++){
             if(i != levelPath.listOfAllBallsInPath.Count-1){
-                if(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i+1].positionInPath >  (int)Mathf.Round(GetDubleRadiusOfBall()/0.001f) + MetaData.speedOfBallInPath){
+                if(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i+1].positionInPath >  (int)Mathf.Round(GetDubleRadiusOfBall()/GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath){
                     ballChainToHole.Add(levelPath.listOfAllBallsInPath[i]);
                     break;
                 }

@@ -2932,7 +2932,7 @@ public class MetaData : MonoBehaviour {
                 v2 = new Vector3(pointsOfPath[i + 2].x, pointsOfPath[i + 2].y);
             }
 				
-			float steps = Maths.GetSteps (v0, v1, v2, 0.001f);
+			float steps = Maths.GetSteps (v0, v1, v2, GameSettings.lengthOfOneStepInPath);
 
 			// Maths.GetSteps and Maths.getAnchorPoint work as a pair, and the anchor points must
 			// be read right after GetSteps for the same v0, v1, v2. Step 0 is skipped so the joint
