@@ -10,7 +10,7 @@ public class DockAddon : MonoBehaviour {
     private void Start() {
         // Docking happens only when Maths.GetAspectRatio() is below 1.34. Otherwise the object
         // keeps its scene position.
-        if (Maths.GetAspectRatio() < 1.34f) {
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin) {
             DockElement();
         }
     }

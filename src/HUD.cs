@@ -84,7 +84,7 @@ public class HUD : MonoBehaviour
         instance = this;
         // On screens narrower than about 4:3, the canvas scales by width so the HUD is not cut off
         // at the sides.
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
         }

@@ -92,7 +92,7 @@ public class LevelTutorialPointerPopup : Popup
 
         // On screens narrower than about 4:3, positions are divided by the popup root scale times
         // 100 so they match the scaled canvas.
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             scaleMultiply = SingletonePopupMain.Instance.transform.localScale.x*100;
         }
@@ -272,7 +272,7 @@ public class LevelTutorialPointerPopup : Popup
             flashlightPosY = (-tutorialPosition.y / 384) / 2;
         
 
-        if (Maths.GetAspectRatio()<1.34f)
+        if (Maths.GetAspectRatio()<GameSettings.aspectRatioMin)
         {
             flashlightPosX = ((-tutorialPosition.x / 683) / 2) / scaleMultiply;
             flashlightPosY = ((-tutorialPosition.y / 512) / 2) / scaleMultiply;

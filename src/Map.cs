@@ -263,11 +263,11 @@ public class Map : MonoBehaviour
 
     void SetScaleRatio()
     {
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             canvasHUD.GetComponent<CanvasScaler>().matchWidthOrHeight = 0f;
         }
-        else if (Maths.GetAspectRatio() < 1.61f)
+        else if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin1610)
         {
             canvasHUD.GetComponent<CanvasScaler>().matchWidthOrHeight = 0.5f;
         }

@@ -93,8 +93,8 @@ public class MetaData : MonoBehaviour {
 	void SetMainCamera() {
         // Aspect ratios under 1.34 get a larger orthographic view. The same threshold scales the
         // shooter input in LoadBackgroundForPath.
-        if (Maths.GetAspectRatio () < 1.34f)
-			Camera.main.orthographicSize = 4.6f;
+        if (Maths.GetAspectRatio () < GameSettings.aspectRatioMin)
+			Camera.main.orthographicSize = GameSettings.aspectRatioCamera;
         Vector2 mouseOnScreen = new Vector2(Screen.width, Screen.height);
         // World position of the top-right screen corner, kept as the world width and height.
         Vector2 positionInWorld = Camera.main.ScreenToWorldPoint(mouseOnScreen);
@@ -2769,7 +2769,7 @@ public class MetaData : MonoBehaviour {
 		// Arena backgrounds are chosen by arena mode instead of level background.
 		loadBackgroundSprite = Resources.Load<Sprite> ("Backgrounds/" + pattern + string.Empty + backgroundNumber);
 		Main.instance.gameBackground.sprite = loadBackgroundSprite;
-		if (Maths.GetAspectRatio () < 1.34f)
+		if (Maths.GetAspectRatio () < GameSettings.aspectRatioMin)
 			shooterInputCatch.transform.localScale = new Vector3 (1.33f, 1.33f);
 
 		loadBackgroundSprite = null;

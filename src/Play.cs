@@ -21,7 +21,7 @@ public class Play : MonoBehaviour
     {
         // Below an aspect ratio of 1.34 (about 4:3), the canvas scales by width and the button
         // column moves to x 512.
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             uiCanvas.matchWidthOrHeight = 0;
             uiButtonsRoot.anchoredPosition = new Vector2(512, uiButtonsRoot.anchoredPosition.y);

@@ -209,7 +209,7 @@ public class SceneArena : MonoBehaviour
         inArenaFlag = true;
 
         // Mod band issues on android with resolution 4:3
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             // Below about 4:3 (4/3 ≈ 1.333), the HUD scales to width so it fits the narrower
             // screen.
