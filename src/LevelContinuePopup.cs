@@ -80,14 +80,14 @@ public class LevelContinuePopup : Popup
         adType = UnityAds.Instance.GetNextService();
         // Coin price rises by 3 for each paid rewind in this level: 9, 12, 15 and so on;
         // rewindCounter only grows for gold rewinds without a watched ad.
-        rewindCost = 9 + Main.instance.rewindCounter * 3;
-        rewindPurpleStar = 1;
+        rewindCost = GameSettings.goldsRewindLevel + Main.instance.rewindCounter * GameSettings.goldsRewindLevelIncrease;
+        rewindPurpleStar = GameSettings.purpleStarRewindCost;
         rewindCostTxt.text = "x" + rewindCost.ToString();
         rewindPurpleStarCostTxt.text = "x" + rewindPurpleStar.ToString();
         pumpkinCountTxt.text = "x " + Main.instance.pumpkinsInCurrentLevel;
         // The purple star option is only offered while the user owns at least one star, matching
         // the fixed cost of 1.
-        if (myUser.PurpleStars >= 1)
+        if (myUser.PurpleStars >= GameSettings.purpleStarRewindCost)
         {
             payWithStarCondition = true;
         }
@@ -95,11 +95,11 @@ public class LevelContinuePopup : Popup
 
         // First rewind for a player holding fewer than 9 coins costs 6 instead, so a player with 6
         // to 8 coins can still continue.
-        if (Main.instance.rewindCounter == 0 && myUser.Gold < 9)
+        if (Main.instance.rewindCounter == 0 && myUser.Gold < GameSettings.goldsRewindLevel)
         {
             discountRoot.SetActive(true); //discount za prvi mozni rewind ce nimas dovolj kovancov
-            rewindCostDiscountTxt.text = 6.ToString(); //discount za prvi mozni rewind ce nimas dovolj kovancov
-            rewindCost = 6;
+            rewindCostDiscountTxt.text = GameSettings.goldsRewindLevelDiscount.ToString(); //discount za prvi mozni rewind ce nimas dovolj kovancov
+            rewindCost = GameSettings.goldsRewindLevelDiscount;
         }
 
         SetTaskDescriptionText();
@@ -418,7 +418,7 @@ public class LevelContinuePopup : Popup
              // shooter and the moves HUD.
              if (MetaData.levelType == 1)
              {
-                 HUD.instance.tempTimeInLevel += 20f;
+                 HUD.instance.tempTimeInLevel += GameSettings.rewindTimeAdded;
              }
              if (MetaData.levelType == 2)
              {

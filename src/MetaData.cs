@@ -1068,10 +1068,10 @@ public class MetaData : MonoBehaviour {
 	/// Adds 10 moves and 10 balls drawn uniformly from the level's types, without the run logic.
 	/// </summary>
 	public static void ExtendArrayOfBalls() {
-		MetaData.numberOfMoves += 10;
-		Balls[] arrayTemp = new Balls[arrayOfBallsForShootingCurrrentLevel.Length + 10];
+		MetaData.numberOfMoves += GameSettings.rewindMovesAdded;
+		Balls[] arrayTemp = new Balls[arrayOfBallsForShootingCurrrentLevel.Length + GameSettings.rewindMovesAdded];
 		arrayOfBallsForShootingCurrrentLevel.CopyTo(arrayTemp, 0);
-		for (int i = arrayOfBallsForShootingCurrrentLevel.Length; i < arrayOfBallsForShootingCurrrentLevel.Length + 10; i++) {
+		for (int i = arrayOfBallsForShootingCurrrentLevel.Length; i < arrayOfBallsForShootingCurrrentLevel.Length + GameSettings.rewindMovesAdded; i++) {
 			arrayTemp [i] = typeOfballsInCurentLevel [UnityEngine.Random.Range (0, typeOfballsInCurentLevel.Length)];
 		}
 		arrayOfBallsForShootingCurrrentLevel = arrayTemp;
