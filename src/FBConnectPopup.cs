@@ -35,11 +35,11 @@ public class FBConnectPopup : Popup
         // the popup.
         if (SceneManager.GetActiveScene().name == "SceneMap" && isFirstLogin == true)
         {
-            Map._instance.CreateFlyingCoins(20);
+            Map._instance.CreateFlyingCoins(GameSettings.goldAddFirstFBConnect);
         }
         else if (SceneManager.GetActiveScene().name == "SceneArena" && isFirstLogin == true)
         {
-            SceneArena._instance.CreateFlyingCoins(20);
+            SceneArena._instance.CreateFlyingCoins(GameSettings.goldAddFirstFBConnect);
         }
 
         SingletonePopupMain.Instance.HideFBConnectPopup();

@@ -40,7 +40,7 @@ public class Flower : MonoBehaviour
         {
             // Counter values 0 to 4 give 500, 750, 1000, 1250 and 1500. The counter is raised
             // after this, so the first flower is worth 500.
-            pointsEarned = 500 + (int)(Main.instance.hittedFlowersCounter / 2f * 500f);
+            pointsEarned = GameSettings.defaultFlowerPoints + (int)(Main.instance.hittedFlowersCounter / 2f * 500f);
         }
         else
         {

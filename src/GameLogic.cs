@@ -923,25 +923,25 @@ public class GameLogic : MonoBehaviour {
 		switch (Main.instance.comboCounter) 
 		{
 		case 0:
-			HUD.instance.IncreseScore (50 * ballCount, positionOfScore, string.Empty, new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (GameSettings.pointsForOneBall * ballCount, positionOfScore, string.Empty, new Color32 (), string.Empty);
 			break;
 		case 1:
-			HUD.instance.IncreseScore (500 + (50 * ballCount), positionOfScore, Language.Get ("combo") + " x1", new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (500 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("combo") + " x1", new Color32 (), string.Empty);
 			break;
 		case 2:
-			HUD.instance.IncreseScore (1000 + (50 * ballCount), positionOfScore, Language.Get ("combo") + " x2", new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (1000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("combo") + " x2", new Color32 (), string.Empty);
 			break;
 		case 3:
-			HUD.instance.IncreseScore (1500 + (50 * ballCount), positionOfScore, Language.Get ("combo") + " x3", new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (1500 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("combo") + " x3", new Color32 (), string.Empty);
 			break;
 		case 4:
-			HUD.instance.IncreseScore (3000 + (50 * ballCount), positionOfScore, Language.Get ("awesome"), new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (3000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("awesome"), new Color32 (), string.Empty);
 			break;
 		case 5:
-			HUD.instance.IncreseScore (6000 + (50 * ballCount), positionOfScore, Language.Get ("perfect"), new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (6000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("perfect"), new Color32 (), string.Empty);
 			break;
 		default:
-			HUD.instance.IncreseScore (12000 + (50 * ballCount), positionOfScore, Language.Get ("wokastic"), new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (12000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("wokastic"), new Color32 (), string.Empty);
 			break;
 		}
 	}
@@ -1257,26 +1257,26 @@ public class GameLogic : MonoBehaviour {
 
         Main.instance.strikeCounter++;
 
-		if (Main.instance.strikeCounter >= 3) 
+		if (Main.instance.strikeCounter >= GameSettings.minStrikeCounter) 
 		{
 			Vector3 scorePosition = new Vector3 (Shooter.instance.GetShooterCordinate().x, Shooter.instance.GetShooterCordinate().y + 1, Shooter.instance.GetShooterCordinate().z);
 			Vector3 labelPosition = new Vector3 (ballPosition.x * 100, (ballPosition.y - 0.5f) * 100, Shooter.instance.GetShooterCordinate().z);
 
-			HUD.instance.IncreseScore (200 + ((Main.instance.strikeCounter - 3) *20), scorePosition, Language.Get ("strike_bonus") + Main.instance.strikeCounter, color, "strike");
+			HUD.instance.IncreseScore (200 + ((Main.instance.strikeCounter - GameSettings.minStrikeCounter) *20), scorePosition, Language.Get ("strike_bonus") + Main.instance.strikeCounter, color, "strike");
             
             // Voice lines play only when the streak is exactly 5, 10 or 15.
             switch(Main.instance.strikeCounter)
             {
                 
-                    case 5:
+                    case GameSettings.niceStrikeCounter:
                         HUD.instance.CreateLabelInHud(Language.Get("nice"), new Color32(), 55, true, "playUp", labelPosition, 1.5f);
                         SingletoneFXManager.instance.PlayVO(GameSettings.VONice);
                         break;
-                    case 10:
+                    case GameSettings.amazingStrikeCounter:
                         HUD.instance.CreateLabelInHud(Language.Get("amazing"), new Color32(), 55, true, "playUp", labelPosition, 1.5f);
                         SingletoneFXManager.instance.PlayVO(GameSettings.VOAmazing);
                         break;
-                    case 15:
+                    case GameSettings.wokaStrikeCounter:
                         HUD.instance.CreateLabelInHud("Woka!", new Color32(), 55, true, "playUp", labelPosition, 1.5f);
                         SingletoneFXManager.instance.PlayVO(GameSettings.VOWoka);
                         break;
@@ -2601,7 +2601,7 @@ public class GameLogic : MonoBehaviour {
             {
                 if(i != -1 && i != Main.instance.pathsInLevel[k].listOfAllBallsInPath.Count)
                 {
-                    if (Vector3.Distance(comboPosition, Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].transform.position) <= 2.5f &&
+                    if (Vector3.Distance(comboPosition, Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].transform.position) <= GameSettings.radiusOfColorCloudPowerUp &&
                         !GameSettings.typesOfBallsIndestructible.Contains (Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].ballType)
                         && Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].ballType != GameSettings.ballTypeSkull
                         && Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].ballType != GameSettings.ballTypeFirework)
@@ -2738,7 +2738,7 @@ public class GameLogic : MonoBehaviour {
 			List<int> ballsToDestry = new List<int> ();									//napravi loptice za desctroy 
 			for (int i = 0; i < Main.instance.pathsInLevel [h].listOfAllBallsInPath.Count; i++) {          
 				if (i != -1 && i != Main.instance.pathsInLevel [h].listOfAllBallsInPath.Count) {
-					if (Vector3.Distance (comboPosition, Main.instance.pathsInLevel [h].listOfAllBallsInPath [i].transform.position) <= 2.5f) {
+					if (Vector3.Distance (comboPosition, Main.instance.pathsInLevel [h].listOfAllBallsInPath [i].transform.position) <= GameSettings.radiusOfFireBallPowerUp) {
 
 						if (Main.instance.pathsInLevel [h].listOfAllBallsInPath [i].specialBallType == GameSettings.specialBallTypeFrozen) {
 							// A fireball removes two frozen layers. A ball that still has layers
@@ -3148,9 +3148,9 @@ public class GameLogic : MonoBehaviour {
 
 			// Takes up to 14 touching balls from the front of each path, stopping at the first
 			// gap.
-			if (Main.instance.pathsInLevel [k].listOfAllBallsInPath.Count >= 14)
+			if (Main.instance.pathsInLevel [k].listOfAllBallsInPath.Count >= GameSettings.booster3SmasherNumBallsToDestroy)
 			{
-				counter = 14;
+				counter = GameSettings.booster3SmasherNumBallsToDestroy;
 			} 
 			else 
 			{

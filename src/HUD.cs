@@ -133,10 +133,10 @@ public class HUD : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.05f);
-            if (tempTimeCounterForIncreasingScore < 0.5f)
+            if (tempTimeCounterForIncreasingScore < GameSettings.timeOfIncreasingScoreInHud)
             {
                 tempTimeCounterForIncreasingScore += 0.05f;
-                tempScoreInLevel = tempStartScoreOnAdding + (int)Mathf.Round((tempDifferenceOfScoreOnAdding * tempTimeCounterForIncreasingScore) / 0.5f);
+                tempScoreInLevel = tempStartScoreOnAdding + (int)Mathf.Round((tempDifferenceOfScoreOnAdding * tempTimeCounterForIncreasingScore) / GameSettings.timeOfIncreasingScoreInHud);
                 this.scoreText.GetComponent<Text>().text = tempScoreInLevel.ToString();
 
                 // The slider only follows the score while it has not passed the top star score,
@@ -218,7 +218,7 @@ public class HUD : MonoBehaviour
 			false,
 			"playUp",
 			new Vector3 (),
-			2f
+			GameSettings.timeOfShowingOutMovesTimeLabel
 		);
 
         SingletoneFXManager.instance.StopMusic();

@@ -610,7 +610,7 @@ public class LevelCompletePopup : Popup
         if (MetaData.currentLevel == 0)
         {
             closeButton.interactable = false;
-            myUser.AddUserGold(50, "initGame", SingletoneAnalytics.EnumEventGoldWhereSpent.Init);
+            myUser.AddUserGold(GameSettings.goldAddFirstReward, "initGame", SingletoneAnalytics.EnumEventGoldWhereSpent.Init);
             StartCoroutine(ShowingGoldGiftPopup());
         }
     }

@@ -111,7 +111,7 @@ public class Main : MonoBehaviour
         speedForLevel = MetaData.speedOfBallInPath;
         // Starts at 400 and eases toward the level speed as balls enter; speedForLevel keeps the
         // real value.
-        MetaData.speedOfBallInPath = 400; //HARD BROJ
+        MetaData.speedOfBallInPath = GameSettings.defaultSpeedOnStartInit;
         globalMovingForward = true;
         globalMoving = true;
         tutorialManager.CheckTutorialInLevel();
@@ -266,7 +266,7 @@ public class Main : MonoBehaviour
             // Only the first path drives the start ramp, so every level needs at least one path
             // and the ramp follows that path alone.
             if (pathsInLevel[0].NumberOfCreatedBalls >= percent)
-                MetaData.speedOfBallInPath = (int)Mathf.Round((400 - speedForLevel) * (((float)MetaData.numberOfBallOnStartInit - pathsInLevel[0].NumberOfCreatedBalls) / deference));
+                MetaData.speedOfBallInPath = (int)Mathf.Round((GameSettings.defaultSpeedOnStartInit - speedForLevel) * (((float)MetaData.numberOfBallOnStartInit - pathsInLevel[0].NumberOfCreatedBalls) / deference));
             if (pathsInLevel[0].NumberOfCreatedBalls >= MetaData.numberOfBallOnStartInit)
             {
                 FinishInitSpeedUp();
@@ -346,7 +346,7 @@ public class Main : MonoBehaviour
         isSomePowerUpActivated = false;
         Shooter.instance.highlighterLine.SetActive(false);
         // Shot speed is reset to 6; StartSpeedy sets it to 12.
-        MetaData.speedOfBallShot = 6f;
+        MetaData.speedOfBallShot = GameSettings.defaultSpeedOfShootedBall;
         CylevexDebug.Log("back from speedy; Main.instance.isSomePowerUpActivated = " + Main.instance.isSomePowerUpActivated);
     }
 
@@ -454,7 +454,7 @@ public class Main : MonoBehaviour
             }
 
         }
-        StaticCorourines.instance.ReturnFromReversePowerCoroutune(6);
+        StaticCorourines.instance.ReturnFromReversePowerCoroutune(GameSettings.timeOfReversePowerUp);
     }
 
     void StartSlow()
@@ -930,9 +930,9 @@ public class Main : MonoBehaviour
             // 50 it hits the cap after 7 steps.
             MetaData.speedOfBallInPath += counter * counter;
             counter++;
-            if (MetaData.speedOfBallInPath > 300)
+            if (MetaData.speedOfBallInPath > GameSettings.maxSpeedOfBallWhenGameOver)
             {
-                MetaData.speedOfBallInPath = 300;
+                MetaData.speedOfBallInPath = GameSettings.maxSpeedOfBallWhenGameOver;
                 break;
             }
         }
@@ -1177,7 +1177,7 @@ public class Main : MonoBehaviour
     {
         if (MetaData.swapColorBallPercentage != 0)
         {
-            swapColorTime = timeSinceLevelStarted + 3f;
+            swapColorTime = timeSinceLevelStarted + GameSettings.swapColorTimer;
         }
     }
 
@@ -1393,7 +1393,7 @@ public class Main : MonoBehaviour
         if (swapColorTime < timeSinceLevelStarted)
         {
             SwapColorsOnAllBalls();
-            swapColorTime = timeSinceLevelStarted + 3f;
+            swapColorTime = timeSinceLevelStarted + GameSettings.swapColorTimer;
         }
     }
 

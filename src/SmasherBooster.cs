@@ -22,7 +22,7 @@ public class SmasherBooster : MonoBehaviour
         currentActivePartOfArray = 1;
 
         // Seven balls or fewer take one hit; more take two.
-        if (listBallsToSmash.Count <= 7)
+        if (listBallsToSmash.Count <= GameSettings.booster3SmasherHalfOfNumBallsToDestroy)
         {
             numOfParts = 1;
         }
@@ -64,8 +64,8 @@ public class SmasherBooster : MonoBehaviour
         var listToDelete = new List<Ball>();
         var startIndex = 0;
         var finalIndex = 0;
-        finalIndex = currentActivePartOfArray * 7;
-        startIndex = finalIndex - 7;
+        finalIndex = currentActivePartOfArray * GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
+        startIndex = finalIndex - GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
         for (var i = startIndex; i < finalIndex; ++i)
         {
             if (listBallsToSmash.Count - i > 0)
@@ -97,14 +97,14 @@ public class SmasherBooster : MonoBehaviour
         if (partNum == 1)
         {
             // The first group holds min(Count, 7) balls.
-            int firstGroupSize = listBallsToSmash.Count - 7;
+            int firstGroupSize = listBallsToSmash.Count - GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             if (firstGroupSize < 0)
             {
                 firstGroupSize = listBallsToSmash.Count;
             }
             else
             {
-                firstGroupSize = 7;
+                firstGroupSize = GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             }
 
             // Even group: uses the path point 320 steps behind the left middle ball. Odd group:
@@ -133,16 +133,16 @@ public class SmasherBooster : MonoBehaviour
         }
         else if (listBallsToSmash.Count - 1 == 0)
         {
-            ballIndex = (listBallsToSmash.Count - 7) / 2 - 1;
-            ballIndex = ballIndex + 7;
+            ballIndex = (listBallsToSmash.Count - GameSettings.booster3SmasherHalfOfNumBallsToDestroy) / 2 - 1;
+            ballIndex = ballIndex + GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
             xPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][0];
             yPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][1];
         }
         else
         {
-            ballIndex = (listBallsToSmash.Count - 7 - 1) / 2;
-            ballIndex = ballIndex + 7;
+            ballIndex = (listBallsToSmash.Count - GameSettings.booster3SmasherHalfOfNumBallsToDestroy - 1) / 2;
+            ballIndex = ballIndex + GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
             xPosGO = listBallsToSmash[ballIndex].positionOfBall.x;
             yPosGO = listBallsToSmash[ballIndex].positionOfBall.y;

@@ -69,7 +69,7 @@ public class StaticCorourines : MonoBehaviour
 
     IEnumerator ReturnFromSlowPower()
     {
-        yield return new WaitForSeconds(6);
+        yield return new WaitForSeconds(GameSettings.timeOfSlowPowerUp);
         StopCoroutine(slowCoroutineDecreasingSpeed);
         ExecuteEndSlowCoroutine();
     }
@@ -79,7 +79,7 @@ public class StaticCorourines : MonoBehaviour
         while (true)
         {
             // Lowers speed by 1 every 0.05 s down to 8, ending early if the 6 s timer fires first.
-            if (MetaData.speedOfBallInPath > 8)
+            if (MetaData.speedOfBallInPath > GameSettings.speedInSlowPowerUp)
             {
                 yield return new WaitForSeconds(0.05f);
                 MetaData.speedOfBallInPath -= 1;
@@ -127,11 +127,11 @@ public class StaticCorourines : MonoBehaviour
         // The "stop" power lasts 6 s; any other name, such as "sticky", lasts 20 s.
         if (powerUpName == "stop")
         {
-            yield return new WaitForSeconds(6);
+            yield return new WaitForSeconds(GameSettings.timeOfStopPowerUp);
         }
         else
         {
-            yield return new WaitForSeconds(20);
+            yield return new WaitForSeconds(GameSettings.timeOfStickySuperBombStop);
         }
         
         ExecuteEndStopCoroutine();
@@ -176,10 +176,10 @@ public class StaticCorourines : MonoBehaviour
     /// </summary>
     IEnumerator ReturnFromSpeedyPower()
     {
-        yield return new WaitForSeconds(6);
+        yield return new WaitForSeconds(GameSettings.timeOfSpeedyPowerUp);
         Main.instance.isSomePowerUpActivated = false;
         Shooter.instance.highlighterLine.SetActive(false);
-        MetaData.speedOfBallShot = 6f;
+        MetaData.speedOfBallShot = GameSettings.defaultSpeedOfShootedBall;
     }
 
     public void ExecuteEndFreezeCoroutine()
