@@ -55,7 +55,7 @@ public class MapSegment : MonoBehaviour
             LevelButtonActionListener(Convert.ToInt32(levelButtonName) - 1, buttonsMap[i]);
             // Indexing by i plus firstLevelInSegment assumes the buttons found are exactly this
             // segment's levels in order.
-            if (MetaData.allLevels[i+firstLevelInSegment].levelType == 6)
+            if (MetaData.allLevels[i+firstLevelInSegment].levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             {				
                 GameObject spring_star_in_level = UnityEngine.Object.Instantiate(Map._instance.prefabPurpleStar, buttonsMap[i].transform);
                 spring_star_in_level.transform.SetParent(buttonsMap[i].transform);

@@ -82,7 +82,7 @@ public class Maths :  MonoBehaviour {
             float dx = secondPoint.x - firstPoint.x;
             float dy = secondPoint.y- firstPoint.y;
             float rdangle = Mathf.Atan2(dy,dx);
-            float degreeAngle = rdangle * 180/3.1415927f;
+            float degreeAngle = rdangle * 180/Mathf.PI;
 
             return new float[3]{cx1,cy1,degreeAngle};
         }

@@ -1077,35 +1077,35 @@ public class MetaData : MonoBehaviour {
 		arrayOfBallsForShootingCurrrentLevel = arrayTemp;
 	}
 
-	public static int SetSpeedOfBallInPath(int defaultSpeed = 18) {
+	public static int SetSpeedOfBallInPath(int defaultSpeed = GameSettings.defaultSpeedOfBallInPath) {
 		return defaultSpeed;
 	}
 
-	public static int SetSpeedOfShootedBall(int defaultSpeed = 6) {
+	public static int SetSpeedOfShootedBall(int defaultSpeed = GameSettings.defaultSpeedOfShootedBall) {
 		return defaultSpeed;
 	}
 
-	public static int SetNumberOfBalls(int defaultNumberOfBalls = 60) {
+	public static int SetNumberOfBalls(int defaultNumberOfBalls = GameSettings.defaultNumberOfBalls) {
 		return defaultNumberOfBalls;
 	}
 
-	public static int SetPathNumberOfLevel(int defaultPathNumberOfLevel = 1) {
+	public static int SetPathNumberOfLevel(int defaultPathNumberOfLevel = GameSettings.defaultPathNumberOfLevel) {
 		return defaultPathNumberOfLevel;
 	}
 
-	public static int SetBackgroundNumberOfLevel(int defaultBackgroundNumberOfLevel = 1) {
+	public static int SetBackgroundNumberOfLevel(int defaultBackgroundNumberOfLevel = GameSettings.defaultBackgroundNumberOfLevel) {
 		return defaultBackgroundNumberOfLevel;
 	}
 
-	public static int SetTypeOfLevel(int defaultTypeOfLevel = 3) {
+	public static int SetTypeOfLevel(int defaultTypeOfLevel = GameSettings.defaultTypeOfLevel) {
 		return defaultTypeOfLevel;
 	}
 
-	public static float SetTimeToCompleteLevel(float defaultTimeToCompleteLevel = 0f) {
+	public static float SetTimeToCompleteLevel(float defaultTimeToCompleteLevel = GameSettings.defaultTimeToCompleteLevel) {
 		return defaultTimeToCompleteLevel;
 	}
 
-	public static int SetNumberOfMovesInLevel(int defaultNumberOfMovesLevel = -1) {
+	public static int SetNumberOfMovesInLevel(int defaultNumberOfMovesLevel = GameSettings.defaultNumberOfMovesLevel) {
 		return defaultNumberOfMovesLevel;
 	}
 
@@ -1148,11 +1148,11 @@ public class MetaData : MonoBehaviour {
 		}
 	}
 
-	public static int SetNumberOfBallsOnStartInit(int defaultNumberOfBallOnStartInit = 30) {
+	public static int SetNumberOfBallsOnStartInit(int defaultNumberOfBallOnStartInit = GameSettings.defaultNumberOfBallOnStartInit) {
 		return defaultNumberOfBallOnStartInit;
 	}
 
-	public static float SetPercentageWhenInitBallSlow(float defaultPercentageWhenInitBallSlow = 0.7f) {
+	public static float SetPercentageWhenInitBallSlow(float defaultPercentageWhenInitBallSlow = GameSettings.defaultPercentageWhenInitBallSlow) {
 		return defaultPercentageWhenInitBallSlow;
 	}
 

@@ -41,12 +41,12 @@ public class QuestHandler : MonoBehaviour {
         {
             // In limited mode it also stops once active quests plus held slots reach three, so
             // held slots keep their place.
-            if (numOfQuests != 0 && (count == numOfQuests || Quests.Instance.QuestsOnHoldCount() + count == 3))
+            if (numOfQuests != 0 && (count == numOfQuests || Quests.Instance.QuestsOnHoldCount() + count == Quests.numberOfActiveQuests))
             {
                 break;
             }
             // The panel has three child fields, so at most three active quests are shown.
-            if (count == 3)
+            if (count == Quests.numberOfActiveQuests)
             {
                 break;
             }
@@ -195,7 +195,7 @@ public class QuestHandler : MonoBehaviour {
             Debug.Log("usao u if");
             // Held slots occupy the last positions: with one quest on hold only slot 2 is used,
             // with two, slots 1 and 2.
-            for (int i = 3 - myUser.questsOnHold.Count; i < 3; i++)
+            for (int i = Quests.numberOfActiveQuests - myUser.questsOnHold.Count; i < Quests.numberOfActiveQuests; i++)
             {
                 QuestField quest = rootQuestsFields.transform.GetChild(i).GetComponent<QuestField>();
                 quest.activeRoot.SetActive(false);
@@ -220,7 +220,7 @@ public class QuestHandler : MonoBehaviour {
     private void DisableQuestFields(GameObject rootQuestsFields, int numberOfQuests)
     {
         // Zero means clear all three fields; otherwise only the first numberOfQuests are reset.
-        int quantity = numberOfQuests == 0 ? 3 : numberOfQuests;
+        int quantity = numberOfQuests == 0 ? Quests.numberOfActiveQuests : numberOfQuests;
 
         for (int i = 0; i < quantity; i++)
         {

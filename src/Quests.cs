@@ -135,7 +135,7 @@ public class Quests : MonoBehaviour {
 			// Once a fourth active quest is counted, it and every later quest are reset to
 			// inactive with no progress. tempCounter keeps counting past 3, so none of the
 			// branches below run when more than three were active.
-			if(tempCounter >3)
+			if(tempCounter > numberOfActiveQuests)
 			{
 				myUser.MyQuests[i].isActive = false;
 				myUser.MyQuests[i].completed = false;

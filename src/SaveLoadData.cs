@@ -1013,16 +1013,16 @@ public class SaveLoadData : MonoBehaviour {
                 value = "0";
                 break;
             case "Lives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
 			case "ArenaLives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
             case "Gold":
-                value = 0;
+                value = GameSettings.defaultPlayerGold;
                 break;
 			case "PurpleStars":
-                value = 0;
+                value = GameSettings.defaultPlayerPurpleStar;
                 break;
             case "Boosters":
                 value = GameSettings.webDefaultBoosters;
@@ -1049,13 +1049,13 @@ public class SaveLoadData : MonoBehaviour {
                 value = new List<object>();
                 break;
             case "DailyPrizeCounter":
-                value = 1;
+                value = GameSettings.dailyPrizeCounterDefault;
                 break; 
             case "DailyPrizeLastDate":
                 value = DateTime.MinValue;
                 break; 
             case "RateItLastDate":
-                value = DateTime.Now.AddDays(-3);
+                value = DateTime.Now.AddDays(-GameSettings.rateItDaysPostponed);
                 break; 
             case "ListOfReceivedMessages":
                 value = new List<object>();
@@ -1084,7 +1084,7 @@ public class SaveLoadData : MonoBehaviour {
                 break;
 
 			case "LastLevelFailCounter":
-                value = 0;
+                value = GameSettings.defaultLastLevelFailCounter;
                 break;
 			
 			case "BannedFreindsSendLives":
@@ -1106,7 +1106,7 @@ public class SaveLoadData : MonoBehaviour {
                 value = GetListQuestsInObj(Quests.Instance.setDefaultQuests());
                 break;
 			case "QuestsVersion":
-                value = 1;
+                value = GameSettings.questDefaultVersioin;
                 break;
 
 			case "ModelData":
@@ -1427,16 +1427,16 @@ public class SaveLoadData : MonoBehaviour {
                 value = "0";
                 break;
             case "Lives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
 			case "ArenaLives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
             case "Gold":
-                value = 0;
+                value = GameSettings.defaultPlayerGold;
                 break;
 			 case "PurpleStars":
-                value = 0;
+                value = GameSettings.defaultPlayerPurpleStar;
                 break;
             case "Boosters":
                 value = GameSettings.defaultBoosters;
@@ -1463,13 +1463,13 @@ public class SaveLoadData : MonoBehaviour {
                 value = new List<int>();
                 break;
             case "DailyPrizeCounter":
-                value = 1;
+                value = GameSettings.dailyPrizeCounterDefault;
                 break; 
             case "DailyPrizeLastDate":
                 value = DateTime.MinValue;
                 break; 
             case "RateItLastDate":
-                value = DateTime.Now.AddDays(-3);
+                value = DateTime.Now.AddDays(-GameSettings.rateItDaysPostponed);
                 break; 
             case "ListOfReceivedMessages":
                 value = new List<Message>();
@@ -1498,7 +1498,7 @@ public class SaveLoadData : MonoBehaviour {
                 break;
 
 			case "LastLevelFailCounter":
-                value = 0;
+                value = GameSettings.defaultLastLevelFailCounter;
                 break;
 
 			case "LastArenaLevelFailCounter":
@@ -1527,7 +1527,7 @@ public class SaveLoadData : MonoBehaviour {
                 value = Quests.Instance.setDefaultQuests();
                 break;
 			case "QuestsVersion":
-                value = 1;
+                value = GameSettings.questDefaultVersioin;
                 break;
 
 			case "ModelData":

@@ -71,7 +71,7 @@ public class TreasureChestsPopup : Popup
 
         // The timer runs only while time remains and fewer than 3 chests are open; otherwise the
         // time-up text is shown once.
-        if (tempDuration > 0 && progressCount < 3)
+        if (tempDuration > 0 && progressCount < Treasures.numberOfChests)
         {
             timerCoroutine = CheckingTime();
             StartCoroutine(timerCoroutine);
@@ -99,7 +99,7 @@ public class TreasureChestsPopup : Popup
             message.text = Language.Get("treasures_failed");
             myUser.TreasureChests.state = TreasureChests.State.INACTIVE;
         }
-        else if (progressCount == 3)
+        else if (progressCount == Treasures.numberOfChests)
         {
             message.text = Language.Get("treasures_completed");
             timeLeft.text = Language.Get("well_done");

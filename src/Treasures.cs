@@ -12,7 +12,7 @@ using Firebase.Analytics;
 public class Treasures : MonoBehaviour {
 	
 	public static int numberOfChests = 3;
-	public static Vector3[] chestCoordinates = new Vector3[3];
+	public static Vector3[] chestCoordinates = new Vector3[numberOfChests];
 	
 	public Treasures()
 	{

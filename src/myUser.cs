@@ -305,7 +305,7 @@ public static class myUser
 
     public static bool IsChallengeLevel(int levelType)
     {
-        if (levelType == 6)
+        if (levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             return true;
         else
             return false;
@@ -322,7 +322,7 @@ public static class myUser
     {
         // The challenge check comes second, so allLevels is indexed only for levels that have a
         // purple star.
-        if (LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum-1].levelType == 6)
+        if (LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum-1].levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             return true;
         else
             return false;
@@ -330,7 +330,7 @@ public static class myUser
     public static bool IsChallengeLevelAndNotPassed(int levelNum)
     {
         // Here allLevels is indexed only for levels without a purple star.
-        if (!LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum - 1].levelType == 6)
+        if (!LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum - 1].levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             return true;
         else
             return false;
@@ -1195,12 +1195,12 @@ public static class myUser
 
         // Fifth-degree polynomial of the day number, used only for days 1 to 60; outside that
         // range the method returns 0.
-        return (-6.0817e-09f * dayPlayed * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
-        (0.000001255f * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
-        (-0.000097015f * dayPlayed * dayPlayed * dayPlayed) +
-        (0.0035438f * dayPlayed * dayPlayed) +
-        (-0.067024f * dayPlayed) +
-        0.6755f;
+        return (GameSettings.sysLvlStartScoreP1 * dayPlayed * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP2 * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP3 * dayPlayed * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP4 * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP5 * dayPlayed) +
+        GameSettings.sysLvlStartScoreP6;
     }
 
     public static float SysLvlDeviationForDay(int dayPlayed)
