@@ -1,4 +1,4 @@
-// The prefabs of SceneGame's inspector fields (ref/jobs.md §3.4): blank assets that carry the components and
+// The prefabs of SceneGame's inspector fields: blank assets that carry the components and
 // children the level's code looks up on their clones.
 using System;
 using UnityEngine;

@@ -93,7 +93,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J06_ShotsJoinTheChainMatchThreeAndScore_MovesAndTimeCountDown()
+		public void ShotsJoinTheChainMatchThreeAndScore_MovesAndTimeCountDown()
 		{
 			GameHost host = ToLevel(1);
 			Assert.Equal(4, myUser.GetLives());
@@ -137,7 +137,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J07_BoostersFireFromTheHudAndAreBoughtForGold_TheChosenSuperBallIsSpent()
+		public void BoostersFireFromTheHudAndAreBoughtForGold_TheChosenSuperBallIsSpent()
 		{
 			GameHost host = ToLevel(10, () =>
 			{
@@ -185,7 +185,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J08_ClearingThePathWinsRecordsTheScoreAndMovesTheAvatarOn()
+		public void ClearingThePathWinsRecordsTheScoreAndMovesTheAvatarOn()
 		{
 			GameHost host = PlayFirstLevel();
 			for (int i = 0; i < 100 && !Main.endGame; i++) Shoot(host);
@@ -218,7 +218,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J09_BallsInTheHoleOfferARewindForGold_ThenFailAndRetryTakeLives()
+		public void BallsInTheHoleOfferARewindForGold_ThenFailAndRetryTakeLives()
 		{
 			GameHost host = PlayFirstLevel(() => { myUser.Gold = 20; myUser.PurpleStars = 1; });
 			Assert.Equal(4, myUser.GetLives());
@@ -265,7 +265,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J34_TutorialLevelShowsItsPointerAndIsMarkedWatched_UnlockPopupAtItsLevel()
+		public void TutorialLevelShowsItsPointerAndIsMarkedWatched_UnlockPopupAtItsLevel()
 		{
 			GameHost host = ToLevel(1);
 			Assert.True(myUser.TutorialWatched[1]);

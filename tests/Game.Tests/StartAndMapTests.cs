@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>From the first scene to the map and a chosen level (J01–J05, J10, J11, J31–J33, J42).</summary>
+	/// <summary>From the first scene to the map and a chosen level.</summary>
 	public class StartAndMapTests
 	{
 		static GameHost ToTitle(string server = null, string dataDir = null)
@@ -33,7 +33,7 @@ namespace Game.Tests
 		static string Shown(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
 		[Fact]
-		public void J01_FirstStartSavesTheNewUserAndTheNextStartLoadsIt()
+		public void FirstStartSavesTheNewUserAndTheNextStartLoadsIt()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			GameHost host = ToTitle(dataDir: data);
@@ -51,7 +51,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J02_J32_ServerVersionNewerThanTheAppShowsTheUpdatePopup()
+		public void ServerVersionNewerThanTheAppShowsTheUpdatePopup()
 		{
 			ToTitle(TestServer.Url);
 			Assert.Equal("1.2.41", myUser.storeApplicationVersion);
@@ -62,7 +62,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J03_J33_PlayGoesToTheMapAndTheFirstEntryShowsTheWelcomeQueue()
+		public void PlayGoesToTheMapAndTheFirstEntryShowsTheWelcomeQueue()
 		{
 			GameHost host = ToTitle();
 			host.Execute("click PlayButton");
@@ -76,7 +76,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J04_TheMapShowsThePartOfTheProgressAndSwitchesParts()
+		public void TheMapShowsThePartOfTheProgressAndSwitchesParts()
 		{
 			GameHost host = ToTitle();
 			// challenge level 14 won with its order met: its purple star shows and level 15 opens
@@ -103,7 +103,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J05_ALevelButtonOpensItsPopupAndPlayLoadsTheLevel()
+		public void ALevelButtonOpensItsPopupAndPlayLoadsTheLevel()
 		{
 			GameHost host = ToMap();
 			host.Execute("click LvlButton1");
@@ -132,7 +132,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J10_SettingsToggleSoundAndExitTheMapToTheTitle()
+		public void SettingsToggleSoundAndExitTheMapToTheTitle()
 		{
 			GameHost host = ToMap();
 			host.Execute("click SettingsButton");
@@ -144,7 +144,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J11_ALifeComesBackAfterItsTimeAndGoldRefillsTheRest()
+		public void ALifeComesBackAfterItsTimeAndGoldRefillsTheRest()
 		{
 			GameHost host = ToTitle();
 			myUser.RemoveUserLives(5, "Test");
@@ -163,7 +163,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J11_WithNoLivesALevelButtonOpensMoreLivesAndTooLittleGoldOpensTheShop()
+		public void WithNoLivesALevelButtonOpensMoreLivesAndTooLittleGoldOpensTheShop()
 		{
 			GameHost host = ToMap();
 			myUser.RemoveUserLives(5, "Test");
@@ -176,7 +176,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J31_FeedbackChecksTheFormAndPostsIt()
+		public void FeedbackChecksTheFormAndPostsIt()
 		{
 			GameHost host = ToTitle(TestServer.Url);
 			host.Execute("click FeedbackButton");
@@ -195,7 +195,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J42_MapSkinsFollowTheSeason()
+		public void MapSkinsFollowTheSeason()
 		{
 			GameHost host = ToTitle();
 			GameSettings.winterEdition = true;
