@@ -58,7 +58,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			// The bounce only starts when the ball after the first destroyed index is still
 			// touching it; if there is already a gap, nothing is restarted.
-			if (levelPath.listOfAllBallsInPath [ballsToDestry [0]].positionInPath - levelPath.listOfAllBallsInPath [ballsToDestry [0] + 1].positionInPath <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath) 
+			if (levelPath.listOfAllBallsInPath [ballsToDestry [0]].positionInPath - levelPath.listOfAllBallsInPath [ballsToDestry [0] + 1].positionInPath <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath) 
 			{
 				levelPath.StopBounceBallCoroutine ();
 				levelPath.tempListBounceBalls = Maths.GetListOfBallsToStart (levelPath, ballsToDestry [0] + 1);
@@ -719,11 +719,11 @@ public class GameLogic : MonoBehaviour {
 			{																				//
 				if (Main.instance.globalMovingForward) 										//pokreni naprapromeni imager
 				{
-					int indeximager = levelPath.listOfAllBallsInPath.Count - 1;
-					if (!levelPath.tempListBounceBalls.Contains(levelPath.listOfAllBallsInPath[indeximager]))
+					int lastBallIndex = levelPath.listOfAllBallsInPath.Count - 1;
+					if (!levelPath.tempListBounceBalls.Contains(levelPath.listOfAllBallsInPath[lastBallIndex]))
 					{
-						levelPath.listOfAllBallsInPath[indeximager].isBallMoving = true;
-						levelPath.listOfAllBallsInPath[indeximager].isMovingForward = true;
+						levelPath.listOfAllBallsInPath[lastBallIndex].isBallMoving = true;
+						levelPath.listOfAllBallsInPath[lastBallIndex].isMovingForward = true;
 					}
 				} 
 				else 
@@ -747,20 +747,20 @@ public class GameLogic : MonoBehaviour {
 			//ukpliko se pomera nastre
 			if (Main.instance.globalMovingForward && Main.instance.globalMoving) 
 			{
-				int indeximager = levelPath.listOfAllBallsInPath.Count - 1;
-				if (!levelPath.tempListBounceBalls.Contains (levelPath.listOfAllBallsInPath [indeximager])) 
+				int lastBallIndex = levelPath.listOfAllBallsInPath.Count - 1;
+				if (!levelPath.tempListBounceBalls.Contains (levelPath.listOfAllBallsInPath [lastBallIndex])) 
 				{
 					//ukoliko je kreiiranje zzavrsenon (verson1.546 amd 2.364)
 					if (levelPath.NumberOfCreatedBalls == MetaData.numberOfBallsInCurrentLevel) 
 					{
-						levelPath.listOfAllBallsInPath [indeximager].isMovingForward = true;		//pokreni nastre
-						levelPath.listOfAllBallsInPath [indeximager].isBallMoving = true;
+						levelPath.listOfAllBallsInPath [lastBallIndex].isMovingForward = true;		//pokreni nastre
+						levelPath.listOfAllBallsInPath [lastBallIndex].isBallMoving = true;
 					} 
-					else if (levelPath.listOfAllBallsInPath [indeximager].positionInPath <= 
-						(int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f)) 															//ukpliko je iza prve lopticee pomry
+					else if (levelPath.listOfAllBallsInPath [lastBallIndex].positionInPath <= 
+						(int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath)) 															//ukpliko je iza prve lopticee pomry
 					{
-						levelPath.listOfAllBallsInPath [indeximager].isMovingForward = true;			//pokreni nastre jos
-						levelPath.listOfAllBallsInPath [indeximager].isBallMoving = true;
+						levelPath.listOfAllBallsInPath [lastBallIndex].isMovingForward = true;			//pokreni nastre jos
+						levelPath.listOfAllBallsInPath [lastBallIndex].isBallMoving = true;
 					}
 				}
 			}
@@ -923,25 +923,25 @@ public class GameLogic : MonoBehaviour {
 		switch (Main.instance.comboCounter) 
 		{
 		case 0:
-			HUD.instance.IncreseScore (50 * ballCount, positionOfScore, string.Empty, new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (GameSettings.pointsForOneBall * ballCount, positionOfScore, string.Empty, new Color32 (), string.Empty);
 			break;
 		case 1:
-			HUD.instance.IncreseScore (500 + (50 * ballCount), positionOfScore, Language.Get ("combo") + " x1", new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (500 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("combo") + " x1", new Color32 (), string.Empty);
 			break;
 		case 2:
-			HUD.instance.IncreseScore (1000 + (50 * ballCount), positionOfScore, Language.Get ("combo") + " x2", new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (1000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("combo") + " x2", new Color32 (), string.Empty);
 			break;
 		case 3:
-			HUD.instance.IncreseScore (1500 + (50 * ballCount), positionOfScore, Language.Get ("combo") + " x3", new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (1500 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("combo") + " x3", new Color32 (), string.Empty);
 			break;
 		case 4:
-			HUD.instance.IncreseScore (3000 + (50 * ballCount), positionOfScore, Language.Get ("awesome"), new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (3000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("awesome"), new Color32 (), string.Empty);
 			break;
 		case 5:
-			HUD.instance.IncreseScore (6000 + (50 * ballCount), positionOfScore, Language.Get ("perfect"), new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (6000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("perfect"), new Color32 (), string.Empty);
 			break;
 		default:
-			HUD.instance.IncreseScore (12000 + (50 * ballCount), positionOfScore, Language.Get ("wokastic"), new Color32 (), string.Empty);
+			HUD.instance.IncreseScore (12000 + (GameSettings.pointsForOneBall * ballCount), positionOfScore, Language.Get ("wokastic"), new Color32 (), string.Empty);
 			break;
 		}
 	}
@@ -995,7 +995,7 @@ public class GameLogic : MonoBehaviour {
 				{
 					// Re-packs the separated segment so every ball sits exactly one diameter
 					// behind the one before it before it starts moving.
-					listWithSeparatedBalls [i].positionInPath = (listWithSeparatedBalls [i - 1].positionInPath) + (int)Mathf.Round (Maths.GetDubleRadiusOfBall() / 0.001f);
+					listWithSeparatedBalls [i].positionInPath = (listWithSeparatedBalls [i - 1].positionInPath) + (int)Mathf.Round (Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath);
 				    listWithSeparatedBalls [i].SetFieldPositionOfBall();
 				    listWithSeparatedBalls [i].SetTransformPositionOfBall();
 				}
@@ -1091,7 +1091,7 @@ public class GameLogic : MonoBehaviour {
             }
 
             if(tempTypeCurrentBall == tempTypeSecondBall &&     //ukoliko su iste loptice i ukoliko su iste
-               Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i + 1].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f)+MetaData.speedOfBallInPath) { //i loptice nisu odvojene jedna od druge
+               Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i + 1].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath) { //i loptice nisu odvojene jedna od druge
 				listOfSameBalls.Add (i);			//dodaj u listu zimuje desnika
 			} 
 			else 
@@ -1138,7 +1138,7 @@ public class GameLogic : MonoBehaviour {
             }
 
 			if(tempTypeCurrentBall == tempTypeSecondBall &&     //ukoliko su iste loptice i ukoliko su iste
-                Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i -1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)+MetaData.speedOfBallInPath)
+                Mathf.Abs(levelPath.listOfAllBallsInPath[i].positionInPath - levelPath.listOfAllBallsInPath[i -1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath)
             { //i loptice nisu odvojene jedna od druge
                 listOfSameBalls.Add (i);			//dodaj u listu zimuje desnika
 			} 
@@ -1237,7 +1237,7 @@ public class GameLogic : MonoBehaviour {
 			// A gap is any neighbour distance of at least one ball diameter in path units plus one
 			// step of path speed. Example: a diameter of 0.64 gives round(0.64/0.001) = 640, so
 			// with speed 5 any distance of 645 or more counts as a gap.
-			if (Mathf.Abs (levelPath.listOfAllBallsInPath [i].positionInPath - levelPath.listOfAllBallsInPath [i + 1].positionInPath) >= ((int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f))+MetaData.speedOfBallInPath) 
+			if (Mathf.Abs (levelPath.listOfAllBallsInPath [i].positionInPath - levelPath.listOfAllBallsInPath [i + 1].positionInPath) >= ((int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath))+MetaData.speedOfBallInPath) 
 			{
 				// Each gap is encoded as "upperIndex|lowerIndex" (i+1 then i); every caller splits
 				// on '|' and reads element 0 as the first ball and element 1 as the second, so the
@@ -1257,26 +1257,26 @@ public class GameLogic : MonoBehaviour {
 
         Main.instance.strikeCounter++;
 
-		if (Main.instance.strikeCounter >= 3) 
+		if (Main.instance.strikeCounter >= GameSettings.minStrikeCounter) 
 		{
 			Vector3 scorePosition = new Vector3 (Shooter.instance.GetShooterCordinate().x, Shooter.instance.GetShooterCordinate().y + 1, Shooter.instance.GetShooterCordinate().z);
 			Vector3 labelPosition = new Vector3 (ballPosition.x * 100, (ballPosition.y - 0.5f) * 100, Shooter.instance.GetShooterCordinate().z);
 
-			HUD.instance.IncreseScore (200 + ((Main.instance.strikeCounter - 3) *20), scorePosition, Language.Get ("strike_bonus") + Main.instance.strikeCounter, color, "strike");
+			HUD.instance.IncreseScore (200 + ((Main.instance.strikeCounter - GameSettings.minStrikeCounter) *20), scorePosition, Language.Get ("strike_bonus") + Main.instance.strikeCounter, color, "strike");
             
             // Voice lines play only when the streak is exactly 5, 10 or 15.
             switch(Main.instance.strikeCounter)
             {
                 
-                    case 5:
+                    case GameSettings.niceStrikeCounter:
                         HUD.instance.CreateLabelInHud(Language.Get("nice"), new Color32(), 55, true, "playUp", labelPosition, 1.5f);
                         SingletoneFXManager.instance.PlayVO(GameSettings.VONice);
                         break;
-                    case 10:
+                    case GameSettings.amazingStrikeCounter:
                         HUD.instance.CreateLabelInHud(Language.Get("amazing"), new Color32(), 55, true, "playUp", labelPosition, 1.5f);
                         SingletoneFXManager.instance.PlayVO(GameSettings.VOAmazing);
                         break;
-                    case 15:
+                    case GameSettings.wokaStrikeCounter:
                         HUD.instance.CreateLabelInHud("Woka!", new Color32(), 55, true, "playUp", labelPosition, 1.5f);
                         SingletoneFXManager.instance.PlayVO(GameSettings.VOWoka);
                         break;
@@ -1401,7 +1401,7 @@ public class GameLogic : MonoBehaviour {
 	/// </summary>
 	public static void CreateGoldBallInPath(LevelPath levelPath, int positionInPath, int indexInList)
 	{
-		GameObject goldBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity) as GameObject;
+		GameObject goldBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity);
 
 		Ball goldBallScript = goldBall.GetComponent<Ball> ();
 
@@ -1434,7 +1434,7 @@ public class GameLogic : MonoBehaviour {
 
 	public static void CreateSilverBallInPath(LevelPath levelPath, int positionInPath, int indexInList)
 	{
-		GameObject silverBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity) as GameObject;
+		GameObject silverBall = Instantiate (Main.instance.ballPrefab, new Vector3(levelPath.pathCordinatesArray[positionInPath][0], levelPath.pathCordinatesArray[positionInPath][1]), Quaternion.identity);
 
 		Ball silverBallScript = silverBall.GetComponent<Ball> ();
 
@@ -1542,10 +1542,10 @@ public class GameLogic : MonoBehaviour {
 		}
 
 		//Instantinate frozen effect
-		GameObject gummyDestory = Instantiate (TextureResources.instance.frozenBallParticle);
-		gummyDestory.transform.SetParent (ball.transform);
-		gummyDestory.transform.localPosition = new Vector3 (0, 0, -2);
-		Destroy (gummyDestory, 2);
+		GameObject frozenEffect = Instantiate (TextureResources.instance.frozenBallParticle);
+		frozenEffect.transform.SetParent (ball.transform);
+		frozenEffect.transform.localPosition = new Vector3 (0, 0, -2);
+		Destroy (frozenEffect, 2);
 
 		SingletoneFXManager.instance.PlaySoundFX ("frozenBall");
 		Main.instance.tutorialManager.ActivateConditionFrozenBallShot ();
@@ -1633,10 +1633,10 @@ public class GameLogic : MonoBehaviour {
 		}
 			
 		//Instantinate frozen effect
-		GameObject gummyDestory = Instantiate (TextureResources.instance.frozenBallParticle);
-		gummyDestory.transform.SetParent (ball.transform);
-		gummyDestory.transform.localPosition = new Vector3 (0, 0, -2);
-		Destroy (gummyDestory, 2);
+		GameObject frozenEffect = Instantiate (TextureResources.instance.frozenBallParticle);
+		frozenEffect.transform.SetParent (ball.transform);
+		frozenEffect.transform.localPosition = new Vector3 (0, 0, -2);
+		Destroy (frozenEffect, 2);
 
 		SingletoneFXManager.instance.PlaySoundFX (GameSettings.soundSnowFreze);
 	}
@@ -1695,7 +1695,7 @@ public class GameLogic : MonoBehaviour {
 				if (tempBall.specialBallType != GameSettings.specialBallTypeSnow) 
 				{
 					//raizlika od pozicija mnora biti manja ili jednaka od regular raioijas
-					if (Mathf.Abs (tempBall.positionInPath - specialBalls [j].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath) 
+					if (Mathf.Abs (tempBall.positionInPath - specialBalls [j].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath) 
 					{
 						IncreaseFrozenCounter (tempBall);
 					}
@@ -1710,7 +1710,7 @@ public class GameLogic : MonoBehaviour {
 				if (tempBall.specialBallType != GameSettings.specialBallTypeSnow)
 				{
 					//raizlika od pozicija mnora biti manja ili jednaka od regular raioijas
-					if (Mathf.Abs (specialBalls[j].positionInPath - tempBall.positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath) 
+					if (Mathf.Abs (specialBalls[j].positionInPath - tempBall.positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath) 
 					{
 						IncreaseFrozenCounter(tempBall);
 					}
@@ -1738,10 +1738,10 @@ public class GameLogic : MonoBehaviour {
 		}
 
 		//Instantinate frozen effect
-		GameObject gummyDestory = Instantiate (TextureResources.instance.frozenBallParticle);
-		gummyDestory.transform.SetParent (ball.transform);
-		gummyDestory.transform.localPosition = new Vector3 (0, 0, -2);
-		Destroy (gummyDestory, 2);
+		GameObject frozenEffect = Instantiate (TextureResources.instance.frozenBallParticle);
+		frozenEffect.transform.SetParent (ball.transform);
+		frozenEffect.transform.localPosition = new Vector3 (0, 0, -2);
+		Destroy (frozenEffect, 2);
 
 		SingletoneFXManager.instance.PlaySoundFX ("frozenBall");
 	}
@@ -2484,7 +2484,7 @@ public class GameLogic : MonoBehaviour {
         {
             if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
             {
-                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)+MetaData.speedOfBallInPath)
+                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath)
                 { 
                     
                     //proveri da li je specijalana loptica
@@ -2510,7 +2510,7 @@ public class GameLogic : MonoBehaviour {
             // The ">0" check stops before index 0, so index-i-1 never goes negative.
             if (indexOfBall - i > 0)
             {
-                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f)+MetaData.speedOfBallInPath)
+                if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath)+MetaData.speedOfBallInPath)
                 {
                     //proveri da li je specijalana loptica
                     if (IsSpecialBall(levelPath.listOfAllBallsInPath[indexOfBall - i - 1]))
@@ -2549,11 +2549,11 @@ public class GameLogic : MonoBehaviour {
         //ukoliko je color ball izsmena 
         if (GameSettings.typesOfBallsIndestructible.Contains (ballTypeToDestry) || ballTypeToDestry == GameSettings.ballTypeSkull || ballTypeToDestry == GameSettings.ballTypeFirework)
         {
-            if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
+            if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
             {
 				ballTypeToDestry = levelPath.listOfAllBallsInPath [indexOfBall - 1].ballType;
             }
-            else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
+            else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
             {
 				ballTypeToDestry = levelPath.listOfAllBallsInPath [indexOfBall + 1].ballType;
             }
@@ -2601,7 +2601,7 @@ public class GameLogic : MonoBehaviour {
             {
                 if(i != -1 && i != Main.instance.pathsInLevel[k].listOfAllBallsInPath.Count)
                 {
-                    if (Vector3.Distance(comboPosition, Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].transform.position) <= 2.5f &&
+                    if (Vector3.Distance(comboPosition, Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].transform.position) <= GameSettings.radiusOfColorCloudPowerUp &&
                         !GameSettings.typesOfBallsIndestructible.Contains (Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].ballType)
                         && Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].ballType != GameSettings.ballTypeSkull
                         && Main.instance.pathsInLevel[k].listOfAllBallsInPath[i].ballType != GameSettings.ballTypeFirework)
@@ -2654,11 +2654,11 @@ public class GameLogic : MonoBehaviour {
 			hittedBallType == GameSettings.ballTypeSkull || 
 			hittedBallType == GameSettings.ballTypeFirework) 
 		{
-			if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
+			if (indexOfBall - 1 > -1 && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)            //uzmi color type od prethodne loptice
 			{
 				hittedBallType = levelPath.listOfAllBallsInPath [indexOfBall - 1].ballType;
 			}
-			else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
+			else if (indexOfBall + 1 < levelPath.listOfAllBallsInPath.Count && Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + 1].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)    //uzmi color type od naredne loptice
 			{
 				hittedBallType = levelPath.listOfAllBallsInPath [indexOfBall + 1].ballType;
 			}
@@ -2738,7 +2738,7 @@ public class GameLogic : MonoBehaviour {
 			List<int> ballsToDestry = new List<int> ();									//napravi loptice za desctroy 
 			for (int i = 0; i < Main.instance.pathsInLevel [h].listOfAllBallsInPath.Count; i++) {          
 				if (i != -1 && i != Main.instance.pathsInLevel [h].listOfAllBallsInPath.Count) {
-					if (Vector3.Distance (comboPosition, Main.instance.pathsInLevel [h].listOfAllBallsInPath [i].transform.position) <= 2.5f) {
+					if (Vector3.Distance (comboPosition, Main.instance.pathsInLevel [h].listOfAllBallsInPath [i].transform.position) <= GameSettings.radiusOfFireBallPowerUp) {
 
 						if (Main.instance.pathsInLevel [h].listOfAllBallsInPath [i].specialBallType == GameSettings.specialBallTypeFrozen) {
 							// A fireball removes two frozen layers. A ball that still has layers
@@ -2897,7 +2897,7 @@ public class GameLogic : MonoBehaviour {
 			if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
 			{
 
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall + i + 1])) 
 					{
@@ -2919,7 +2919,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			if (indexOfBall - i > 0)
 			{
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall - i - 1])) 
 					{
@@ -2970,7 +2970,7 @@ public class GameLogic : MonoBehaviour {
 			if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
 			{
 
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall + i + 1])) 
 					{
@@ -2992,7 +2992,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			if (indexOfBall - i > 0)
 			{
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall - i - 1])) 
 					{
@@ -3148,9 +3148,9 @@ public class GameLogic : MonoBehaviour {
 
 			// Takes up to 14 touching balls from the front of each path, stopping at the first
 			// gap.
-			if (Main.instance.pathsInLevel [k].listOfAllBallsInPath.Count >= 14)
+			if (Main.instance.pathsInLevel [k].listOfAllBallsInPath.Count >= GameSettings.booster3SmasherNumBallsToDestroy)
 			{
-				counter = 14;
+				counter = GameSettings.booster3SmasherNumBallsToDestroy;
 			} 
 			else 
 			{
@@ -3162,7 +3162,7 @@ public class GameLogic : MonoBehaviour {
 			tempCounter++;
 			while(tempCounter != counter)
 			{
-				if((Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter -1 ].positionInPath - Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / 0.001f) + MetaData.speedOfBallInPath)
+				if((Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter -1 ].positionInPath - Main.instance.pathsInLevel [k].listOfAllBallsInPath [tempCounter].positionInPath) <= (int)Mathf.Round (Maths.GetDubleRadiusOfBall () / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					ballsToDestryIndexes.Add(tempCounter);
 					tempCounter++;
@@ -3290,7 +3290,7 @@ public class GameLogic : MonoBehaviour {
 			if (indexOfBall + i < levelPath.listOfAllBallsInPath.Count - 1)
 			{
 
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall + i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall + i + 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall + i + 1])) 
 					{
@@ -3313,7 +3313,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			if (indexOfBall - i > 0)
 			{
-				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath)
+				if (Mathf.Abs(levelPath.listOfAllBallsInPath[indexOfBall - i].positionInPath - levelPath.listOfAllBallsInPath[indexOfBall - i - 1].positionInPath) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath)
 				{
 					if (IsSpecialBall (levelPath.listOfAllBallsInPath [indexOfBall - i - 1])) 
 					{
@@ -3794,6 +3794,6 @@ public class GameLogic : MonoBehaviour {
         // Two positions count as touching when they are at most one diameter (radius doubled,
         // converted to path units at 0.001 per unit) plus one movement step apart; the extra step
         // allows for balls moving within the same frame.
-        return Mathf.Abs(positionInPath1 - positionInPath2) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / 0.001f) + MetaData.speedOfBallInPath;
+        return Mathf.Abs(positionInPath1 - positionInPath2) <= (int)Mathf.Round(Maths.GetDubleRadiusOfBall() / GameSettings.lengthOfOneStepInPath) + MetaData.speedOfBallInPath;
     }
 }

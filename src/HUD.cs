@@ -84,7 +84,7 @@ public class HUD : MonoBehaviour
         instance = this;
         // On screens narrower than about 4:3, the canvas scales by width so the HUD is not cut off
         // at the sides.
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
         }
@@ -133,10 +133,10 @@ public class HUD : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.05f);
-            if (tempTimeCounterForIncreasingScore < 0.5f)
+            if (tempTimeCounterForIncreasingScore < GameSettings.timeOfIncreasingScoreInHud)
             {
                 tempTimeCounterForIncreasingScore += 0.05f;
-                tempScoreInLevel = tempStartScoreOnAdding + (int)Mathf.Round((tempDifferenceOfScoreOnAdding * tempTimeCounterForIncreasingScore) / 0.5f);
+                tempScoreInLevel = tempStartScoreOnAdding + (int)Mathf.Round((tempDifferenceOfScoreOnAdding * tempTimeCounterForIncreasingScore) / GameSettings.timeOfIncreasingScoreInHud);
                 this.scoreText.GetComponent<Text>().text = tempScoreInLevel.ToString();
 
                 // The slider only follows the score while it has not passed the top star score,
@@ -184,33 +184,25 @@ public class HUD : MonoBehaviour
             animationTrigger = "playUpFast";
         }
 
-		var lblText = labelText;
-		var lblColor = additionalTextColor;
-		var lblPlayType = animationTrigger;
-		var lblPosition = labelPos;
-
 		CreateLabelInHud (
-			lblText,
-			lblColor,
+			labelText,
+			additionalTextColor,
 			30,
 			true,
-			lblPlayType,
-			lblPosition
+			animationTrigger,
+			labelPos
 			);
     }
 
     public void CreatePowerUpLabel (string powerUpType, Vector3 labelPosition)
 	{
-		var lblText = powerUpType;
-		var lblPosition = new Vector3 (labelPosition.x * 100, labelPosition.y * 100, -2);
-
 		CreateLabelInHud (
-			lblText,
+			powerUpType,
 			new Color32(),
 			30,
 			true,
 			"playUp",
-			lblPosition
+			new Vector3 (labelPosition.x * 100, labelPosition.y * 100, -2)
 		);
     }
 
@@ -226,7 +218,7 @@ public class HUD : MonoBehaviour
 			false,
 			"playUp",
 			new Vector3 (),
-			2f
+			GameSettings.timeOfShowingOutMovesTimeLabel
 		);
 
         SingletoneFXManager.instance.StopMusic();
@@ -246,7 +238,7 @@ public class HUD : MonoBehaviour
 		float lblDieTime = 1.5f
 		) {
 		
-		GameObject labelObj = Instantiate(labelPrefab, lblPosition, Quaternion.identity) as GameObject;
+		GameObject labelObj = Instantiate(labelPrefab, lblPosition, Quaternion.identity);
 		labelObj.SetActive(true);
 		labelObj.name = "label";
 		labelObj.transform.GetChild(0).GetComponent<Text>().text = lblText;
@@ -489,7 +481,7 @@ public class HUD : MonoBehaviour
                 // With no button to press, nothing plays, but the timer still resets.
                 if (idList.Count > 0)
                 {
-                    int boosterId = (int)idList[UnityEngine.Random.Range(0, idList.Count)];
+                    int boosterId = idList[UnityEngine.Random.Range(0, idList.Count)];
                     boostersButtons[boosterId].GetComponent<Animation>().Play();
                     boostersButtons[boosterId].transform.GetChild(3).GetComponent<ParticleSystem>().Play();
                 }
@@ -516,9 +508,9 @@ public class HUD : MonoBehaviour
         // scoreStars[3] is the slider maximum and must not be zero. Star marks sit at threshold /
         // max of the slider height. Example: 1000/4000 on a 400 high slider gives y = 100.
         scoreSlide.maxValue = MetaData.scoreStars[3];
-        star1.transform.localPosition = new Vector3(0, (float)(MetaData.scoreStars[0] / (float)MetaData.scoreStars[3]) * scoreSlide.GetComponent<RectTransform>().rect.height);
-        star2.transform.localPosition = new Vector3(0, (float)(MetaData.scoreStars[1] / (float)MetaData.scoreStars[3]) * scoreSlide.GetComponent<RectTransform>().rect.height);
-        star3.transform.localPosition = new Vector3(0, (float)(MetaData.scoreStars[2] / (float)MetaData.scoreStars[3]) * scoreSlide.GetComponent<RectTransform>().rect.height);
+        star1.transform.localPosition = new Vector3(0, MetaData.scoreStars[0] / (float)MetaData.scoreStars[3] * scoreSlide.GetComponent<RectTransform>().rect.height);
+        star2.transform.localPosition = new Vector3(0, MetaData.scoreStars[1] / (float)MetaData.scoreStars[3] * scoreSlide.GetComponent<RectTransform>().rect.height);
+        star3.transform.localPosition = new Vector3(0, MetaData.scoreStars[2] / (float)MetaData.scoreStars[3] * scoreSlide.GetComponent<RectTransform>().rect.height);
         // Resets the shown score so that star checks start from zero.
         tempScoreInLevel = 0;
     }
@@ -706,7 +698,7 @@ public class HUD : MonoBehaviour
                 starPurple.SetActive(true);
                 foreach (KeyValuePair<string, int> requiredBall in MetaData.cylevexOrderRequiredBalls)
                 {
-                    GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity) as GameObject;
+                    GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity);
                     obj.transform.SetParent(wokaOrderRoot.transform);
                     obj.transform.localScale = new Vector3(1, 1, 1);
                     obj.transform.GetChild(0).GetComponent<Image>().sprite = TextureResources.instance.GetSpriteByBallType("ball_" + requiredBall.Key);
@@ -745,7 +737,7 @@ public class HUD : MonoBehaviour
 
     void CreateIngedientsBalls(string ballType)
     {
-        GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity) as GameObject;
+        GameObject obj = GameObject.Instantiate(wokaOrderItemPrefab, new Vector3(), Quaternion.identity);
         obj.transform.SetParent(wokaOrderRoot.transform);
         obj.transform.localScale = new Vector3(1, 1, 1);
         obj.transform.GetChild(0).GetComponent<Image>().sprite = TextureResources.instance.GetSpriteByBallType(ballType);
@@ -899,7 +891,7 @@ public class HUD : MonoBehaviour
 
     void CreateAvatarOnHud(FBUser friend, Vector3 position)
     {
-        GameObject avatar = Instantiate(prefabAvatar) as GameObject;
+        GameObject avatar = Instantiate(prefabAvatar);
         avatar.transform.SetParent(avatarRoot);
         avatar.transform.localScale = new Vector3(1, 1, 1);
         avatar.transform.localPosition = position;
@@ -996,7 +988,7 @@ public class HUD : MonoBehaviour
                     GameLogic.CreateBooster4Smasher();
                     break;
                 case 4:
-                    isAnyBoosterSpawned = true; //Laser
+                    isAnyBoosterSpawned = AreThereBallsOnScreen(); //Laser
                     // The laser is only created while some path has more than one ball.
                     if (AreThereBallsOnScreen() == true && isAnyBoosterSpawned == true)
                     {

@@ -67,10 +67,12 @@ public class InviteFriendPopup : Popup
 
         noFriends.SetActive(false);
         loadingAnim.SetActive(false);
+        loadingFailed.SetActive(false);
         searchInput.text = string.Empty;
         selectAllButton.isOn = true;
-        // Each call adds another listener, so after several shows the handler runs once per
-        // listener for a single change.
+        // Runtime listeners are cleared first so the handler runs once per change however often
+        // the popup is shown.
+        selectAllButton.onValueChanged.RemoveAllListeners();
         selectAllButton.onValueChanged.AddListener((value) => btnCheckAllFriends(value));
         allFriensRootList.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
         CheckingFillingList();
@@ -78,12 +80,17 @@ public class InviteFriendPopup : Popup
 
     /// <summary>
     /// Waits 5 seconds before switching from the spinner to the failure panel, giving the friends
-    /// load time to finish.
+    /// load time to finish; friends loaded by then fill the list instead.
     /// </summary>
     private IEnumerator LoadingFailed()
     {
         CylevexDebug.Log("LoadingFailed");
         yield return new WaitForSeconds(5f);
+        if (SingletoneFacebook.fbInstance.invitableFriendsLoaded)
+        {
+            CheckingFillingList();
+            yield break;
+        }
         loading.transform.GetChild(0).GetComponent<LocalizationElement>().localizedKey = "slow_internet";
         loadingFailed.SetActive(true);
         loading.SetActive(false);
@@ -104,8 +111,8 @@ public class InviteFriendPopup : Popup
 
     void HideAllFields()
     {
-        int someRange = allFriensRootList.transform.childCount;
-        for (int i = 0; i < someRange; i++)
+        int childCount = allFriensRootList.transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             allFriensRootList.transform.GetChild(i).gameObject.SetActive(false);
         }
@@ -195,9 +202,9 @@ public class InviteFriendPopup : Popup
         }
 
         // The guard skips index 0, so the loop never unticks the first row.
-        for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+        for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
         {
-            if (!(i > 0 && i < someRange))
+            if (!(i > 0 && i < childCount))
             {
                 continue;
             }
@@ -245,13 +252,13 @@ public class InviteFriendPopup : Popup
         // 2, 7, 40.
         ints.Sort();
 
-        List<FBUser> wantedUserCount = new List<FBUser>();
+        List<FBUser> pickedUsers = new List<FBUser>();
         for (int i = 0; i < ints.Count; i++)
         {
-            wantedUserCount.Add(usersList[ints[i]]);
+            pickedUsers.Add(usersList[ints[i]]);
         }
 
-        return wantedUserCount;
+        return pickedUsers;
     }
 
     /// <summary>
@@ -291,9 +298,9 @@ public class InviteFriendPopup : Popup
         {
             if (selectAllButton.isOn)
             {
-                for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+                for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
                 {
-                    if (!(i > -1 && i < someRange))
+                    if (!(i > -1 && i < childCount))
                     {
                         continue;
                     }
@@ -304,9 +311,9 @@ public class InviteFriendPopup : Popup
             }
             else
             {
-                for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+                for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
                 {
-                    if (!(i > -1 && i < someRange))
+                    if (!(i > -1 && i < childCount))
                     {
                         continue;
                     }
@@ -327,9 +334,9 @@ public class InviteFriendPopup : Popup
     public void btnInviteFriends()
     {
         List<string> list = new List<string>();
-        for (int i = 0, someRange = allFriensRootList.transform.childCount; i < someRange; i++)
+        for (int i = 0, childCount = allFriensRootList.transform.childCount; i < childCount; i++)
         {
-            if (!(i > -1 && i < someRange))
+            if (!(i > -1 && i < childCount))
             {
                 continue;
             }

@@ -53,12 +53,12 @@ public class LevelTutorialPointerPopup : Popup
     {
         float rate = 1.0f / value;
         float t = 0.0f;
-        Vector3 thisTransform = new Vector2(0f, 0f);
+        Vector3 spotPosition = new Vector2(0f, 0f);
         while (t <= 1)
         {
-            thisTransform = Vector3.Lerp(startPos, endPos, t);
+            spotPosition = Vector3.Lerp(startPos, endPos, t);
             var scaleRate = 4 * (1 - t) + 1;
-            SetFlashlightPosition(thisTransform);
+            SetFlashlightPosition(spotPosition);
             SetFlashlightScale(scaleRate);
             t += Time.deltaTime * rate;
             yield return null;
@@ -92,7 +92,7 @@ public class LevelTutorialPointerPopup : Popup
 
         // On screens narrower than about 4:3, positions are divided by the popup root scale times
         // 100 so they match the scaled canvas.
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             scaleMultiply = SingletonePopupMain.Instance.transform.localScale.x*100;
         }
@@ -272,7 +272,7 @@ public class LevelTutorialPointerPopup : Popup
             flashlightPosY = (-tutorialPosition.y / 384) / 2;
         
 
-        if (Maths.GetAspectRatio()<1.34f)
+        if (Maths.GetAspectRatio()<GameSettings.aspectRatioMin)
         {
             flashlightPosX = ((-tutorialPosition.x / 683) / 2) / scaleMultiply;
             flashlightPosY = ((-tutorialPosition.y / 512) / 2) / scaleMultiply;

@@ -80,6 +80,7 @@ public class MessagePopup : Popup
     public void CheckMessagesFromFriends()
     {
         SetMessagesList();
+        AfterCreateField();
     }
 
     /// <summary>
@@ -225,9 +226,9 @@ public class MessagePopup : Popup
             }
         }
 
-        // This check sits outside the null test above, so it expects ListOfReceivedMessages to be
-        // non-null.
-        if (myUser.ListOfReceivedMessages.Count == 0)
+        // This check sits outside the null test above, so a null ListOfReceivedMessages is treated
+        // as empty.
+        if (myUser.ListOfReceivedMessages == null || myUser.ListOfReceivedMessages.Count == 0)
         {
             emptyMsg.gameObject.SetActive(true);
         }
@@ -239,7 +240,7 @@ public class MessagePopup : Popup
 
     public GameObject InitMessageGameObj(Message message)
     {
-        GameObject messageField = Instantiate(friendBox) as GameObject;
+        GameObject messageField = Instantiate(friendBox);
         messageField.name = message.messageType + message.messageSender;
         messageField.transform.SetParent(ListRoot.transform);
         messageField.transform.localScale = new Vector3(1, 1, 1);
@@ -274,7 +275,7 @@ public class MessagePopup : Popup
 
         UnityEngine.Events.UnityAction action = null;
         string textMsg = string.Empty;
-        string censorText = string.Empty;
+        string buttonLabel = string.Empty;
 
         if (msg.messageType == "life")
         {
@@ -284,7 +285,7 @@ public class MessagePopup : Popup
                 AcceptLife(messageField, msg);
             };
             textMsg = Language.Get("friend_sent_life");
-            censorText = Language.Get("accept");
+            buttonLabel = Language.Get("accept");
             messageField.transform.tag = "msgLife";
         }
         else
@@ -294,13 +295,13 @@ public class MessagePopup : Popup
                 SendLife(messageField, msg);
             };
             textMsg = Language.Get("friend_asked_for_life");
-            censorText = Language.Get("send");
+            buttonLabel = Language.Get("send");
         }
 
         MessageEntryPrefab messageEntryPrefab = messageField.GetComponent<MessageEntryPrefab>();
         messageEntryPrefab.messageText.text = textMsg;
         messageEntryPrefab.button.onClick.AddListener(action);
-        messageEntryPrefab.buttonText.text = censorText;
+        messageEntryPrefab.buttonText.text = buttonLabel;
         messageEntryPrefab.friendImage.sprite = SingletoneFacebook.fbInstance.GetRandomAvatarImage();
         messageEntryPrefab.friendName.text = SingletoneFacebook.fbInstance.GetRandomFriendName(null);
 
@@ -374,7 +375,7 @@ public class MessagePopup : Popup
         if (GameObject.Find(msg.messageType + listOfLivesFromCylevex.Count.ToString()) == null)
         {
             listOfLivesFromCylevex.Add(msg);
-            GameObject messageField = Instantiate(friendBox) as GameObject;
+            GameObject messageField = Instantiate(friendBox);
             messageField.name = msg.messageType + listOfLivesFromCylevex.Count.ToString();
             messageField.transform.SetParent(ListRoot.transform);
             messageField.transform.localScale = new Vector3(1, 1, 1);
@@ -391,7 +392,7 @@ public class MessagePopup : Popup
             {
                 messageField.name = msg.messageType + "Full";
                 listOfLivesFromCylevex.Add(msg);
-                GameObject newMessageField = Instantiate(friendBox) as GameObject;
+                GameObject newMessageField = Instantiate(friendBox);
                 newMessageField.name = msg.messageType + listOfLivesFromCylevex.Count.ToString();
                 newMessageField.transform.SetParent(ListRoot.transform);
                 newMessageField.transform.localScale = new Vector3(1, 1, 1);
@@ -468,7 +469,7 @@ public class MessagePopup : Popup
     {
         UnityEngine.Events.UnityAction action = null;
         string textMsg = string.Empty;
-        string censorText = string.Empty;
+        string buttonLabel = string.Empty;
 
         if (msg.messageType == "gateKey")
         {
@@ -477,7 +478,7 @@ public class MessagePopup : Popup
                 AcceptKey(messageField, msg);
             };
             textMsg = Language.Get("msg_gate_key_desc");
-            censorText = Language.Get("accept");
+            buttonLabel = Language.Get("accept");
         }
         else
         {
@@ -486,13 +487,13 @@ public class MessagePopup : Popup
                 SendKeyToFriend(messageField, msg);
             };
             textMsg = Language.Get("msg_gate_req_key_desc");
-            censorText = Language.Get("send");
+            buttonLabel = Language.Get("send");
         }
 
         MessageEntryPrefab messageEntryPrefab = messageField.GetComponent<MessageEntryPrefab>();
         messageEntryPrefab.messageText.text = textMsg;
         messageEntryPrefab.button.onClick.AddListener(action);
-        messageEntryPrefab.buttonText.text = censorText;
+        messageEntryPrefab.buttonText.text = buttonLabel;
 
         if (Loading.CheckInternetConnectivity())
         {
@@ -527,13 +528,11 @@ public class MessagePopup : Popup
     /// </summary>
     private void AfterCreateField()
     {
-        if (myUser.GetUserLives() == 5)
+        bool full = myUser.GetUserLives() == 5;
+        GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("msgLife");
+        for (int i = 0; i < gameObjects.Length; i++)
         {
-            GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("msgLife");
-            for (int i = 0; i < gameObjects.Length; i++)
-            {
-                gameObjects[i].GetComponent<MessageEntryPrefab>().button.interactable = false;
-            }
+            gameObjects[i].GetComponent<MessageEntryPrefab>().button.interactable = !full;
         }
     }
 
@@ -701,7 +700,7 @@ public class MessagePopup : Popup
         // then shows x2. Otherwise the row is fully used and is destroyed.
         if (notFull && numOfLives != livesCount)
         {
-            messageField.GetComponent<MessageEntryPrefab>().numOfLives.text = "x" + (livesCount - numOfLives);
+            SetMessageFieldLivesFromCylevex(messageField, livesCount - numOfLives);
         }
         else
         {
@@ -797,6 +796,7 @@ public class MessagePopup : Popup
     {
         if (closeAction != null)
             closeAction();
+        closeAction = null;
 
         HideMessageLivesPopup();
     }

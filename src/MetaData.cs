@@ -93,8 +93,8 @@ public class MetaData : MonoBehaviour {
 	void SetMainCamera() {
         // Aspect ratios under 1.34 get a larger orthographic view. The same threshold scales the
         // shooter input in LoadBackgroundForPath.
-        if (Maths.GetAspectRatio () < 1.34f)
-			Camera.main.orthographicSize = 4.6f;
+        if (Maths.GetAspectRatio () < GameSettings.aspectRatioMin)
+			Camera.main.orthographicSize = GameSettings.aspectRatioCamera;
         Vector2 mouseOnScreen = new Vector2(Screen.width, Screen.height);
         // World position of the top-right screen corner, kept as the world width and height.
         Vector2 positionInWorld = Camera.main.ScreenToWorldPoint(mouseOnScreen);
@@ -213,10 +213,8 @@ public class MetaData : MonoBehaviour {
 	public static Level DeserializeLevelsFromJSON(int currentLevel, TextAsset ta = null)
 	{
 		if (ta == null) {
-			string ssss = string.Empty;
 			// Level files are 1-based on disk, so index 0 loads "level1".
-			ssss = "LevelsJSON/Android/level" + (currentLevel + 1);
-			ta = Resources.Load<TextAsset> (ssss);
+			ta = Resources.Load<TextAsset> ("LevelsJSON/Android/level" + (currentLevel + 1));
 		}
 		// Required keys throw if absent. The keys read with ContainsKey or TryGetValue are
 		// optional and default to null or 0.
@@ -757,6 +755,17 @@ public class MetaData : MonoBehaviour {
 				arrayOfBalls [i] = GetRandomBallForPath (randomesFactorForBallsInPath);
 			}
 			break;
+		case 352:
+			arrayOfBalls [0] = new Balls ("pearl", "ball_pearl");
+			arrayOfBalls [1] = new Balls ("pearl", "ball_pearl");
+			arrayOfBalls [2] = new Balls ("blue", "ball_blue");
+			arrayOfBalls [3] = new Balls ("blue", "ball_blue");
+			arrayOfBalls [4] = new Balls ("purple", "ball_purple");
+			arrayOfBalls [5] = new Balls ("purple", "ball_purple");
+			for (int i = 6; i < MetaData.numberOfBallsInCurrentLevel; i++) {
+				arrayOfBalls [i] = GetRandomBallForPath (randomesFactorForBallsInPath);
+			}
+			break;
 		case 8:
 			arrayOfBalls [0] = new Balls ("orange", "ball_orange");
 			arrayOfBalls [1] = new Balls ("blue", "ball_blue");
@@ -935,17 +944,6 @@ public class MetaData : MonoBehaviour {
 		// These fixed openings for single levels run after every overlay, so they override special
 		// balls at those indices.
 		switch (currentLevel) {
-		case 352:
-			arrayOfBalls [0] = new Balls ("pearl", "ball_pearl");
-			arrayOfBalls [1] = new Balls ("pearl", "ball_pearl");
-			arrayOfBalls [2] = new Balls ("blue", "ball_blue");
-			arrayOfBalls [3] = new Balls ("blue", "ball_blue");
-			arrayOfBalls [4] = new Balls ("purple", "ball_purple");
-			arrayOfBalls [5] = new Balls ("purple", "ball_purple");
-			for (int i = 4; i < MetaData.numberOfBallsInCurrentLevel; i++) {
-				arrayOfBalls [i] = GetRandomBallForPath (randomesFactorForBallsInPath);
-			}
-			break;
         case 410:
             arrayOfBalls[26] = new Balls("skull", "ball_skull");
             arrayOfBalls[27] = new Balls("skull", "ball_skull");
@@ -991,8 +989,8 @@ public class MetaData : MonoBehaviour {
 			TutorialPointer tutorialPointer = GameSettings.tutorialPointerPlayWindow [currentLevel + 1];
 			// The tutorial target string from index 9 onward is read as a 1-based super ball
 			// number.
-			int superBallMessage = Convert.ToInt32 (tutorialPointer.target.Substring (9));
-			MetaData.activatedSuperBalls [superBallMessage - 1] = true;
+			int superBallNumber = Convert.ToInt32 (tutorialPointer.target.Substring (9));
+			MetaData.activatedSuperBalls [superBallNumber - 1] = true;
 		}
 		// On level 171, until its tutorial is watched, selected super balls are not spent.
 		if (!SceneArena.inArenaFlag && currentLevel + 1 == 171 && !TutorialManager.CheckIsTutorialWatched (currentLevel + 1)) {
@@ -1070,44 +1068,44 @@ public class MetaData : MonoBehaviour {
 	/// Adds 10 moves and 10 balls drawn uniformly from the level's types, without the run logic.
 	/// </summary>
 	public static void ExtendArrayOfBalls() {
-		MetaData.numberOfMoves += 10;
-		Balls[] arrayTemp = new Balls[arrayOfBallsForShootingCurrrentLevel.Length + 10];
+		MetaData.numberOfMoves += GameSettings.rewindMovesAdded;
+		Balls[] arrayTemp = new Balls[arrayOfBallsForShootingCurrrentLevel.Length + GameSettings.rewindMovesAdded];
 		arrayOfBallsForShootingCurrrentLevel.CopyTo(arrayTemp, 0);
-		for (int i = arrayOfBallsForShootingCurrrentLevel.Length; i < arrayOfBallsForShootingCurrrentLevel.Length + 10; i++) {
+		for (int i = arrayOfBallsForShootingCurrrentLevel.Length; i < arrayOfBallsForShootingCurrrentLevel.Length + GameSettings.rewindMovesAdded; i++) {
 			arrayTemp [i] = typeOfballsInCurentLevel [UnityEngine.Random.Range (0, typeOfballsInCurentLevel.Length)];
 		}
 		arrayOfBallsForShootingCurrrentLevel = arrayTemp;
 	}
 
-	public static int SetSpeedOfBallInPath(int defaultSpeed = 18) {
+	public static int SetSpeedOfBallInPath(int defaultSpeed = GameSettings.defaultSpeedOfBallInPath) {
 		return defaultSpeed;
 	}
 
-	public static int SetSpeedOfShootedBall(int defaultSpeed = 6) {
+	public static int SetSpeedOfShootedBall(int defaultSpeed = GameSettings.defaultSpeedOfShootedBall) {
 		return defaultSpeed;
 	}
 
-	public static int SetNumberOfBalls(int defaultNumberOfBalls = 60) {
+	public static int SetNumberOfBalls(int defaultNumberOfBalls = GameSettings.defaultNumberOfBalls) {
 		return defaultNumberOfBalls;
 	}
 
-	public static int SetPathNumberOfLevel(int defaultPathNumberOfLevel = 1) {
+	public static int SetPathNumberOfLevel(int defaultPathNumberOfLevel = GameSettings.defaultPathNumberOfLevel) {
 		return defaultPathNumberOfLevel;
 	}
 
-	public static int SetBackgroundNumberOfLevel(int defaultBackgroundNumberOfLevel = 1) {
+	public static int SetBackgroundNumberOfLevel(int defaultBackgroundNumberOfLevel = GameSettings.defaultBackgroundNumberOfLevel) {
 		return defaultBackgroundNumberOfLevel;
 	}
 
-	public static int SetTypeOfLevel(int defaultTypeOfLevel = 3) {
+	public static int SetTypeOfLevel(int defaultTypeOfLevel = GameSettings.defaultTypeOfLevel) {
 		return defaultTypeOfLevel;
 	}
 
-	public static float SetTimeToCompleteLevel(float defaultTimeToCompleteLevel = 0f) {
+	public static float SetTimeToCompleteLevel(float defaultTimeToCompleteLevel = GameSettings.defaultTimeToCompleteLevel) {
 		return defaultTimeToCompleteLevel;
 	}
 
-	public static int SetNumberOfMovesInLevel(int defaultNumberOfMovesLevel = -1) {
+	public static int SetNumberOfMovesInLevel(int defaultNumberOfMovesLevel = GameSettings.defaultNumberOfMovesLevel) {
 		return defaultNumberOfMovesLevel;
 	}
 
@@ -1150,11 +1148,11 @@ public class MetaData : MonoBehaviour {
 		}
 	}
 
-	public static int SetNumberOfBallsOnStartInit(int defaultNumberOfBallOnStartInit = 30) {
+	public static int SetNumberOfBallsOnStartInit(int defaultNumberOfBallOnStartInit = GameSettings.defaultNumberOfBallOnStartInit) {
 		return defaultNumberOfBallOnStartInit;
 	}
 
-	public static float SetPercentageWhenInitBallSlow(float defaultPercentageWhenInitBallSlow = 0.7f) {
+	public static float SetPercentageWhenInitBallSlow(float defaultPercentageWhenInitBallSlow = GameSettings.defaultPercentageWhenInitBallSlow) {
 		return defaultPercentageWhenInitBallSlow;
 	}
 
@@ -2771,7 +2769,7 @@ public class MetaData : MonoBehaviour {
 		// Arena backgrounds are chosen by arena mode instead of level background.
 		loadBackgroundSprite = Resources.Load<Sprite> ("Backgrounds/" + pattern + string.Empty + backgroundNumber);
 		Main.instance.gameBackground.sprite = loadBackgroundSprite;
-		if (Maths.GetAspectRatio () < 1.34f)
+		if (Maths.GetAspectRatio () < GameSettings.aspectRatioMin)
 			shooterInputCatch.transform.localScale = new Vector3 (1.33f, 1.33f);
 
 		loadBackgroundSprite = null;
@@ -2934,7 +2932,7 @@ public class MetaData : MonoBehaviour {
                 v2 = new Vector3(pointsOfPath[i + 2].x, pointsOfPath[i + 2].y);
             }
 				
-			float steps = Maths.GetSteps (v0, v1, v2, 0.001f);
+			float steps = Maths.GetSteps (v0, v1, v2, GameSettings.lengthOfOneStepInPath);
 
 			// Maths.GetSteps and Maths.getAnchorPoint work as a pair, and the anchor points must
 			// be read right after GetSteps for the same v0, v1, v2. Step 0 is skipped so the joint

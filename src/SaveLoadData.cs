@@ -578,7 +578,7 @@ public class SaveLoadData : MonoBehaviour {
 		dictionary.Add("DurationInMinutes", treasureChests.durationInMinutes);
 		dictionary.Add("State", Convert.ToInt32(treasureChests.state));
 
-		List<object> variableJson = new List<object>();
+		List<object> chestObjects = new List<object>();
 		List<Dictionary<string, object>> chests = new List<Dictionary<string, object>>();
 		foreach (Chest chest in treasureChests.chests)
 		{
@@ -586,9 +586,9 @@ public class SaveLoadData : MonoBehaviour {
 		}
 		foreach (Dictionary<string, object> chestDict in chests)
 		{
-			variableJson.Add(chestDict as object);
+			chestObjects.Add(chestDict);
 		}
-        dictionary.Add("Chests", variableJson);
+        dictionary.Add("Chests", chestObjects);
 
         return dictionary;
     }
@@ -763,9 +763,9 @@ public class SaveLoadData : MonoBehaviour {
         DateTime endDate = Convert.ToDateTime(treasureChests["EndDate"]);
 		int state = Convert.ToInt32(treasureChests["State"]);
 		string response = (treasureChests["Chests"]).ToString();
-		List<object> variableJson = (List<object>)treasureChests["Chests"];
+		List<object> chestsJson = (List<object>)treasureChests["Chests"];
         List<Chest> chests = new List<Chest>();
-		foreach (object v in variableJson)
+		foreach (object v in chestsJson)
         {
 			Chest chest = new Chest();
 			Dictionary<string, object> chestsDict = (Dictionary<string, object>)v;
@@ -784,16 +784,16 @@ public class SaveLoadData : MonoBehaviour {
         DateTime startDate = arena.ContainsKey("StartDate") ? Convert.ToDateTime(arena["StartDate"]) : DateTime.Now;
 		int durationInMinutes = arena.ContainsKey("DurationInMinutes") ? Convert.ToInt32(arena["DurationInMinutes"]) : 0;
 		Arena.ArenaMode mode = (Arena.ArenaMode)Convert.ToInt32(arena["Mode"]);
-        List<object> variableJson = (List<object>)arena["Levels"];
+        List<object> levelsJson = (List<object>)arena["Levels"];
         List<int> levels = new List<int>();
-        foreach (var item in variableJson)
+        foreach (var item in levelsJson)
         {
             levels.Add(Convert.ToInt32(item));
         }
 
-        Dictionary<string, object> anotherVariable = (Dictionary<string, object>)arena["ArenaScores"];
+        Dictionary<string, object> arenaScoresJson = (Dictionary<string, object>)arena["ArenaScores"];
         Dictionary<int, int> arenaScores = new Dictionary<int, int>();
-		foreach(KeyValuePair<string, object> kv in anotherVariable)
+		foreach(KeyValuePair<string, object> kv in arenaScoresJson)
         {
 			CylevexDebug.Log("Key = " + kv.Key);
 			CylevexDebug.Log("Value = " + kv.Value);
@@ -1013,16 +1013,16 @@ public class SaveLoadData : MonoBehaviour {
                 value = "0";
                 break;
             case "Lives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
 			case "ArenaLives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
             case "Gold":
-                value = 0;
+                value = GameSettings.defaultPlayerGold;
                 break;
 			case "PurpleStars":
-                value = 0;
+                value = GameSettings.defaultPlayerPurpleStar;
                 break;
             case "Boosters":
                 value = GameSettings.webDefaultBoosters;
@@ -1049,13 +1049,13 @@ public class SaveLoadData : MonoBehaviour {
                 value = new List<object>();
                 break;
             case "DailyPrizeCounter":
-                value = 1;
+                value = GameSettings.dailyPrizeCounterDefault;
                 break; 
             case "DailyPrizeLastDate":
                 value = DateTime.MinValue;
                 break; 
             case "RateItLastDate":
-                value = DateTime.Now.AddDays(-3);
+                value = DateTime.Now.AddDays(-GameSettings.rateItDaysPostponed);
                 break; 
             case "ListOfReceivedMessages":
                 value = new List<object>();
@@ -1084,7 +1084,7 @@ public class SaveLoadData : MonoBehaviour {
                 break;
 
 			case "LastLevelFailCounter":
-                value = 0;
+                value = GameSettings.defaultLastLevelFailCounter;
                 break;
 			
 			case "BannedFreindsSendLives":
@@ -1106,7 +1106,7 @@ public class SaveLoadData : MonoBehaviour {
                 value = GetListQuestsInObj(Quests.Instance.setDefaultQuests());
                 break;
 			case "QuestsVersion":
-                value = 1;
+                value = GameSettings.questDefaultVersioin;
                 break;
 
 			case "ModelData":
@@ -1350,13 +1350,13 @@ public class SaveLoadData : MonoBehaviour {
         ModelUserData userModel = GetModelDataFromJSON((Dictionary<string, object>)GetDefaultValueForUser("ModelData", userDict));
 
         int BeginnerInfinityLifesState = (int)GetDefaultValueForUser("BeginnerInfinityLifesState", userDict);
-        TreasureChests TreasureChests = (TreasureChests)GetWebDefaultValueForUser("TreasureChests", userDict);
+        TreasureChests TreasureChests = (TreasureChests)GetDefaultValueForUser("TreasureChests", userDict);
 
         int InitialOfferShowCounter = (int)GetDefaultValueForUser("InitialOfferShowCounter", userDict);
         int InstalledVersion = (int)GetDefaultValueForUser("InstalledVersion", userDict);
         bool InitialFirstTimeUnder6 = (bool)GetDefaultValueForUser("InitialFirstTimeUnder6", userDict);
 
-        Dictionary<int, string> QuestsOnHold = (Dictionary<int, string>)GetWebDefaultValueForUser("QuestsOnHold", userDict);
+        Dictionary<int, string> QuestsOnHold = userDict.ContainsKey("QuestsOnHold") ? (Dictionary<int, string>)userDict["QuestsOnHold"] : new Dictionary<int, string>();
         Arena arena = GetArenaFromJSON((Dictionary<string, object>)GetWebDefaultValueForUser("Arena", userDict));
 
 		bool privacyPolicyAccepted = (bool) GetDefaultValueForUser("privacyPolicyAccepted", userDict);
@@ -1427,16 +1427,16 @@ public class SaveLoadData : MonoBehaviour {
                 value = "0";
                 break;
             case "Lives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
 			case "ArenaLives":
-                value = 5;
+                value = GameSettings.defaultPlayerLives;
                 break;
             case "Gold":
-                value = 0;
+                value = GameSettings.defaultPlayerGold;
                 break;
 			 case "PurpleStars":
-                value = 0;
+                value = GameSettings.defaultPlayerPurpleStar;
                 break;
             case "Boosters":
                 value = GameSettings.defaultBoosters;
@@ -1463,13 +1463,13 @@ public class SaveLoadData : MonoBehaviour {
                 value = new List<int>();
                 break;
             case "DailyPrizeCounter":
-                value = 1;
+                value = GameSettings.dailyPrizeCounterDefault;
                 break; 
             case "DailyPrizeLastDate":
                 value = DateTime.MinValue;
                 break; 
             case "RateItLastDate":
-                value = DateTime.Now.AddDays(-3);
+                value = DateTime.Now.AddDays(-GameSettings.rateItDaysPostponed);
                 break; 
             case "ListOfReceivedMessages":
                 value = new List<Message>();
@@ -1498,6 +1498,13 @@ public class SaveLoadData : MonoBehaviour {
                 break;
 
 			case "LastLevelFailCounter":
+                value = GameSettings.defaultLastLevelFailCounter;
+                break;
+
+			case "LastArenaLevelFailCounter":
+                value = 0;
+                break;
+			case "LevelFailCounter":
                 value = 0;
                 break;
 
@@ -1520,7 +1527,7 @@ public class SaveLoadData : MonoBehaviour {
                 value = Quests.Instance.setDefaultQuests();
                 break;
 			case "QuestsVersion":
-                value = 1;
+                value = GameSettings.questDefaultVersioin;
                 break;
 
 			case "ModelData":

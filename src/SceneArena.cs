@@ -209,7 +209,7 @@ public class SceneArena : MonoBehaviour
         inArenaFlag = true;
 
         // Mod band issues on android with resolution 4:3
-        if (Maths.GetAspectRatio() < 1.34f)
+        if (Maths.GetAspectRatio() < GameSettings.aspectRatioMin)
         {
             // Below about 4:3 (4/3 ≈ 1.333), the HUD scales to width so it fits the narrower
             // screen.
@@ -292,7 +292,7 @@ public class SceneArena : MonoBehaviour
         // The prefab path is built from the arena mode's integer value, so each mode needs a
         // matching ArenaSegment prefab under Resources/ArenaParts/Segments with that number as its
         // suffix.
-        GameObject arenaSegmentPrefab = (GameObject) Instantiate(Resources.Load<GameObject>("ArenaParts/Segments/ArenaSegment" + (int) myUser.arena.arenaMode));        
+        GameObject arenaSegmentPrefab = Instantiate(Resources.Load<GameObject>("ArenaParts/Segments/ArenaSegment" + (int) myUser.arena.arenaMode));        
         SetMapSegment(arenaSegmentPrefab);
     }
 
@@ -1317,8 +1317,7 @@ public class SceneArena : MonoBehaviour
     /// <returns></returns>
     private float GetMapDifferenceByLevel(int levelNum)
     {
-        float result = 0f;
-        return result;
+        return 0f;
     }
         
     /// <summary>

@@ -46,12 +46,17 @@ public class SendLivesPopup : Popup {
         noFriendsToSendLife.SetActive(false);
         noFriendsAtAll.SetActive(false);
         sendLivesButton.interactable = true;
+        foreach (Transform child in cylevexFriendsRootList.transform)
+        {
+            Destroy(child.gameObject);
+        }
         filledCylevexFriends = new List<string>();
         filledAllFriends = new List<string>();
 
         if (showCylevexFriends)
         {
-            selectAll.onValueChanged.AddListener(delegate (bool value) { CheckAllCylevexFrinds(value); });
+            selectAll.onValueChanged.RemoveListener(CheckAllCylevexFrinds);
+            selectAll.onValueChanged.AddListener(CheckAllCylevexFrinds);
             // Counts the whole friend list, including entries later skipped as fake or banned.
             // ToggleStateChange compares against this count to turn select-all on.
             allFriends = myUser.ListFBUFrindsUsingApp.Count;
@@ -213,13 +218,13 @@ public class SendLivesPopup : Popup {
     void CreateCylevexFriendBox(string friendName, Sprite friendImage, string friendFbID)
     {
         filledCylevexFriends.Add(friendFbID);
-        GameObject friendBoxTemplate = Instantiate(cylevexFriendPrefab);
-        friendBoxTemplate.name = friendFbID;
-        friendBoxTemplate.transform.SetParent(cylevexFriendsRootList.transform);
-        friendBoxTemplate.transform.localScale = new Vector3(1, 1, 1);
-        friendBoxTemplate.transform.localPosition = new Vector3(0, 0, 0);
-        friendBoxTemplate.transform.GetChild(1).GetComponent<Text>().text = friendName;
-        friendBoxTemplate.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = friendImage;
+        GameObject friendBox = Instantiate(cylevexFriendPrefab);
+        friendBox.name = friendFbID;
+        friendBox.transform.SetParent(cylevexFriendsRootList.transform);
+        friendBox.transform.localScale = new Vector3(1, 1, 1);
+        friendBox.transform.localPosition = new Vector3(0, 0, 0);
+        friendBox.transform.GetChild(1).GetComponent<Text>().text = friendName;
+        friendBox.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = friendImage;
     }
 
     /// <summary>

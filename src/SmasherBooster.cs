@@ -22,7 +22,7 @@ public class SmasherBooster : MonoBehaviour
         currentActivePartOfArray = 1;
 
         // Seven balls or fewer take one hit; more take two.
-        if (listBallsToSmash.Count <= 7)
+        if (listBallsToSmash.Count <= GameSettings.booster3SmasherHalfOfNumBallsToDestroy)
         {
             numOfParts = 1;
         }
@@ -64,8 +64,8 @@ public class SmasherBooster : MonoBehaviour
         var listToDelete = new List<Ball>();
         var startIndex = 0;
         var finalIndex = 0;
-        finalIndex = currentActivePartOfArray * 7;
-        startIndex = finalIndex - 7;
+        finalIndex = currentActivePartOfArray * GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
+        startIndex = finalIndex - GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
         for (var i = startIndex; i < finalIndex; ++i)
         {
             if (listBallsToSmash.Count - i > 0)
@@ -97,29 +97,29 @@ public class SmasherBooster : MonoBehaviour
         if (partNum == 1)
         {
             // The first group holds min(Count, 7) balls.
-            int startIndex = listBallsToSmash.Count - 7;
-            if (startIndex < 0)
+            int firstGroupSize = listBallsToSmash.Count - GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
+            if (firstGroupSize < 0)
             {
-                startIndex = listBallsToSmash.Count;
+                firstGroupSize = listBallsToSmash.Count;
             }
             else
             {
-                startIndex = 7;
+                firstGroupSize = GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             }
 
             // Even group: uses the path point 320 steps behind the left middle ball. Odd group:
             // uses the middle ball's own position. Examples: 4 balls give index 1, and 7 balls
             // give index 3.
-            if (startIndex % 2 == 0)
+            if (firstGroupSize % 2 == 0)
             {
-                ballIndex = startIndex / 2 - 1;
+                ballIndex = firstGroupSize / 2 - 1;
                 ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
                 xPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][0];
                 yPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][1];
             }
             else
             {
-                ballIndex = (startIndex - 1) / 2;
+                ballIndex = (firstGroupSize - 1) / 2;
                 ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
                 xPosGO = listBallsToSmash[ballIndex].positionOfBall.x;
                 yPosGO = listBallsToSmash[ballIndex].positionOfBall.y;
@@ -133,16 +133,16 @@ public class SmasherBooster : MonoBehaviour
         }
         else if (listBallsToSmash.Count - 1 == 0)
         {
-            ballIndex = (listBallsToSmash.Count - 7) / 2 - 1;
-            ballIndex = ballIndex + 7;
+            ballIndex = (listBallsToSmash.Count - GameSettings.booster3SmasherHalfOfNumBallsToDestroy) / 2 - 1;
+            ballIndex = ballIndex + GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
             xPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][0];
             yPosGO = listBallsToSmash[ballIndex].pathLevel.pathCordinatesArray[ballPosOnPath - 320][1];
         }
         else
         {
-            ballIndex = (listBallsToSmash.Count - 7 - 1) / 2;
-            ballIndex = ballIndex + 7;
+            ballIndex = (listBallsToSmash.Count - GameSettings.booster3SmasherHalfOfNumBallsToDestroy - 1) / 2;
+            ballIndex = ballIndex + GameSettings.booster3SmasherHalfOfNumBallsToDestroy;
             ballPosOnPath = listBallsToSmash[ballIndex].positionInPath;
             xPosGO = listBallsToSmash[ballIndex].positionOfBall.x;
             yPosGO = listBallsToSmash[ballIndex].positionOfBall.y;

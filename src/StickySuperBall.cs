@@ -15,25 +15,25 @@ public class StickySuperBall : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // Takes the first StickySuperBall in the scene, which need not be this one.
-        tempSticky = FindObjectOfType<StickySuperBall>().transform.parent.gameObject.GetComponent<Ball>();
+        // Takes the Ball that this StickySuperBall belongs to.
+        tempSticky = transform.parent.gameObject.GetComponent<Ball>();
 	}
 	
 	// Update is called once per frame
 	void Update ()
     {
         lastBall = true;
-        int luckyNumber = 0;
+        int ballsExpectedOnPath = 0;
         foreach (LevelPath lp in Main.instance.pathsInLevel)
         {
             if (lp == levelPath)
-                luckyNumber = 1;
+                ballsExpectedOnPath = 1;
             else
-                luckyNumber = 0;
+                ballsExpectedOnPath = 0;
 
             // Counts as the last ball only if every path has spawned all its balls and holds
             // exactly one ball on this path and none on the others.
-            if (lp.arrayOfBallsForPathCurrentLevel.Length != lp.NumberOfCreatedBalls || lp.listOfAllBallsInPath.Count != luckyNumber)
+            if (lp.arrayOfBallsForPathCurrentLevel.Length != lp.NumberOfCreatedBalls || lp.listOfAllBallsInPath.Count != ballsExpectedOnPath)
             {
                 lastBall = false;
                 break;

@@ -168,9 +168,13 @@ public static class myUser
             return null;
 
         var dictDaysPlayedData = (Dictionary<string, object>)Json.Deserialize(daysPlayedData);
+        // A date saved in another culture's format counts as long ago, so it is stored again.
+        DateTime lastData;
+        if (!DateTime.TryParse(dictDaysPlayedData["lastData"].ToString(), out lastData))
+            lastData = DateTime.MinValue;
         return new DaysPlayedData
         {
-            lastData = Convert.ToDateTime(dictDaysPlayedData["lastData"].ToString()),
+            lastData = lastData,
             daysPlayed = Convert.ToInt32(dictDaysPlayedData["daysPlayed"].ToString())
         };
     }
@@ -301,7 +305,7 @@ public static class myUser
 
     public static bool IsChallengeLevel(int levelType)
     {
-        if (levelType == 6)
+        if (levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             return true;
         else
             return false;
@@ -318,7 +322,7 @@ public static class myUser
     {
         // The challenge check comes second, so allLevels is indexed only for levels that have a
         // purple star.
-        if (LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum-1].levelType == 6)
+        if (LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum-1].levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             return true;
         else
             return false;
@@ -326,7 +330,7 @@ public static class myUser
     public static bool IsChallengeLevelAndNotPassed(int levelNum)
     {
         // Here allLevels is indexed only for levels without a purple star.
-        if (!LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum - 1].levelType == 6)
+        if (!LevelPurpleStar.Contains(levelNum) && MetaData.allLevels[levelNum - 1].levelType == (int)MetaData.LEVEL_TYPE.ONLY_RECOVERING_MARBLES)
             return true;
         else
             return false;
@@ -1191,12 +1195,12 @@ public static class myUser
 
         // Fifth-degree polynomial of the day number, used only for days 1 to 60; outside that
         // range the method returns 0.
-        return (-6.0817e-09f * dayPlayed * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
-        (0.000001255f * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
-        (-0.000097015f * dayPlayed * dayPlayed * dayPlayed) +
-        (0.0035438f * dayPlayed * dayPlayed) +
-        (-0.067024f * dayPlayed) +
-        0.6755f;
+        return (GameSettings.sysLvlStartScoreP1 * dayPlayed * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP2 * dayPlayed * dayPlayed * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP3 * dayPlayed * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP4 * dayPlayed * dayPlayed) +
+        (GameSettings.sysLvlStartScoreP5 * dayPlayed) +
+        GameSettings.sysLvlStartScoreP6;
     }
 
     public static float SysLvlDeviationForDay(int dayPlayed)
@@ -1435,7 +1439,6 @@ public static class myUser
     /// </summary>
     public static float GetModelResult()
     {
-        float tempResult = 0;
         float tempSum = 0;
         // Linear score built from the model counters. Failures, passes, sessions, boosters and
         // super balls lower it; rewinds and refills raise it.
@@ -1452,8 +1455,7 @@ public static class myUser
                     0.129742f * myUser.userModel.BR_SUPER_BALL;
         // Logistic function of the weighted sum: a sum of 0 gives 0.5, and larger sums move the
         // result toward 1.
-        tempResult = 1 / (1 + (float)Math.Pow(Math.E, -tempSum));
-        return tempResult;
+        return 1 / (1 + (float)Math.Pow(Math.E, -tempSum));
     }
     #endregion
 
