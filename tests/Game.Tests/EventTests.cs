@@ -33,7 +33,6 @@ namespace Game.Tests
 		/// <summary>From the map through the arena's introduction and its popup to the arena map.</summary>
 		static void IntoArena(GameHost host, Arena.ArenaMode mode)
 		{
-			ArenaTreasures.numberOfChests = Arena.GetNumberOfChests((int)mode);
 			if (mode != Arena.ArenaMode.HALLOWEEN)
 			{
 				Assert.Contains("arenaIntroducePopup", Objects.OpenPopups());
