@@ -21,10 +21,11 @@ namespace Game.Tests
 			host.Wait(5f);
 			host.Click("PlayButton");
 			host.Wait(3f);
-			foreach (string other in new[] { "piggyBankPopup", "wheelOfFortunePopup" })
+			foreach (string other in new[] { "piggyBankPopup", "wokaMessagePopup", "wheelOfFortunePopup" })
 				if (Open(other))
 				{
-					host.Call(other, "ClosePopup", null);
+					if (other == "wokaMessagePopup") host.Click("CollectButton"); // the Monday message
+					else host.Call(other, "ClosePopup", null);
 					host.Wait(2f);
 				}
 			return host;

@@ -22,6 +22,11 @@ namespace Game.Tests
 			GameHost host = StartOnMap(new Dictionary<string, object> { { "LevelsScores", Levels(40) }, { "WheelOfFortune", null } });
 			host.Execute("call superSalePopup ClosePopup");
 			host.Wait(1f);
+			if (Objects.OpenPopups().Contains("wokaMessagePopup")) // the Monday message comes before the wheel
+			{
+				host.Click("CollectButton");
+				host.Wait(2f);
+			}
 			WheelOfFortunePopup wheel = TestGame.Popup<WheelOfFortunePopup>();
 			Assert.Equal(QuateLio.WheelState.SpinAvailable, myUser.wheelOfFortune.GetWheelState());
 			Assert.Equal(8, wheel.rewardRoots.Count(r => r.transform.childCount == 1));
