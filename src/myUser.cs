@@ -915,11 +915,11 @@ public static class myUser
         int version = 0;
         try
         {
-            // Removes the dots and reads the digits as one number. Example: "1.2.39" gives 1239.
-            // Versions whose parts have different numbers of digits can compare out of order. Text
-            // that cannot be parsed gives 0.
-            string replace = appVersion.Replace(".", string.Empty);
-            version = Convert.ToInt32(replace);
+            // Reads "major.minor.patch" as major * 1000 + minor * 100 + patch, so "1.2.39" gives 1239
+            // and "1.3.0" gives 1300 (minor below 10, patch below 100). Text that cannot be parsed
+            // gives 0.
+            string[] parts = appVersion.Split('.');
+            version = Convert.ToInt32(parts[0]) * 1000 + Convert.ToInt32(parts[1]) * 100 + Convert.ToInt32(parts[2]);
         }
         catch
         {

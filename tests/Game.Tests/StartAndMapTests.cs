@@ -59,6 +59,9 @@ namespace Game.Tests
 
 			ToTitle();
 			Assert.False(SingletonePopupMain.Instance.IsPopupOpened(SingletonePopupMain.PopupType.Update));
+			myUser.storeApplicationVersion = "1.3.0";
+			myUser.ShowUpdatePopup();
+			Assert.True(SingletonePopupMain.Instance.IsPopupOpened(SingletonePopupMain.PopupType.Update));
 		}
 
 		[Fact]
